@@ -1,0 +1,14 @@
+using System;
+
+namespace GalsaNix.TalvatroUnitProtocol.ProtocolExceptions
+{
+    /// <summary>
+    /// When raised by a minor command, this stops all remaining minor commands.
+    /// </summary>
+    public class EpIOException : EpException
+    {
+        public EpIOException(string message = "", Exception innerException = null) : base(message, innerException)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace InstallApp.Droid.Views.TestLock
+{
+    /// <summary>
+    /// Common base for the unit list screens.
+    /// </summary>
+    public abstract class BaseUnitsListView : BaseFragmentView
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace InstallApp.Droid.Views.TestLock
+{
+    /// <summary>
+    /// Uses the same QR scan layout as QrScanView.
+    /// </summary>
+    public class ManufacturerTestQrScanView : BaseFragmentView
+    {
+        protected override int LayoutId => Resource.Layout.FragmentQrScan;
+    }
+}

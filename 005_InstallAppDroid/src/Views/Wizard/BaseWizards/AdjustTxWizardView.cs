@@ -1,0 +1,13 @@
+namespace InstallApp.Droid.Views.Wizard.BaseWizards
+{
+    /// <summary>
+    /// Step base using the one-button layout.
+    /// </summary>
+    public abstract class AdjustTxWizardView : OneButtonWizardView
+    {
+        protected AdjustTxWizardView()
+        {
+
+        }
+    }
+}
