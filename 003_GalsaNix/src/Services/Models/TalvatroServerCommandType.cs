@@ -14,6 +14,10 @@ namespace GalsaNix.Services.Models
         /// </summary>
         LockDoor = 2,
         /// <summary>
+        /// Authentication with the unit (used as a log type)
+        /// </summary>
+        Authentication = 23,
+        /// <summary>
         /// Get firmware version
         /// </summary>
         GetSoftwareVersion = 10,

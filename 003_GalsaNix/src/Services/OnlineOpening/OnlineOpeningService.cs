@@ -150,11 +150,11 @@ namespace GalsaNix.Services.OnlineOpening
         }
 
         /// <summary>
-        /// The mode is passed in the path, so any BtMode other than LeOnly is sent as "dual".
+        /// The mode is passed in the path, so any BtMode other than LE is sent as "dual".
         /// </summary>
         public Task ConfigureUnitOnlineAsync(string bluetoothAddress, int? installJobId, int? installJobAddressId, BtMode mode, CancellationToken cancellationToken)
         {
-            var modeName = mode == BtMode.LeOnly ? "leonly" : "dual";
+            var modeName = mode == BtMode.LE ? "leonly" : "dual";
             return Execute($"configure/mode/{modeName}", new OnlineCommand
             {
                 ClientBluetoothAddress = _deviceInfoProvider.BluetoothAddress,

@@ -227,6 +227,10 @@ namespace GalsaNix.Services.Server
         /// </summary>
         WrongConfirnationCode,
         /// <summary>
+        /// The firmware version is not supported
+        /// </summary>
+        UnsupportedFirmwareVersion,
+        /// <summary>
         /// The none
         /// </summary>
         None

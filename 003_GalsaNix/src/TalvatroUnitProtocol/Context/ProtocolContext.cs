@@ -1,6 +1,5 @@
 using System;
 using GalsaNix.TalvatroUnitProtocol.Akep.Commands;
-using GalsaNix.TalvatroUnitProtocol.Akep.Ecep;
 using Ninject;
 
 namespace GalsaNix.TalvatroUnitProtocol.Context

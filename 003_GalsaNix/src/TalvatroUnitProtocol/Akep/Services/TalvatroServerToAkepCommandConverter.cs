@@ -24,20 +24,19 @@ namespace GalsaNix.TalvatroUnitProtocol.Akep.Services
         private readonly Dictionary<TalvatroServerCommandType, TalvatroUnitCommandDataType> CommandDataTypes = new Dictionary
             <TalvatroServerCommandType, TalvatroUnitCommandDataType>
         {
-            {TalvatroServerCommandType.ReadGlobalUdid, TalvatroUnitCommandDataType.CountryCode1},
-            {TalvatroServerCommandType.ReadMemoryCard, TalvatroUnitCommandDataType.TotalMemory},
-            {TalvatroServerCommandType.ReadSoftwareVersion, TalvatroUnitCommandDataType.FirmwareVersionSet},
-            {TalvatroServerCommandType.ReadMaxRecordsCount, TalvatroUnitCommandDataType.MaxRecordCount},
-            {TalvatroServerCommandType.ReadKeyCount, TalvatroUnitCommandDataType.KeysCount},
-            {TalvatroServerCommandType.ReadKeyRecord, TalvatroUnitCommandDataType.Key},
-            {TalvatroServerCommandType.ReadTimeTab, TalvatroUnitCommandDataType.OutputLineConfig},
-            {TalvatroServerCommandType.WriteTimeTab, TalvatroUnitCommandDataType.OutputLineConfig},
-            {TalvatroServerCommandType.WriteKeyRecord, TalvatroUnitCommandDataType.Key},
-            {TalvatroServerCommandType.ReadOutputDurations, TalvatroUnitCommandDataType.OutputLineConfig},
-            {TalvatroServerCommandType.WriteOutputDurations, TalvatroUnitCommandDataType.OutputLineConfig},
-            {TalvatroServerCommandType.WriteTime, TalvatroUnitCommandDataType.Time},
-            {TalvatroServerCommandType.WriteConfiguration, TalvatroUnitCommandDataType.OuputLineConfigWithConfigMask},
-            {TalvatroServerCommandType.ReadConfiguration, TalvatroUnitCommandDataType.OutputLineConfig},
+            {TalvatroServerCommandType.GetSoftwareVersion, TalvatroUnitCommandDataType.SoftwareVersion},
+            {TalvatroServerCommandType.GetHardwareVersion, TalvatroUnitCommandDataType.HardwareVersion},
+            {TalvatroServerCommandType.GetTxSignalStrength, TalvatroUnitCommandDataType.TxSignalStrength},
+            {TalvatroServerCommandType.GetBatteryVoltage, TalvatroUnitCommandDataType.BatteryStatus},
+            {TalvatroServerCommandType.GetHardwareType, TalvatroUnitCommandDataType.HardwareType},
+            {TalvatroServerCommandType.GetConnectionCounter, TalvatroUnitCommandDataType.ConnectionCounter},
+            {TalvatroServerCommandType.GetTimeouts, TalvatroUnitCommandDataType.Timeouts},
+            {TalvatroServerCommandType.GetTxSignalStrengthBle, TalvatroUnitCommandDataType.TxSignalStrengthBLE},
+            {TalvatroServerCommandType.SetTxSignalStrength, TalvatroUnitCommandDataType.TxSignalStrength},
+            {TalvatroServerCommandType.SetLedOnOffStatus, TalvatroUnitCommandDataType.LedMask},
+            {TalvatroServerCommandType.TimeoutsEnc, TalvatroUnitCommandDataType.TimeoutsEnc},
+            {TalvatroServerCommandType.SetTxSignalStrengthBle, TalvatroUnitCommandDataType.TxSignalStrengthBLE},
+            {TalvatroServerCommandType.SetHardwareType, TalvatroUnitCommandDataType.HardwareType},
         };
 
         /// <summary>
@@ -45,24 +44,23 @@ namespace GalsaNix.TalvatroUnitProtocol.Akep.Services
         /// </summary>
         private readonly HashSet<TalvatroServerCommandType> ReadServerCommands = new HashSet<TalvatroServerCommandType>
         {
-            TalvatroServerCommandType.ReadGlobalUdid,
-            TalvatroServerCommandType.ReadMemoryCard,
-            TalvatroServerCommandType.ReadSoftwareVersion,
-            TalvatroServerCommandType.ReadMaxRecordsCount,
-            TalvatroServerCommandType.ReadKeyCount,
-            TalvatroServerCommandType.ReadKeyRecord,
-            TalvatroServerCommandType.ReadTimeTab,
-            TalvatroServerCommandType.ReadOutputDurations,
-            TalvatroServerCommandType.ReadConfiguration
+            TalvatroServerCommandType.GetSoftwareVersion,
+            TalvatroServerCommandType.GetHardwareVersion,
+            TalvatroServerCommandType.GetTxSignalStrength,
+            TalvatroServerCommandType.GetBatteryVoltage,
+            TalvatroServerCommandType.GetHardwareType,
+            TalvatroServerCommandType.GetConnectionCounter,
+            TalvatroServerCommandType.GetTimeouts,
+            TalvatroServerCommandType.GetTxSignalStrengthBle
         };
 
         private readonly HashSet<TalvatroServerCommandType> WriteServerCommands = new HashSet<TalvatroServerCommandType>
         {
-            TalvatroServerCommandType.WriteTimeTab,
-            TalvatroServerCommandType.WriteKeyRecord,
-            TalvatroServerCommandType.WriteOutputDurations,
-            TalvatroServerCommandType.WriteTime,
-            TalvatroServerCommandType.WriteConfiguration,
+            TalvatroServerCommandType.SetTxSignalStrength,
+            TalvatroServerCommandType.SetLedOnOffStatus,
+            TalvatroServerCommandType.TimeoutsEnc,
+            TalvatroServerCommandType.SetTxSignalStrengthBle,
+            TalvatroServerCommandType.SetHardwareType,
         };
 
         #endregion

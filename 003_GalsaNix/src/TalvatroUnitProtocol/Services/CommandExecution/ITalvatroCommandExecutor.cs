@@ -30,7 +30,7 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.CommandExecution
         Task<ITalvatroCommandData[]> ExecuteCommandsAsync(
             CancellationToken cancellationToken, UnitKey unitKey, 
             TalvatroServerCommand majorCommand = null, 
-            TalvatroServerCommand[] minorCommands = null);
+            params TalvatroServerCommand[] minorCommands);
 
         event EventHandler<TalvatroUnitCommunicationEventArgs> ProgressMade;
         event EventHandler<ITalvatroCommandData> CommandExecuted;

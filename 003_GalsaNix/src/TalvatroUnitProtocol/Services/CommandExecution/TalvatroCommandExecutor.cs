@@ -73,7 +73,7 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.CommandExecution
         /// </summary>
         public async Task<ITalvatroCommandData[]> ExecuteCommandsAsync(CancellationToken cancellationToken, UnitKey unitKey,
             TalvatroServerCommand majorCommand = null,
-            TalvatroServerCommand[] minorCommands = null)
+            params TalvatroServerCommand[] minorCommands)
         {
             // Try to filter out unsupported commands
             if (majorCommand != null)
@@ -122,7 +122,7 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.CommandExecution
 
                     // This is reported only after the major command returns without throwing.
                     OnProgressMade(majorCommand.CommandType == TalvatroServerCommandType.OpenDoor ?
-                        TalvatroCommandExecutionProgress.DoorOpened : TalvatroCommandExecutionProgress.ConfigUpdated, unitKey.StringBluetoothAddress);
+                        TalvatroCommandExecutionProgress.Unlocked : TalvatroCommandExecutionProgress.Locked, unitKey.StringBluetoothAddress);
 
                     commandResults.Add(majorCommandResult.TalvatroCommandData);
                 }

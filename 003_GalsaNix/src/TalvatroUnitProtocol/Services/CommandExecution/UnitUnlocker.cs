@@ -7,11 +7,9 @@ using System.Threading.Tasks;
 using GalsaNix.TalvatroUnitProtocol.ProtocolExceptions;
 using GalsaNix.TalvatroUnitProtocol.Services.CommunicationService;
 using GalsaNix.TalvatroUnitProtocol.Services.BlackList;
-using GalsaNix.Services.Cloud;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Models;
 using GalsaNix.Services.Server;
-using GalsaNix.Services.Sound;
 using GalsaNix.Utils;
 
 namespace GalsaNix.TalvatroUnitProtocol.Services.CommandExecution

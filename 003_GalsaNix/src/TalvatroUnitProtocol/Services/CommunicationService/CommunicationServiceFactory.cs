@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using GalsaNix.TalvatroUnitProtocol.Akep.Services;
-using GalsaNix.Services.Cloud;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.Models;

@@ -1,0 +1,22 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using GalsaNix.TalvatroUnitProtocol.Services;
+
+namespace GalsaNix.TalvatroUnitProtocol
+{
+    /// <summary>
+    /// Bluetooth link to one connected unit. ReadDataAsync sends a chunk of data to the unit;
+    /// GetLengthAsync and GetDataAsync take what the unit sent.
+    /// </summary>
+    public interface ITalvatroUnit : IDisposable
+    {
+        BluetoothProtocolType BluetoothProtocolType { get; }
+
+        Task<byte[]> GetLengthAsync(CancellationToken cancellationToken);
+
+        Task<byte[]> GetDataAsync(CancellationToken cancellationToken);
+
+        Task<bool> ReadDataAsync(byte[] data, CancellationToken cancellationToken);
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalsaNix.TalvatroUnitProtocol.Services.BlackList
+{
+    /// <summary>
+    /// The blacklist of units after locking.
+    /// </summary>
+    internal interface ILockCommandBlackListService : IBlackListService
+    {
+    }
+}

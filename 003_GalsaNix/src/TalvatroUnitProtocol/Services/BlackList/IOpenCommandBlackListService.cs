@@ -1,0 +1,9 @@
+namespace GalsaNix.TalvatroUnitProtocol.Services.BlackList
+{
+    /// <summary>
+    /// The blacklist of units after opening.
+    /// </summary>
+    internal interface IOpenCommandBlackListService : IBlackListService
+    {
+    }
+}
