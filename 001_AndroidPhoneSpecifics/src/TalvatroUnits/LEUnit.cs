@@ -59,7 +59,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             BluetoothGattCallback = new TalvatroBluetoothGattCallback(LogService, _talvatroServerLogService);
         }
 
-        public BluetoothProtocolType BluetoothProtocolType => BluetoothProtocolType.BluetoothLE;
+        public BluetoothProtocolType BluetoothProtocolType => BluetoothProtocolType.LE;
 
         protected abstract void InitCharacteristics(BluetoothGattService gattDeviceService);
 

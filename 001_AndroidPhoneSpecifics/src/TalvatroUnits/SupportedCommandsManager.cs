@@ -16,20 +16,21 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
         /// </summary>
         private static readonly short[] SupportedTypes =
         {
-            (short)TalvatroServerCommandType.ErrorCodeRequest,
-            (short)TalvatroServerCommandType.SoftwareVersionRequest,
-            (short)TalvatroServerCommandType.BeepConfirmation,
-            (short)TalvatroServerCommandType.UnitSerialNumberRequest,
-            (short)TalvatroServerCommandType.UnlockArguments,
-            (short)TalvatroServerCommandType.TamperStartAfterUnlock,
-            (short)TalvatroServerCommandType.TamperStart,
-            (short)TalvatroServerCommandType.SendLandscapeProperties,
-            (short)TalvatroServerCommandType.SendLandscapeElement,
-            (short)TalvatroServerCommandType.StartCommand,
-            (short)TalvatroServerCommandType.TalvatroAppUserNameGet,
-            (short)TalvatroServerCommandType.TalvatroAppUserPasswordGet,
-            (short)TalvatroServerCommandType.ProgrammingMode,
-            (short)TalvatroServerCommandType.EmPincodeRequest,
+            (short)TalvatroServerCommandType.OpenDoor,
+            (short)TalvatroServerCommandType.LockDoor,
+            (short)TalvatroServerCommandType.GetSoftwareVersion,
+            (short)TalvatroServerCommandType.GetHardwareVersion,
+            (short)TalvatroServerCommandType.GetTxSignalStrength,
+            (short)TalvatroServerCommandType.GetBatteryVoltage,
+            (short)TalvatroServerCommandType.GetHardwareType,
+            (short)TalvatroServerCommandType.GetConnectionCounter,
+            (short)TalvatroServerCommandType.GetTimeouts,
+            (short)TalvatroServerCommandType.GetTxSignalStrengthBle,
+            (short)TalvatroServerCommandType.SetTxSignalStrength,
+            (short)TalvatroServerCommandType.SetLedOnOffStatus,
+            (short)TalvatroServerCommandType.TimeoutsEnc,
+            (short)TalvatroServerCommandType.SetTxSignalStrengthBle,
+            (short)TalvatroServerCommandType.SetHardwareType,
         };
         /// <summary>
         /// Linear scan over a small fixed array; duplicates in the list would be harmless.

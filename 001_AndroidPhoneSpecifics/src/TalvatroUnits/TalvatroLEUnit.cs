@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Android.Bluetooth;
 using AndroidPhoneSpecifics.TalvatroUnits;
 using GalsaNix.TalvatroUnitProtocol;
-using GalsaNix.TalvatroUnitProtocol.APDU;
 using GalsaNix.TalvatroUnitProtocol.ProtocolExceptions;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;

@@ -10,7 +10,6 @@ using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.ServerLogs;
 using GalsaNix.Services.UiThread;
-using DK.Talvatro.Lib.Bluetooth.BLE;
 
 namespace AndroidPhoneSpecifics.TalvatroUnits
 {
@@ -115,7 +114,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
                         await classicUnit.InitAsync(bluetoothDevice, cancellationToken).ConfigureAwait(false);
                         unit = classicUnit;
                         break;
-                    case BluetoothProtocolType.BluetoothSmart:
+                    case BluetoothProtocolType.LE:
                         var bleUnit = new TalvatroLEUnit(_contextProvider, _logService, _uiThreadProvider, _talvatroServerLogService);
                         // Only the LE unit takes the key at init; the classic unit is built
                         // without it.

@@ -53,9 +53,9 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
         {
             switch (key.Mode)
             {
-                case BtMode.Both:
+                case BtMode.DUAL:
                     return BluetoothProtocolType.LE;
-                case BtMode.Classic:
+                case BtMode.CLASSIC:
                 case BtMode.LE:
                     return BluetoothProtocolType.Classic;
                 default:

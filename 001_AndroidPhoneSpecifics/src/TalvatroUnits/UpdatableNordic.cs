@@ -49,7 +49,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             BluetoothDevice = bluetoothDevice;
             // Up to 3 connection attempts with a 60000 ms timeout; a null gatt afterwards means
             // every attempt failed.
-            await ConnectAsync(maxRetries: 3, timeout: 60000, cancellationToken: cancellationToken);
+            await ConnectAsync(connectionRetryCount: 3, connectionRetryTimeout: 60000, cancellationToken: cancellationToken);
             if (BluetoothGatt == null)
             {
                 throw new BluetoothCommunicationException("BluetoothGatt == null");

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Bluetooth;
+using AndroidPhoneSpecifics;
+using AndroidPhoneSpecifics.PhoneMisc;
+using GalsaNix.Services;
+using GalsaNix.Services.Context;
+using GalsaNix.Services.Models;
+using GalsaNix.Services.Storage;
+using GalsaNix.TalvatroUnitProtocol.Services;
+using GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService;
+using InstallApp.Tests.GalsaNix;
+using Ninject;
+using Xunit;
+
+namespace InstallApp.Tests.Android
+{
+    /// <summary>001's services as the app's Ninject module joins them, on the Android stand-in with no unit in range.</summary>
+    public class AndroidPhoneSpecificsTests
+    {
+        readonly StandardKernel kernel;
+
+        public AndroidPhoneSpecificsTests()
+        {
+            global::Android.Content.Context.HostDataFolder = Path.Combine(Path.GetTempPath(), "installapp-tests-" + Guid.NewGuid().ToString("N"));
+            ContextProvider.CurrentActivity = new Activity();
+            kernel = new StandardKernel(new DalleNoServicesNinjectModule());
+            kernel.Bind<IAppContext>().ToConstant(Fake<IAppContext>.Of());
+        }
+
+        [Fact]
+        public void SettingsManager_ReadsBackWhatItStores_AndForgetsRemoved()
+        {
+            var settings = kernel.Get<ISettingsManager>();
+            settings.SaveSetting("int", 42);
+            settings.SaveSetting("long", 1L << 40);
+            settings.SaveSetting("string", "abc");
+            settings.SaveSetting("bool", true);
+            settings.RemoveSetting("string");
+
+            Assert.Equal(42, settings.ReadSetting<int>("int"));
+            Assert.Equal(1L << 40, settings.ReadSetting<long>("long"));
+            Assert.True(settings.ReadSetting<bool>("bool"));
+            Assert.Null(settings.ReadSetting<string>("string"));
+            Assert.False(settings.ReadSetting<bool>("never-set"));
+        }
+
+        [Fact]
+        public void SupportedCommands_KeepOpenLockAndUnitCommands_DropOthers()
+        {
+            var manager = kernel.Get<ISupportedCommandsManager>();
+            Assert.True(manager.IsCommandSupported(TalvatroServerCommandType.OpenDoor));
+            Assert.True(manager.IsCommandSupported(TalvatroServerCommandType.LockDoor));
+            Assert.True(manager.IsCommandSupported(TalvatroServerCommandType.GetSoftwareVersion));
+            Assert.False(manager.IsCommandSupported(TalvatroServerCommandType.Unknown));
+            Assert.False(manager.IsCommandSupported(TalvatroServerCommandType.GeneralMessage));
+        }
+
+        [Theory]
+        [InlineData(BluetoothProtocolType.LE)]
+        [InlineData(BluetoothProtocolType.Classic)]
+        public async Task Discovery_TurnsBluetoothOn_AndFindsNoneWithinItsTime(BluetoothProtocolType type)
+        {
+            BluetoothAdapter.DefaultAdapter.Disable();
+            var discovery = kernel.Get<ITalvatroUnitDiscoveryService>();
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+
+            var units = await discovery.GetNearbyTalvatroUnitsAddressesAsync(1000, type, CancellationToken.None).WaitAsync(TimeSpan.FromSeconds(10));
+
+            Assert.Empty(units);
+            Assert.True(watch.ElapsedMilliseconds < 5000);
+            Assert.True(kernel.Get<IBluetoothManager>().IsBluetoothOn);
+        }
+    }
+}
