@@ -10,7 +10,7 @@ using Android.Runtime;
 
 namespace Android.Content
 {
-    public abstract class Context : Java.Lang.Object
+    public abstract partial class Context : Java.Lang.Object
     {
         /// <summary>Where the host keeps the app's data (shared_prefs/...): INSTALLAPP_ANDROID_DATA, else a folder in the user's local data.</summary>
         public static string HostDataFolder { get; set; } = Environment.GetEnvironmentVariable("INSTALLAPP_ANDROID_DATA")
@@ -66,7 +66,7 @@ namespace Android.Content
         public abstract void OnReceive(Context context, Intent intent);
     }
 
-    public class Intent : Java.Lang.Object
+    public partial class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionDial = "android.intent.action.DIAL";
@@ -234,7 +234,7 @@ namespace Android.Preferences
 
 namespace Android.App
 {
-    public class Activity : Android.Content.Context
+    public partial class Activity : Android.Content.Context
     {
         public Android.Views.Window Window { get; }
 
@@ -314,7 +314,7 @@ namespace Android.Views
         Center = 17,
     }
 
-    public class View : Java.Lang.Object
+    public partial class View : Java.Lang.Object
     {
         public View(Android.Content.Context context)
         {
@@ -326,7 +326,7 @@ namespace Android.Views
         public View RootView => this;
     }
 
-    public class Window : Java.Lang.Object
+    public partial class Window : Java.Lang.Object
     {
         internal Window(Android.Content.Context context)
         {
@@ -339,13 +339,14 @@ namespace Android.Views
 
 namespace Android.Widget
 {
-    public class PopupWindow : Java.Lang.Object
+    public partial class PopupWindow : Java.Lang.Object
     {
         public bool IsShowing { get; private set; }
 
         public void ShowAtLocation(Android.Views.View parent, Android.Views.GravityFlags gravity, int x, int y)
         {
             IsShowing = true;
+            Android.App.AndroidHost.Shown(this);
         }
     }
 }
