@@ -214,7 +214,7 @@ namespace InstallApp.Droid
 			public const int keep_settings = 2131165201;
 			public const int keybox = 2131165202;
 			public const int le = 2131165203;
-			public const int lock = 2131165204;
+			public const int @lock = 2131165204;
 			public const int login = 2131165205;
 			public const int login_name = 2131165206;
 			public const int motorlock = 2131165207;
