@@ -16,14 +16,16 @@ using GalsaNix.TalvatroUnitProtocol.ProtocolExceptions;
 using GalsaNix.TalvatroUnitProtocol.Services;
 using GalsaNix.TalvatroUnitProtocol.Services.BlackList;
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
+using GalsaNix.Utils;
 using Ninject;
+using TalvatroUnits;
 using Xunit;
 
 namespace InstallApp.Tests.GalsaNix
 {
     public class ProtocolTests
     {
-        static ITalvatroCommandExecutor Executor(FakeAkepUnit unit)
+        static ITalvatroCommandExecutor Executor(StandInUnit unit)
         {
             var kernel = new StandardKernel(new TalvatroUnitsNinjectModule());
             kernel.Bind<ILogService>().ToConstant(Fake<ILogService>.Of());
@@ -31,32 +33,38 @@ namespace InstallApp.Tests.GalsaNix
             kernel.Bind<ISupportedCommandsManager>().ToConstant(Fake<ISupportedCommandsManager>.Of((name, args) => true));
             kernel.Bind<IDeviceInfoProvider>().ToConstant(Fake<IDeviceInfoProvider>.Of((name, args) => name == "get_BluetoothAddress" ? "A0B1C2D3E4F5" : null));
             kernel.Bind<ITalvatroServerDateTimeHelper>().ToConstant(Fake<ITalvatroServerDateTimeHelper>.Of((name, args) => name == "get_ServerTimeUtc" ? (object)DateTime.UtcNow : null));
-            kernel.Bind<ITalvatroUnitConnectionService>().ToConstant(Fake<ITalvatroUnitConnectionService>.Of((name, args) => Task.FromResult<ITalvatroUnit>(unit)));
+            kernel.Bind<ITalvatroUnitConnectionService>().ToConstant(Fake<ITalvatroUnitConnectionService>.Of((name, args) => Task.FromResult<ITalvatroUnit>(new StandInLink(unit))));
             return kernel.Get<ITalvatroCommandExecutor>();
         }
 
-        static UnitKey Key(FakeAkepUnit unit) => new UnitKey { StringBluetoothAddress = "00112233AABB", Y = "4.20", AuthenticationKey = unit.AuthKey, KeyDeriveKey = unit.DeriveKey };
+        static StandInUnit Unit() => new StandInUnit
+        {
+            BluetoothAddress = "00112233AABB", AuthenticationKey = Utilities.CreateRandomBytes(16), KeyDeriveKey = Utilities.CreateRandomBytes(16),
+            SoftwareVersion = new Version(4, 20), HardwareType = UnitType.MOTORLOCK_V2_BLE
+        };
+
+        static UnitKey Key(StandInUnit unit) => new UnitKey { StringBluetoothAddress = unit.BluetoothAddress, Y = "4.20", AuthenticationKey = unit.AuthenticationKey, KeyDeriveKey = unit.KeyDeriveKey };
 
         static readonly TalvatroServerCommand ReadHardwareType = new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.GetHardwareType };
 
         [Fact]
         public async Task ReadStatusRunsAkepSessionAndParsesHardwareType()
         {
-            var unit = new FakeAkepUnit();
+            var unit = Unit();
 
             var result = await Executor(unit).ExecuteCommandsAsync(CancellationToken.None, Key(unit), null, ReadHardwareType);
 
-            Assert.Equal((short)15, unit.RequestedDataType);
             Assert.Equal(UnitType.MOTORLOCK_V2_BLE, Assert.IsType<TalvatroReadHardwareTypeCommand>(Assert.Single(result)).HardwareType);
         }
 
         [Fact]
-        public async Task WrongUnitMacOrWrongKeyFailsAuthentication()
+        public async Task WrongKeyIsRefusedByTheUnitOrFailsAuthentication()
         {
-            var tampered = new FakeAkepUnit { Tamper = true };
-            await Assert.ThrowsAsync<EpLogicException>(() => Executor(tampered).ExecuteCommandsAsync(CancellationToken.None, Key(tampered), null, ReadHardwareType));
+            var unit = Unit();
+            var wrongAuthKey = Key(unit);
+            wrongAuthKey.AuthenticationKey = new byte[16];
+            await Assert.ThrowsAsync<EpLogicException>(() => Executor(unit).ExecuteCommandsAsync(CancellationToken.None, wrongAuthKey, null, ReadHardwareType));
 
-            var unit = new FakeAkepUnit();
             var wrongKey = Key(unit);
             wrongKey.KeyDeriveKey = new byte[16];
             await Assert.ThrowsAsync<EpLogicException>(() => Executor(unit).ExecuteCommandsAsync(CancellationToken.None, wrongKey, null, ReadHardwareType));

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using GalsaNix.Services.Context;
+using GalsaNix.Services.DeviceInfo;
+using GalsaNix.Services.Keys;
+using GalsaNix.Services.Logs;
+using GalsaNix.Services.Models;
+using GalsaNix.Services.Server;
+using GalsaNix.Services.ServerLogs;
+using GalsaNix.TalvatroUnitProtocol;
+using GalsaNix.TalvatroUnitProtocol.Akep.CommandData;
+using GalsaNix.TalvatroUnitProtocol.ProtocolExceptions;
+using GalsaNix.TalvatroUnitProtocol.Services;
+using GalsaNix.TalvatroUnitProtocol.Services.BlackList;
+using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
+using GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService;
+using InstallApp.Tests.GalsaNix;
+using Ninject;
+using TalvatroUnits;
+using Xunit;
+
+namespace InstallApp.Tests.Units
+{
+    /// <summary>
+    /// The unit jobs from their entries (UnitUnlocker, TalvatroCommandExecutor) against stand-in units.
+    /// </summary>
+    public class UnitJobsTests
+    {
+        const string Sample = @"{ ""units"": [
+            { ""id"": 1, ""bluetoothAddress"": ""D0A1B2C3D4E5"", ""authenticationKey"": ""62rRVLswisAiC+6AeaoSEw=="", ""keyDeriveKey"": ""QW5jxHgkAhtgLKuXH6kW3A=="",
+              ""pincode"": ""1234"", ""softwareVersion"": ""4.70"", ""hardwareVersion"": ""5.3"", ""unitType"": ""MOTORLOCK_V2_BLE"", ""btMode"": 0, ""txPower"": 0, ""batteryVoltage"": 3100 },
+            { ""id"": 2, ""bluetoothAddress"": ""D0A1B2C3D4E7"", ""authenticationKey"": ""MO2LOx3jWET4PeXRH+/zng=="", ""keyDeriveKey"": ""qsf6yp6T2Zy/hPp0bhi+MA=="",
+              ""pincode"": ""5555"", ""softwareVersion"": ""3.90"", ""hardwareVersion"": ""3.0"", ""unitType"": ""PUBLIC"", ""btMode"": 1, ""txPower"": 0, ""batteryVoltage"": 3300 } ] }";
+
+        readonly StandInUnit[] units = UnitsFile.Parse(Sample);
+        readonly List<UnitKey> keys = new List<UnitKey>();
+        readonly List<string> accessLog = new List<string>();
+        readonly StandardKernel kernel = new StandardKernel(new TalvatroUnitsNinjectModule());
+
+        public UnitJobsTests()
+        {
+            kernel.Bind<ILogService>().ToConstant(Fake<ILogService>.Of());
+            kernel.Bind<ITalvatroServerLogService>().ToConstant(Fake<ITalvatroServerLogService>.Of((name, args) =>
+            {
+                accessLog.Add(name + " " + string.Join(" ", args));
+                return null;
+            }));
+            kernel.Bind<ISupportedCommandsManager>().ToConstant(Fake<ISupportedCommandsManager>.Of((name, args) => true));
+            kernel.Bind<IDeviceInfoProvider>().ToConstant(Fake<IDeviceInfoProvider>.Of((name, args) => name == "get_BluetoothAddress" ? "A0B1C2D3E4F5" : null));
+            kernel.Bind<ITalvatroServerDateTimeHelper>().ToConstant(Fake<ITalvatroServerDateTimeHelper>.Of((name, args) => name == "get_ServerTimeUtc" ? (object)DateTime.UtcNow : null));
+            kernel.Bind<IKeysService>().ToConstant(Fake<IKeysService>.Of((name, args) => name == "get_CurrentlyValidKeys" ? keys : null));
+            kernel.Bind<ITalvatroUnitDiscoveryService>().ToConstant(Fake<ITalvatroUnitDiscoveryService>.Of());
+            kernel.Bind<IAppContext>().ToConstant(Fake<IAppContext>.Of((name, args) => name == "get_MobileConfig" ? new MobileConfig() : null));
+            kernel.Bind<global::GalsaNix.Services.Login.ILoginService>().ToConstant(Fake<global::GalsaNix.Services.Login.ILoginService>.Of());
+            kernel.Bind<ITalvatroUnitConnectionService>().ToConstant(Fake<ITalvatroUnitConnectionService>.Of((name, args) =>
+                Task.FromResult<ITalvatroUnit>(new StandInLink(units.First(u => u.BluetoothAddress == ((ulong)args[0]).ToString("X12"))))));
+        }
+
+        UnitKey Key(StandInUnit unit, string pincode, params TalvatroServerCommandType[] types)
+        {
+            var key = new UnitKey
+            {
+                StringBluetoothAddress = unit.BluetoothAddress, Y = unit.SoftwareVersion.ToString(), AuthenticationKey = unit.AuthenticationKey, KeyDeriveKey = unit.KeyDeriveKey,
+                Commands = types.Select(type => new TalvatroServerCommand { Type = (int)type, Pincode = pincode, EncryptValidPeriod = "AAECAw==", OpenTime = 5 }).ToArray()
+            };
+            keys.Add(key);
+            return key;
+        }
+
+        [Fact]
+        public async Task OpenDoorThenLockDoorChangeTheUnitAndWriteAccessLogs()
+        {
+            var unit = units[0];
+            Key(unit, "1234", TalvatroServerCommandType.OpenDoor, TalvatroServerCommandType.LockDoor);
+            var unlocker = kernel.Get<IUnitUnlocker>();
+
+            await unlocker.OpenDoorAsync(unit.BluetoothAddress, CancellationToken.None);
+            Assert.True(unit.IsOpen);
+
+            await unlocker.LockDoorAsync(unit.BluetoothAddress, CancellationToken.None);
+            Assert.True(unit.IsLocked);
+            Assert.Equal(new[] { "AddLog 24 Door found D0A1B2C3D4E5", "AddLog 1 opened D0A1B2C3D4E5", "AddLog 24 Door found D0A1B2C3D4E5", "AddLog 2 locked D0A1B2C3D4E5" }, accessLog);
+        }
+
+        [Fact]
+        public async Task OldFirmwareUnitOpensOverDecep()
+        {
+            var unit = units[1];
+            Key(unit, "5555", TalvatroServerCommandType.OpenDoor);
+
+            await kernel.Get<IUnitUnlocker>().OpenDoorAsync(unit.BluetoothAddress, CancellationToken.None);
+
+            Assert.True(unit.IsOpen);
+        }
+
+        [Fact]
+        public async Task ReadStatusGivesHardwareTypeSoftwareVersionAndBattery()
+        {
+            var unit = units[0];
+            var key = Key(unit, "1234", TalvatroServerCommandType.GetHardwareType, TalvatroServerCommandType.GetSoftwareVersion, TalvatroServerCommandType.GetBatteryVoltage);
+
+            var result = await kernel.Get<ITalvatroCommandExecutor>().ExecuteCommandsAsync(CancellationToken.None, key, null, key.Commands);
+
+            Assert.Equal(UnitType.MOTORLOCK_V2_BLE, Assert.IsType<TalvatroReadHardwareTypeCommand>(result[0]).HardwareType);
+            Assert.Equal("4.70", result[1].ToUserFriendlyString());
+            Assert.Equal(3100, Assert.IsType<TalvatroReadValueCommand>(result[2]).Value);
+        }
+
+        [Fact]
+        public async Task WrittenSettingIsReadBack()
+        {
+            var unit = units[0];
+            var key = Key(unit, "1234", TalvatroServerCommandType.SetTxSignalStrengthBle, TalvatroServerCommandType.GetTxSignalStrengthBle);
+            key.Commands[0].Value = "3";
+            var executor = kernel.Get<ITalvatroCommandExecutor>();
+
+            await executor.ExecuteCommandsAsync(CancellationToken.None, key, null, key.Commands[0]);
+            var result = await executor.ExecuteCommandsAsync(CancellationToken.None, key, null, key.Commands[1]);
+
+            Assert.Equal(3, Assert.IsType<TalvatroReadValueCommand>(Assert.Single(result)).Value);
+        }
+
+        [Fact]
+        public async Task UnitRefusesWrongPincodeAndTheFailureIsLoggedAndCounted()
+        {
+            var unit = units[0];
+            var key = Key(unit, "9999", TalvatroServerCommandType.OpenDoor);
+            key.DoorOpenRepetitionDelay = 60000;
+            var unlocker = kernel.Get<IUnitUnlocker>();
+
+            for (var i = 0; i < 4; i++)
+                await Assert.ThrowsAsync<EpLogicException>(() => unlocker.OpenDoorAsync(unit.BluetoothAddress, CancellationToken.None));
+
+            Assert.False(unit.IsOpen);
+            Assert.Contains("AddFailLog 1 D0A1B2C3D4E5", accessLog);
+            Assert.Equal(0xD0A1B2C3D4E5UL, Assert.Single(kernel.Get<IOpenCommandBlackListService>().Items).BluetoothAddress);
+        }
+    }
+}
