@@ -19,6 +19,7 @@ using Xunit;
 namespace InstallApp.Tests.Android
 {
     /// <summary>001's services as the app's Ninject module joins them, on the Android stand-in with no unit in range.</summary>
+    [Collection("BluetoothAir")]
     public class AndroidPhoneSpecificsTests
     {
         readonly StandardKernel kernel;
