@@ -34,7 +34,7 @@ namespace TalvatroServer
             _app.MapMethods("/api" + path, new[] { method }, async (HttpContext c) =>
             {
                 var req = new Req { C = c };
-                if (withToken) { req.S = _s.Check(req.Q("token")); }
+                if (withToken) { req.S = _s.Check(req.Q("token"), path == "/logout"); }
                 if (withToken && req.S.RefreshKeys && path != "/units/keys")
                 {
                     // The keys of this user changed: say so once; the app reloads them and repeats the call.
@@ -80,7 +80,7 @@ namespace TalvatroServer
             answer["token"] = session.Token;
             answer["message"] = null;
             answer["latestVersion"] = _s.Data["latestVersion"];
-            answer["updateURL"] = _s.Data["updateURL"];
+            answer["updateUrl"] = _s.Data["updateURL"];
             return answer;
         }
 

@@ -91,7 +91,8 @@ namespace TalvatroServer
             return session;
         }
 
-        public Session Check(string token)
+        // A session replaced on another phone may still log out.
+        public Session Check(string token, bool loggingOut)
         {
             if (string.IsNullOrEmpty(token) || !Sessions.TryGetValue(token, out var session)
                 || session.LastUsed + (long)Data["sessionLifetime"] * 60000 < Now)
@@ -99,9 +100,8 @@ namespace TalvatroServer
                 if (token != null) { Sessions.Remove(token); }
                 throw new ApiException(401, "session-expired", "The session has expired");
             }
-            if (session.Replaced)
+            if (session.Replaced && !loggingOut)
             {
-                Sessions.Remove(token);
                 throw new ApiException(401, "logout-now", "The user has signed in on another phone");
             }
             session.LastUsed = Now;

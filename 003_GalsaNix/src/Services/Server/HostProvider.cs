@@ -20,6 +20,9 @@ namespace GalsaNix.Services.Server
             {EnvironmentType.SYNENO_TEST, "https://test.customer-four.example" }
         };
 
+        // TALVATRO_SERVER_URL (e.g. http://127.0.0.1:5055), when set, names the server to use instead of the table.
+        private readonly Uri _serverUrl = Environment.GetEnvironmentVariable("TALVATRO_SERVER_URL") is string url ? new Uri(url) : null;
+
         public HostProvider()
         {
             EnvironmentType = EnvironmentType.DEV;
@@ -31,7 +34,7 @@ namespace GalsaNix.Services.Server
         /// Every host is reached over HTTPS on this port; TalvatroServer appends it to the host
         /// URL.
         /// </summary>
-        public int Port { get { return 443; } }
+        public int Port { get { return _serverUrl != null ? _serverUrl.Port : 443; } }
 
         public EnvironmentType EnvironmentType { get; set; }
 
@@ -39,6 +42,7 @@ namespace GalsaNix.Services.Server
         {
             get
             {
+                if (_serverUrl != null) { return _serverUrl.Scheme + "://" + _serverUrl.Host; }
                 try
                 {
                     return _hosts[EnvironmentType];
