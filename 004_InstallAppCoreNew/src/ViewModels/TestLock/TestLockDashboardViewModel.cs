@@ -201,6 +201,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
                 )
 		    {
 		        ((OnlineByQrDashboardCommand) command).QR = QRCode;
+		        ((OnlineByQrDashboardCommand) command).BluetoothAddress = BluetoothAddress;
 		    }            
 		    
 		    // adding all needed
