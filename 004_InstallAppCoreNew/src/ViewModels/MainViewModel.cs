@@ -7,7 +7,6 @@ using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.ToolBundles;
 using InstallApp.CoreNew.ViewModels.Dashboard;
 using InstallApp.CoreNew.ViewModels.Login;
-using InstallApp.CoreNew.ViewModels.List;
 using GalsaNix.Services.DoorProperties;
 using System.Threading;
 

@@ -19,7 +19,11 @@ namespace GalsaNix.Services.Keys
         /// <summary>
         /// Advertise with both modes
         /// </summary>
-        DUAL = 2
+        DUAL = 2,
+        /// <summary>
+        /// Advertise with classic bluetooth, deadbolt unit
+        /// </summary>
+        DeadboltClassic = 3
     }
 
     /// <summary>

@@ -20,6 +20,10 @@ namespace GalsaNix.Services.Models
         /// <summary>
         /// The installjob manufacturer
         /// </summary>
-        INSTALLJOB_MANUFACTURER
+        INSTALLJOB_MANUFACTURER,
+        /// <summary>
+        /// The contractor
+        /// </summary>
+        Contractor
     }
 }

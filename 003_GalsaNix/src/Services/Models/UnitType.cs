@@ -64,6 +64,18 @@ namespace GalsaNix.Services.Models
         /// <summary>
         /// The keybox motorized v2
         /// </summary>
-        KEYBOX_MOTORIZED_V2 = 17
+        KEYBOX_MOTORIZED_V2 = 17,
+        /// <summary>
+        /// The WiFi online unit
+        /// </summary>
+        WiFiOnline = 18,
+        /// <summary>
+        /// The WiFi online unit with a motor
+        /// </summary>
+        WiFiOnlineWithMotor = 19,
+        /// <summary>
+        /// The RF biometric reader
+        /// </summary>
+        RFBiometricReader = 20
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using GalsaNix.Services.AutoOrdering;
 using GalsaNix.Services.Server;
 using GalsaNix.Services.Session;
 using InstallApp.CoreNew.ViewModels;
@@ -53,7 +52,7 @@ namespace InstallApp.CoreNew.Services.CommentsAndQuestions
                             $"/locksmith/installjobaddress/{addressId}/image", thumb, cancellationToken,
                             new TalvatroServerRequestConfig
                             {
-                                RequestContentType = TalvatroServerRequestConfig.ContentType.json
+                                RequestContentType = TalvatroServerRequestConfig.ContentType.Json
                             });
 
                 images.Add(thumbnail);
@@ -73,7 +72,7 @@ namespace InstallApp.CoreNew.Services.CommentsAndQuestions
                 $"/locksmith/installjobaddress/{addressId}/image/{imageId}", image, cancellationToken,
                 new TalvatroServerRequestConfig
                 {
-                    RequestContentType = TalvatroServerRequestConfig.ContentType.json
+                    RequestContentType = TalvatroServerRequestConfig.ContentType.Json
                 });
         }
 

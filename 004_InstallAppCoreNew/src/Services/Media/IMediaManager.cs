@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Android.Graphics;
 
 namespace InstallApp.CoreNew.Services.Media
 {

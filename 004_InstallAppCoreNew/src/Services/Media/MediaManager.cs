@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using InstallApp.CoreNew.Services.Media;
-using MvvmCross.Platform.WeakSubscription;
 using PCLStorage;
 using Plugin.Media;
 using Plugin.Media.Abstractions;

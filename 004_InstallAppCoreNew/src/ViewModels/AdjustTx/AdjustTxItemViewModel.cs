@@ -42,7 +42,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
         /// LE row. The current transmit value, when known, is taken from the discovery data.
         /// </summary>
         public AdjustTxItemViewModel(IUnitsManager unitsManager, IAppContext appContext, ulong longBluetoothAddress, bool isTracked, int? jobAddressId, int? leTxValue)
-            : this(unitsManager, appContext, longBluetoothAddress, jobAddressId, BluetoothProtocolType.LorriNexLe, isTracked, leTxValue, null, null)
+            : this(unitsManager, appContext, longBluetoothAddress, jobAddressId, BluetoothProtocolType.LE, isTracked, leTxValue, null, null)
         {
         }
 
@@ -51,7 +51,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
         /// them, so both are null until then.
         /// </summary>
         public AdjustTxItemViewModel(IUnitsManager unitsManager, IAppContext appContext, ulong longBluetoothAddress, bool isTracked, int? jobAddressId, int? maxClassicTxValue, int? defaultClassicTxValue)
-            : this(unitsManager, appContext, longBluetoothAddress, jobAddressId, BluetoothProtocolType.LorriNexClassic, isTracked, null, maxClassicTxValue, defaultClassicTxValue)
+            : this(unitsManager, appContext, longBluetoothAddress, jobAddressId, BluetoothProtocolType.Classic, isTracked, null, maxClassicTxValue, defaultClassicTxValue)
         {
         }
 
@@ -65,7 +65,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
             IsTracked = isTracked;
             // Assigning any transmit value also sets HasDetectedTxStrength, so a null argument
             // must leave the setter uncalled.
-            if (ProtocolType == BluetoothProtocolType.LorriNexLe)
+            if (ProtocolType == BluetoothProtocolType.LE)
             {
                 if (leTxValue != null)
                 {
@@ -165,8 +165,8 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
         /// reported its current setting. This also keeps the percentages from dividing by a zero
         /// count.
         /// </summary>
-        public bool ShowLeValue => ProtocolType == BluetoothProtocolType.LorriNexLe && HasDetectedTxStrength && IsAdjustable && AcceptableTxValues.Any();
-        public bool ShowClassicValue => ProtocolType == BluetoothProtocolType.LorriNexClassic && HasDetectedTxStrength && IsAdjustable && AcceptableTxValues.Any();
+        public bool ShowLeValue => ProtocolType == BluetoothProtocolType.LE && HasDetectedTxStrength && IsAdjustable && AcceptableTxValues.Any();
+        public bool ShowClassicValue => ProtocolType == BluetoothProtocolType.Classic && HasDetectedTxStrength && IsAdjustable && AcceptableTxValues.Any();
 
         public int LeTxValue
         {
@@ -253,7 +253,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
                 Unit = await _unitsManager.CheckUnitToBeTXAdjustedAsync(_getUnitCancellationTokenSource.Token, BluetoothAddress, JobAddressId);
                 // A unit with no Id is treated as unsupported. An LE unit also needs its LE
                 // adjustable flag set, while a classic unit needs only the Id.
-                var isUnitSupported = Unit.Id != null && (ProtocolType != BluetoothProtocolType.LorriNexLe || Unit.IsLETxStrengthAdjustable);
+                var isUnitSupported = Unit.Id != null && (ProtocolType != BluetoothProtocolType.LE || Unit.IsLETxStrengthAdjustable);
                 var isUnitHaveType = Unit.UnitType != null;
 
                 if (!isUnitSupported)
@@ -275,7 +275,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
                 {
                     if (isUnitSupported && isUnitHaveType)
                     {
-                        AcceptableTxValues = ProtocolType == BluetoothProtocolType.LorriNexLe ? Unit.TxSignalStrengthConfig.LeValues.ToList() : Unit.TxSignalStrengthConfig.ClassicValues.ToList();
+                        AcceptableTxValues = ProtocolType == BluetoothProtocolType.LE ? Unit.TxSignalStrengthConfig.LeValues.ToList() : Unit.TxSignalStrengthConfig.ClassicValues.ToList();
                     }
                 }
                 catch (Exception)
@@ -322,7 +322,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
         /// </summary>
         public void ConsiderNewSignalStrength(int? rssi)
         {
-            if (ProtocolType == BluetoothProtocolType.LorriNexLe)
+            if (ProtocolType == BluetoothProtocolType.LE)
             {
                 MomentumSignalStrength = rssi;
 
@@ -373,7 +373,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
         /// </summary>
         private async void CheckSignalStrengthDataAge()
         {
-            if (ProtocolType == BluetoothProtocolType.LorriNexClassic)
+            if (ProtocolType == BluetoothProtocolType.Classic)
             {
                 return;
             }

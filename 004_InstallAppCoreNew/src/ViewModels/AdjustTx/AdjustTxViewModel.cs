@@ -72,7 +72,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
                     return base.RecommendedTabIndex;
                 }
 
-                return _trackedUnitProtocolType.Value == BluetoothProtocolType.LorriNexClassic ? 0 : 1;
+                return _trackedUnitProtocolType.Value == BluetoothProtocolType.Classic ? 0 : 1;
             }
         }
 
@@ -171,7 +171,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
                 // already in the list.
                 if (Units.All(unitViewModel => unitViewModel.LongBluetoothAddress != unit.BluetoothAddress))
                 {
-                    var viewModel = ProtocolType == BluetoothProtocolType.LorriNexLe
+                    var viewModel = ProtocolType == BluetoothProtocolType.LE
                         ? new AdjustTxItemViewModel(_unitsManager, _appContext, unit.BluetoothAddress, _trackedBluetoothAddress != null && unit.BluetoothAddress == _trackedBluetoothAddress.Value, _jobAddressId, unit.TxValue)
                         : (_classicTxValuesCache.ContainsKey(unit.BluetoothAddress)
                             ? new AdjustTxItemViewModel(_unitsManager, _appContext, unit.BluetoothAddress, _trackedBluetoothAddress != null && unit.BluetoothAddress == _trackedBluetoothAddress.Value, _jobAddressId, _classicTxValuesCache[unit.BluetoothAddress].Item1, _classicTxValuesCache[unit.BluetoothAddress].Item2)
@@ -194,7 +194,7 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
             StopScan();
             await DialogManager.ShowAdjustTxDialogAsync(new AdjustTxDialogViewModel(LogService, DialogManager, _unitsManager, _talvatroCommandExecutor, item));
             // Saves the values the dialog read, so a rebuilt classic row can start with them.
-            if (ProtocolType == BluetoothProtocolType.LorriNexClassic && item.HasDetectedTxStrength)
+            if (ProtocolType == BluetoothProtocolType.Classic && item.HasDetectedTxStrength)
             {
                 _classicTxValuesCache[item.LongBluetoothAddress] = Tuple.Create(item.ClassicMaxTxValue, item.ClassicDefaultTxValue);
             }
@@ -225,14 +225,14 @@ namespace InstallApp.CoreNew.ViewModels.AdjustTx
             switch (parameters.Item3)
             {
                 case BtMode.LE:
-                    _trackedUnitProtocolType = BluetoothProtocolType.LorriNexLe;
+                    _trackedUnitProtocolType = BluetoothProtocolType.LE;
                     break;
 
-                case BtMode.Classic:
+                case BtMode.CLASSIC:
                 // Both classic modes map to the classic protocol. Any other mode leaves the
                 // tracked protocol unchanged.
                 case BtMode.DeadboltClassic:
-                    _trackedUnitProtocolType = BluetoothProtocolType.LorriNexClassic;
+                    _trackedUnitProtocolType = BluetoothProtocolType.Classic;
                     break;
             }
         }

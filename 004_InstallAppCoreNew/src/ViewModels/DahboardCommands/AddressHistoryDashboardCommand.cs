@@ -19,7 +19,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_notes";
 
-        public override string Label => Dashboard.History;
+        public override string Label => Strings.Dashboard.History;
 
         protected override void DoCommand()
         {

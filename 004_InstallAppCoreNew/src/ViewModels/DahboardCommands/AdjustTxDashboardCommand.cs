@@ -24,13 +24,13 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_adjusttx";
 
-        public override string Label => Dashboard.AdjustTX;
+        public override string Label => Strings.Dashboard.AdjustTX;
 
 
         /// <summary>
         /// Enabled with no unit key at all, or only for V3 protocol units.
         /// </summary>
-        protected override bool IsEnabledInternal => !IsBusy && (UnitKey == null || UnitKey.Protocol == ProtocolType.V3);
+        protected override bool IsEnabledInternal => !IsBusy && (UnitKey == null || UnitKey.Protocol == ProtocolType.Akep);
 
         protected override void DoCommand()
         {

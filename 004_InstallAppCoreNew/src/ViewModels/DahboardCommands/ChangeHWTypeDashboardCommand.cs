@@ -28,7 +28,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
         /// Only V3 units on software 4.15 or later whose type is WiFiOnline or WiFiOnlineWithMotor
         /// can switch; the base check runs first.
         /// </summary>
-        protected override bool IsEnabledInternal => base.IsEnabledInternal && UnitKey.Protocol == ProtocolType.V3
+        protected override bool IsEnabledInternal => base.IsEnabledInternal && UnitKey.Protocol == ProtocolType.Akep
                                                      && UnitKey.SoftwareVersion >= new Version("4.15")
                                                      && (UnitKey.UnitType == UnitType.WiFiOnline ||
                                                          UnitKey.UnitType == UnitType.WiFiOnlineWithMotor);

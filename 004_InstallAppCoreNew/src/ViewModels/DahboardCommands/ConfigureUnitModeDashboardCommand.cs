@@ -42,7 +42,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public Func<CancellationToken, Task> RescanForUnitTaskFactory { get; set; }
 
-        protected override bool IsEnabledInternal => !IsBusy && (UnitKey == null || UnitKey.Protocol == ProtocolType.V3);
+        protected override bool IsEnabledInternal => !IsBusy && (UnitKey == null || UnitKey.Protocol == ProtocolType.Akep);
 
         /// <summary>
         /// The mode that subclasses fix; ConfigureTo sends it to the unit.
@@ -100,11 +100,11 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
         {
         }
 
-        protected override BtMode BtMode => BtMode.LeOnly;
+        protected override BtMode BtMode => BtMode.LE;
 
         public override string Image => "dashboard_makele";
 
-        public override string Label => Dashboard.ConfigureLEOnly;
+        public override string Label => Strings.Dashboard.ConfigureLEOnly;
     }
 
     public class ConfigureDualDashboardCommand : ConfigureUnitModeDashboardCommand
@@ -116,10 +116,10 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
         {
         }
 
-        protected override BtMode BtMode => BtMode.DualMode;
+        protected override BtMode BtMode => BtMode.DUAL;
 
         public override string Image => "dashboard_makedual";
 
-        public override string Label => Dashboard.ConfigureDualMode;
+        public override string Label => Strings.Dashboard.ConfigureDualMode;
     }
 }

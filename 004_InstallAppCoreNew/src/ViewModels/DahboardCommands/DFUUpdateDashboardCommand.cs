@@ -35,9 +35,9 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_updatedfu";
 
-        public override string Label => Dashboard.UpdateDFU;
+        public override string Label => Strings.Dashboard.UpdateDFU;
 
-        protected override bool IsEnabledInternal => !base.IsEnabledInternal || UnitKey.Protocol == ProtocolType.V3;
+        protected override bool IsEnabledInternal => !base.IsEnabledInternal || UnitKey.Protocol == ProtocolType.Akep;
         
         protected override async void DoCommand()
         {
@@ -125,14 +125,14 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
             _externalDFUService.ModuleCheckResult -= _externalDFUService_ModuleCheckResultAsync;
             // A missing or outdated module leads only to an install prompt; the update itself is
             // not started in those cases.
-            if (CheckResult.NoModule.Equals(checkResult))
+            if (CheckResult.MISSING_PACKAGE.Equals(checkResult))
             {
-                if(await DialogManager.ShowYesNoQuestionAsync(Dashboard.DFUModulePromptTitle, Dashboard.DFUModulePrompt))
+                if(await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModulePrompt))
                     _externalDFUService.InstallModule();
             }
-            else if (CheckResult.OldVersion.Equals(checkResult))
+            else if (CheckResult.WRONG_VERSION.Equals(checkResult))
             {
-                if (await DialogManager.ShowYesNoQuestionAsync(Dashboard.DFUModulePromptTitle, Dashboard.DFUModuleVersionPrompt))
+                if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModuleVersionPrompt))
                     _externalDFUService.InstallModule();
             }
             else

@@ -14,7 +14,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_linkeddoors";
 
-        public override string Label => Dashboard.LinkedAddresses;
+        public override string Label => Strings.Dashboard.LinkedAddresses;
 
         /// <summary>
         /// Read at execution time, not at construction.

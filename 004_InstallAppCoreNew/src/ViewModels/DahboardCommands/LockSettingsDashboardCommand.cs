@@ -28,7 +28,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_locksettings";
 
-        public override string Label => Dashboard.LockSettings;
+        public override string Label => Strings.Dashboard.LockSettings;
 
         public InstallJobAddress JobAddress { get; set; }
 

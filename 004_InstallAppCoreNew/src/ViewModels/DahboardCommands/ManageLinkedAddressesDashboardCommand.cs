@@ -14,7 +14,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_managelinkedaddresses";
 
-        public override string Label => Dashboard.ManageLinkedAddresses;
+        public override string Label => Strings.Dashboard.ManageLinkedAddresses;
 
         /// <summary>
         /// Invoked on each execution, so the current address is passed at navigation time.

@@ -1,4 +1,5 @@
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
+using GalsaNix.TalvatroUnitProtocol.Services;
 using GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService;
 using GalsaNix.Services;
 using GalsaNix.Services.Context;

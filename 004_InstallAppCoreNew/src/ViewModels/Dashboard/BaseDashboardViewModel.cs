@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using InstallApp.CoreNew.ViewModels.DahboardCommands;
+using InstallApp.CoreNew.Services;
 using GalsaNix.Services.Logs;
 
 namespace InstallApp.CoreNew.ViewModels.Dashboard

@@ -1,5 +1,6 @@
 using System.Linq;
 using InstallApp.CoreNew.ViewModels.DahboardCommands;
+using InstallApp.CoreNew.Services;
 using GalsaNix.Services;
 using GalsaNix.Services.Context;
 using GalsaNix.Services.Logs;
@@ -41,14 +42,14 @@ namespace InstallApp.CoreNew.ViewModels.Dashboard
         private async void _externalDFUService_ModuleCheckResultAsync(object sender, CheckResult checkResult)
         {
             _externalDFUService.ModuleCheckResult -= _externalDFUService_ModuleCheckResultAsync;
-            if (CheckResult.ModuleIsNotInstalled.Equals(checkResult))
+            if (CheckResult.MISSING_PACKAGE.Equals(checkResult))
             {
                 if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModulePrompt))
                 {
                     _externalDFUService.InstallModule();
                 }
             }
-            else if (CheckResult.ModuleVersionIsOld.Equals(checkResult))
+            else if (CheckResult.WRONG_VERSION.Equals(checkResult))
             {
                 if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModuleVersionPrompt))
                 {
@@ -67,13 +68,13 @@ namespace InstallApp.CoreNew.ViewModels.Dashboard
 
             // Lock testing is offered to both installer-and-manufacturer and all-access
             // permissions; the manufacturer test below needs installer-and-manufacturer alone.
-            if (_appContext.SecurityConfig.Permissions.Any(permission => permission.Type == PermissionType.INSTALLER_AND_MANUFACTURER || permission.Type == PermissionType.ALL_ACCESS))
+            if (_appContext.SecurityConfig.Permissions.Any(permission => permission.Type == PermissionType.INSTALLJOB_MANUFACTURER || permission.Type == PermissionType.INSTALLJOB_MASTER))
             {
                 var testLocksDashboardCommand = Get<TestLockDashboardCommand>();
                 DashboardCommands.Add(testLocksDashboardCommand);
             }
 
-            if (_appContext.SecurityConfig.Permissions.Any(permission => permission.Type == PermissionType.INSTALLER_AND_MANUFACTURER))
+            if (_appContext.SecurityConfig.Permissions.Any(permission => permission.Type == PermissionType.INSTALLJOB_MANUFACTURER))
             {
                 var manufacturerDashboardCommand = Get<ManufacturerTestDashboardCommand>();
                 DashboardCommands.Add(manufacturerDashboardCommand);

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
 using GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService;
 using GalsaNix.Services.Context;
-using GalsaNix.Services.Exceptions;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.Models;
@@ -81,7 +80,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 			IsBusy = true;
 			try
 			{
-				await TalvatroCommandExecutor.ExecuteCommandsAsync(CancellationToken, Key, Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.Open));
+				await TalvatroCommandExecutor.ExecuteCommandsAsync(CancellationToken, Key, Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.OpenDoor));
 				ShowOpenSuccessful = true;
 				ShowOpenFailed = false;
 
@@ -136,7 +135,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 			IsBusy = true;
 			try
 			{
-				await  TalvatroCommandExecutor.ExecuteCommandsAsync(CancellationToken, Key, Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.Lock));
+				await  TalvatroCommandExecutor.ExecuteCommandsAsync(CancellationToken, Key, Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.LockDoor));
 				ShowLockSuccessful = true;
 				ShowLockFailed = false;
 

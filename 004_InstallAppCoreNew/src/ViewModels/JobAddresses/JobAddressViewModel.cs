@@ -277,14 +277,14 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 
             // A missing or outdated module only offers installation; the update tool is not
             // started in that case.
-            if (CheckResult.DFUNotFound.Equals(checkResult))
+            if (CheckResult.MISSING_PACKAGE.Equals(checkResult))
             {
                 if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModulePrompt, ""))
                 {
                     _externalDFUService.InstallModule();
                 }
             }
-            else if (CheckResult.OutdatedDFUFound.Equals(checkResult))
+            else if (CheckResult.WRONG_VERSION.Equals(checkResult))
             {
                 if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModuleVersionPrompt, ""))
                 {

@@ -56,7 +56,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 		{
 			await LoadAsync(
 				cancellationToken => _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, obj.Key,
-					obj.Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.Open)),
+					obj.Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.OpenDoor)),
 				() => obj.IsOpening = true, 
 				() => obj.IsOpening = false);
 		}
@@ -71,7 +71,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 		{
 			await LoadAsync(
 				cancellationToken => _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, obj.Key,
-					obj.Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.Lock)),
+					obj.Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.LockDoor)),
 				() => obj.IsLocking = true,
 				() => obj.IsLocking = false);
 		}

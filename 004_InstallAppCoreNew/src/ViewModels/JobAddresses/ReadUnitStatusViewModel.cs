@@ -31,14 +31,14 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 				new ParameterCommandViewModel(logService, dialogManager)
 				{
 					TalvatroServerCommandType = TalvatroServerCommandType.GetBatteryVoltage,
-					TalvatroUnitCommandDataType = TalvatroUnitCommandDataType.Voltage,
+					TalvatroUnitCommandDataType = TalvatroUnitCommandDataType.BatteryStatus,
 					ParameterName = Strings.ReadUnitStatus.GetBatteryVoltage,
 					ExecuteCommand = ExecuteSingle,
 				},
 				new ParameterCommandViewModel(logService, dialogManager)
 				{
 					TalvatroServerCommandType = TalvatroServerCommandType.GetSoftwareVersion,
-					TalvatroUnitCommandDataType = TalvatroUnitCommandDataType.FirmwareVersion,
+					TalvatroUnitCommandDataType = TalvatroUnitCommandDataType.SoftwareVersion,
 					ParameterName = Strings.ReadUnitStatus.GetSoftwareVersion,
 					ExecuteCommand = ExecuteSingle,
 				},
@@ -107,7 +107,6 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 			if (IsBusy) return;
 
 			var commands = ParameterCommands.Select(parameterCommand => new TalvatroServerCommand {Type = (int) parameterCommand.TalvatroServerCommandType}).ToList();
-			commands.Add(new TalvatroServerCommand {Type = (int) TalvatroServerCommandType.DisconnectAfter});
 
 			await LoadAsync(cancellationToken => _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, Key, null, commands.ToArray()),
 			() =>

@@ -95,7 +95,7 @@ namespace InstallApp.CoreNew.ViewModels.Jobs
         {
             // The add button is shown only when the security configuration grants the new
             // installation permission.
-            get { return _appContext.SecurityConfig.Permissions.Any(permission => permission.Type == PermissionType.NewInstallation); }
+            get { return _appContext.SecurityConfig.Permissions.Any(permission => permission.Type == PermissionType.INSTALLJOB_EDIT); }
         }
 
         public CoreCommand RefreshCommand

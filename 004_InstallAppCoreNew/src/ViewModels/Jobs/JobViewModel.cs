@@ -123,7 +123,7 @@ namespace InstallApp.CoreNew.ViewModels.Jobs
 
         public bool CanAddJobAddress
         {
-            get { return _appContext.SecurityConfig.Permissions.Any(permission => permission.Type == PermissionType.ADD); }
+            get { return _appContext.SecurityConfig.Permissions.Any(permission => permission.Type == PermissionType.INSTALLJOB_EDIT); }
         }
 
         public string SearchText

@@ -1,4 +1,3 @@
-using GalsaNix.Services.DataConvertService;
 
 namespace InstallApp.CoreNew.ViewModels.TestLock
 {

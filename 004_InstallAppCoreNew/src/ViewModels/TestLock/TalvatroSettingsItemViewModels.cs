@@ -185,7 +185,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock {
         /// </summary>
         public string this[string index] {
             get {
-                return LockSettings.ResourceManager.GetString(index);
+                return Strings.LockSettings.ResourceManager.GetString(index);
             }
         }
 
@@ -291,7 +291,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock {
             get {
                 if (_custom == null) {
                     _custom = new UnitSettingsPreset();
-                    _custom.DisplayName = LockSettings.ResourceManager.GetString("Custom");
+                    _custom.DisplayName = Strings.LockSettings.ResourceManager.GetString("Custom");
                 }
                 return _custom;
             }

@@ -50,9 +50,9 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
             SetEmpty();
         }
 
-        public override string Title => TestLock.Title;
+        public override string Title => Strings.TestLock.Title;
 
-        protected override ResourceManager ResourceManager => TestLock.ResourceManager;
+        protected override ResourceManager ResourceManager => Strings.TestLock.ResourceManager;
 
         public CoreCommand ScanCommand => _scanCommand ?? (_scanCommand = new CoreCommand(Scan));
 

@@ -12,7 +12,6 @@ using GalsaNix.Services.Server;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Strings;
 using InstallApp.CoreNew.ViewModels.DahboardCommands;
-using InstallApp.CoreNew.ViewModels.Dialogs;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using InstallApp.CoreNew.ViewModels.Messages;
@@ -240,7 +239,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
 
 		    try
 		    {
-		        await LoadAsync(GetKeyNoCacheAsync, useCache: false, doNotNotifyLoading: true);
+		        await LoadAsync(GetKeyNoCacheAsync);
                 
 		        Unit = await CheckUnitAsync(CancellationToken);
 		        if (Unit?.Id != null)
@@ -248,8 +247,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
 		            UnitSettingsPresets = await _unitsManager.GetPresetsAsync(CancellationToken, Unit.Id.Value);
 		        }
 
-		        await LoadAsync(ScanForUnitAsync, useCache: false,
-		            doNotNotifyLoading: true);
+		        await LoadAsync(ScanForUnitAsync);
 		    }
 		    catch (TaskCanceledException)
 		    {

@@ -130,7 +130,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses.History
                                      // shows it while LoadAsync handles the exception.
                                      throw;
                                  }
-                             }, afterAction: () => { RaisePropertyChanged(() => HasHistory); });
+                             }, afterLoad: () => { RaisePropertyChanged(() => HasHistory); });
         }
 
         protected override void OnNavigatedToAsync(object parameter)

@@ -38,7 +38,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses.LinkedAddressesManagement
 
         protected override ResourceManager ResourceManager => ManageLinkedAddresses.ResourceManager;
 
-        public override string Title => Dashboard.ManageLinkedAddresses;
+        public override string Title => Strings.Dashboard.ManageLinkedAddresses;
 
         protected override Type ParameterType => typeof (InstallJobAddress);
 

@@ -114,7 +114,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
                 {
                     await
                         _talvatroUnitDiscoveryService.GetNearbyTalvatroUnitsAddressesAsync(5000,
-                            BluetoothProtocolType.LowEnergy, cancellationToken);
+                            BluetoothProtocolType.LE, cancellationToken);
                 }
 
                 if (_talvatroUnitDiscoveryService.SupportsClassicMode)

@@ -152,8 +152,8 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 
             var unitCommands = new[]
             {
-                    new TalvatroServerCommand { Type = TalvatroUnitCommandDataType.ReadSoftwareVersionRequest },
-                    new TalvatroServerCommand { Type = TalvatroUnitCommandDataType.ReadHardwareTypeRequest },
+                    new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.GetSoftwareVersion },
+                    new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.GetHardwareType },
                 };
 
             var results = (await _talvatroCommandExecutor
@@ -161,8 +161,8 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 
             // Replies are matched by reply type rather than position, so their order in the
             // results does not matter.
-            ITalvatroCommandData unitSoftwareVersionData = results.FirstOrDefault(result => result.CommandOptionType == TalvatroUnitCommandDataType.ReadSoftwareVersionReply);
-            ITalvatroCommandData unitHardWareTypeData = results.FirstOrDefault(result => result.CommandOptionType == TalvatroUnitCommandDataType.ReadHardwareTypeReply);
+            ITalvatroCommandData unitSoftwareVersionData = results.FirstOrDefault(result => result.CommandOptionType == TalvatroUnitCommandDataType.SoftwareVersion);
+            ITalvatroCommandData unitHardWareTypeData = results.FirstOrDefault(result => result.CommandOptionType == TalvatroUnitCommandDataType.HardwareType);
 
             if (unitSoftwareVersionData != null && unitHardWareTypeData != null)
             {
@@ -219,7 +219,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
                     ActionLabel = Strings.Wizard.SynchronizingUnitDataFailed;
                     // Unexpected sync failures are also reported to the server log under the
                     // unit's Bluetooth address.
-                    this.Get<GalsaNix.Services.ServerLogs.ITalvatroServerLogService>().AddFailLog((long)LogType.SynchronizingUnitDataFailed, Unit.BluetoothAddress, e.Message);
+                    this.Get<GalsaNix.Services.ServerLogs.ITalvatroServerLogService>().AddFailLog((int)TalvatroServerCommandType.GeneralMessage, Unit.BluetoothAddress, e.Message);
                 }
             });
         }

@@ -5,11 +5,9 @@ using System.Threading.Tasks;
 using InstallApp.CoreNew.Helpers;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Strings;
-using GalsaNix.Managers;
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
 using GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService;
 using GalsaNix.Utils;
-using GalsaNix.Services.Exceptions;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.Models;
@@ -60,7 +58,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         {
             get
             {
-                return Wizard.VerifyMount;
+                return Strings.Wizard.VerifyMount;
             }
         }
 
@@ -99,7 +97,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
             {
                 CanPerformAction = true;
                 ActionLabel = string.Empty;
-                ActionName = Wizard.TestLock;
+                ActionName = Strings.Wizard.TestLock;
             }
         }
 
@@ -113,7 +111,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 				async cancellationToken =>
 					{
 						CanPerformAction = false;
-						ActionLabel = Wizard.WaitingForDevice;
+						ActionLabel = Strings.Wizard.WaitingForDevice;
 
 						DiscoveredUnit[] possibleNearByUnits;
 						var bluetoothAddress = BluetoothAddressExtentions.ToLongBluetoothAddress(Unit.BluetoothAddress);
@@ -128,8 +126,8 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 
 						var unitDiscovered = possibleNearByUnits.Any(discoveredUnit => discoveredUnit.BluetoothAddress == bluetoothAddress);
 
-						ActionLabel = unitDiscovered ? string.Empty : Wizard.DeviceIsOff;
-						ActionName = unitDiscovered ? Wizard.TestLock : Shared.Rescan;
+						ActionLabel = unitDiscovered ? string.Empty : Strings.Wizard.DeviceIsOff;
+						ActionName = unitDiscovered ? Strings.Wizard.TestLock : Shared.Rescan;
 					});
 			// Runs after LoadAsync returns, whether the unit was found or not, so the button is
 			// always usable again.
@@ -140,7 +138,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         {
             // The action is chosen by the button label: Test Lock sends the command, and any other
             // label starts a rescan.
-            if(ActionName==Wizard.TestLock)
+            if(ActionName==Strings.Wizard.TestLock)
             {
                 await LockUnitAsync();
             }
@@ -154,9 +152,9 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         private async Task LockUnitAsync()
         {
             CanPerformAction = false;
-            ActionLabel = Wizard.IsCommunicating;
+            ActionLabel = Strings.Wizard.IsCommunicating;
 
-            var doorProperties = await DialogManager.ShowSpecialDoorInstructionsDialogAsync(Key.DoorProperties, _doorPropertiesService.DoorProperties, DoorActionType.Lock);
+            var doorProperties = await DialogManager.ShowSpecialDoorInstructionsDialogAsync(Key.DoorProperties, _doorPropertiesService.DoorProperties, DoorActionType.LOCK);
             // A null result means the technician cancelled the dialog, so nothing is saved or sent
             // and the button is restored.
             if (doorProperties == null)
@@ -177,16 +175,16 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
             {
                     // FirstOrDefault passes null when the key has no Lock command; what then
                     // happens depends on the executor.
-                    await _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, Key, Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.Lock));
+                    await _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, Key, Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.LockDoor));
                     ActionLabel = string.Empty;
                     Next();
                 }
             catch (Exception ex)
             {
-                ActionLabel = Wizard.TestLockFailed;
+                ActionLabel = Strings.Wizard.TestLockFailed;
                 // The failure is logged against the unit's address before rethrowing, so LoadAsync
                 // still sees the error.
-                this.Get<ITalvatroServerLogService>().AddFailLog(FailOperationType.TestLock, Key.StringBluetoothAddress, ex.Message);
+                this.Get<ITalvatroServerLogService>().AddFailLog((int)TalvatroServerCommandType.LockDoor, Key.StringBluetoothAddress, ex.Message);
                 throw ex;
             }
             finally

@@ -3,12 +3,12 @@ using System.Linq;
 using InstallApp.CoreNew.Helpers;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Strings;
-using GalsaNix.Managers;
 using GalsaNix.TalvatroUnitProtocol.Akep.Commands;
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.Models;
+using GalsaNix.TalvatroUnitProtocol.Akep.CommandData;
 using GalsaNix.Services.Storage;
 using GalsaNix.Services.DoorProperties;
 
@@ -35,7 +35,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
             _unitsManager = unitsManager;
             _doorPropertiesService = doorPropertiesService;
             _settingsManager = settingsManager;
-            ActionName = Wizard.TestOpen;
+            ActionName = Strings.Wizard.TestOpen;
         }
 
         protected override Type ParameterType
@@ -47,7 +47,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         {
             get
             {
-                return Wizard.VerifyMount;
+                return Strings.Wizard.VerifyMount;
             }
         }
 
@@ -77,24 +77,24 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         protected override async void PerformAction()
         {
             CanPerformAction = false;
-            ActionLabel = Wizard.IsCommunicating;
-            // The Backup command is used as the major command; FirstOrDefault gives null if the
+            ActionLabel = Strings.Wizard.IsCommunicating;
+            // The open command is used as the major command; FirstOrDefault gives null if the
             // key has none.
-            var majorCommand = Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.Backup);
+            var majorCommand = Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.OpenDoor);
             var minorCommands
                     = Key.Commands.Where(command => !command.IsMajorCommand)
                                     .ToList();
 
-			// A voltage-and-RSSI request is added only when the key has none, so it is never sent
+			// A battery voltage request is added only when the key has none, so it is never sent
 			// twice.
-			if (minorCommands.All(command => command.CommandType != TalvatroServerCommandType.SendVoltageAndRsssi))
+			if (minorCommands.All(command => command.CommandType != TalvatroServerCommandType.GetBatteryVoltage))
             {
-                minorCommands.Add(new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.SendVoltageAndRsssi, Value = "FALSE;FALSE;FALSE" });
+                minorCommands.Add(new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.GetBatteryVoltage });
             }
 
             // A null result means the technician cancelled, so no commands are sent and the button
             // is restored.
-            var doorProperties = await DialogManager.ShowSpecialDoorInstructionsDialogAsync(Key.DoorProperties, _doorPropertiesService.DoorProperties, DoorActionType.Open);
+            var doorProperties = await DialogManager.ShowSpecialDoorInstructionsDialogAsync(Key.DoorProperties, _doorPropertiesService.DoorProperties, DoorActionType.OPEN);
             if (doorProperties == null)
             {
                 //User cancel action.
@@ -106,18 +106,15 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
             _settingsManager.SaveDoorPropertiesSettings(doorProperties);
             await LoadAsync(async cancellationToken =>
                 {
-                    await _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, Key, majorCommand, minorCommands.ToArray());
-					// A voltage preset is read after the open; a null reply counts as a failed
-					// open test.
-					var unitKey = await _talvatroCommandExecutor.SendPresetCommandAsync(cancellationToken, Key, PresetCommand.Voltage);
-					if (unitKey == null)
+                    var results = await _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, Key, majorCommand, minorCommands.ToArray());
+					// The battery voltage read with the open; no reading counts as a failed open
+					// test.
+					var voltage = results.OfType<TalvatroReadValueCommand>().FirstOrDefault(commandResult => commandResult.CommandOptionType == TalvatroUnitCommandDataType.BatteryStatus);
+					if (voltage == null)
 					{
-						throw new Exception(Wizard.TestOpenFailed);
+						throw new Exception(Strings.Wizard.TestOpenFailed);
 					}
-					else
-					{
-						BatteryVoltage = BatteryHelper.GetBatteryValue(unitKey.CommandResults.Where(commandResult => commandResult != null && commandResult.CommandOptionType == TalvatroUnitCommandDataType.Voltage).ToList());
-					}
+					BatteryVoltage = voltage.Value.GetValueOrDefault();
                     ActionLabel = string.Empty;
                     Next();
                 });

@@ -9,7 +9,6 @@ using InstallApp.CoreNew.Services.Messenger;
 using InstallApp.CoreNew.Services.ToolBundles;
 using InstallApp.CoreNew.Strings;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
-using InstallApp.CoreNew.ViewModels.Wizards.MountWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 {

@@ -4,8 +4,6 @@ using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.Messenger;
 using InstallApp.CoreNew.Services.ToolBundles;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
-using InstallApp.CoreNew.ViewModels.Wizards.MountWizard;
-using InstallApp.CoreNew.ViewModels.Wizards.MountWizard.BaseWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 {

@@ -7,7 +7,6 @@ using GalsaNix.Services.Models;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.QR;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
-using InstallApp.CoreNew.ViewModels.Wizards.MountWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 {

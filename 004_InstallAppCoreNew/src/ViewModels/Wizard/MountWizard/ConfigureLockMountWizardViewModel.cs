@@ -8,9 +8,7 @@ using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.ToolBundles;
 using InstallApp.CoreNew.Strings;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
-using InstallApp.CoreNew.ViewModels.Wizards.MountWizard;
 using GalsaNix.Services.Keys;
-using InstallApp.CoreNew.ViewModels.Wizards.MountWizard.BaseWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 {
@@ -48,14 +46,14 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
             
             // When the module is missing or the wrong version, it installs only if the user
             // agrees; otherwise it starts the external update and moves on.
-            if (CheckResult.NoModule.Equals(checkResult))
+            if (CheckResult.MISSING_PACKAGE.Equals(checkResult))
             {
-                if (await DialogManager.ShowYesNoQuestionAsync(Dashboard.DFUModulePromptTitle, Dashboard.DFUModulePrompt))
+                if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModulePrompt))
                     _externalDFUService.InstallModule();
             }
-            else if (CheckResult.WrongVersion.Equals(checkResult))
+            else if (CheckResult.WRONG_VERSION.Equals(checkResult))
             {
-                if (await DialogManager.ShowYesNoQuestionAsync(Dashboard.DFUModulePromptTitle, Dashboard.DFUModuleVersionPrompt))
+                if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModuleVersionPrompt))
                     _externalDFUService.InstallModule();
             }
             else

@@ -68,12 +68,12 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
             ToolBundles = tuple.Rest.Item1;
         }
 
-        public override async void Appearing()
+        public override async void OnShownAsync()
         {
             try
             {
                 IsBusy = true;
-                base.Appearing();
+                base.OnShownAsync();
 
                 // The key passed in may report an update that has already been applied, so it is
                 // fetched again here.
@@ -150,7 +150,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
             // Unsubscribes first, so each check is handled once and repeated Yes presses do not
             // stack handlers.
             _externalDFUService.ModuleCheckResult -= _externalDFUService_ModuleCheckResultAsync;
-            if (CheckResult.NoModule.Equals(checkResult))
+            if (CheckResult.MISSING_PACKAGE.Equals(checkResult))
             {
                 // When the user accepts, the module is installed but the wizard does not advance,
                 // so the user must press Yes again to continue.
@@ -159,7 +159,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
                     _externalDFUService.InstallModule();
                 }
             }
-            else if (CheckResult.WrongVersion.Equals(checkResult))
+            else if (CheckResult.WRONG_VERSION.Equals(checkResult))
             {
                 if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModuleVersionPrompt, ""))
                 {

@@ -5,7 +5,6 @@ using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
 using GalsaNix.Services.OnlineOpening;
-using InstallApp.CoreNew.ViewModels.Wizards.MountWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 {

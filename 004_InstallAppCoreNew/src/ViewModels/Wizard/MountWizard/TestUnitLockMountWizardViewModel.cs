@@ -1,6 +1,5 @@
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
 using GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService;
-using GalsaNix.TalvatroUnitProtocol.Services.Models;
 using GalsaNix.Services.DoorProperties;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.Models;

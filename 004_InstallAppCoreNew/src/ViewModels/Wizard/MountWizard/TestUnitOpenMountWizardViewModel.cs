@@ -1,5 +1,4 @@
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
-using GalsaNix.TalvatroUnitProtocol.Services.Models;
 using GalsaNix.Services.DoorProperties;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;

@@ -5,7 +5,6 @@ using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.Messenger;
 using InstallApp.CoreNew.Services.ToolBundles;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
-using InstallApp.CoreNew.ViewModels.Wizards.UnmountWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.UnmountWizard
 {
