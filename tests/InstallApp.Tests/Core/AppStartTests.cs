@@ -21,6 +21,7 @@ using MvvmCross.Platform;
 using MvvmCross.Platform.IoC;
 using MvvmCross.Plugins.Messenger;
 using Ninject;
+using SQLite;
 using Xunit;
 
 namespace InstallApp.Tests.Core
@@ -63,12 +64,12 @@ namespace InstallApp.Tests.Core
         [Fact]
         public void AppStartShowsMainViewModelWhichRoutesToLoginWithoutSession()
         {
-            var kernel = new StandardKernel(new TalvatroUnitsNinjectModule(), new ServicesNinjectModule());
-            // Services of the parts not yet in the build (003's services module, 001, 005).
-            foreach (var type in new[] { typeof(ILogService), typeof(IDialogManager), typeof(ILoginService), typeof(ISessionManager),
-                typeof(IDeviceInfoProvider), typeof(IDoorPropertiesService), typeof(IAppContext), typeof(ITalvatroServer),
-                typeof(IHostProvider), typeof(IPhoneStorageService), typeof(IAppInfoService), typeof(IPermissionManager) })
+            var kernel = new StandardKernel(new TalvatroUnitsNinjectModule(), new global::GalsaNix.Services.ServicesNinjectModule(), new InstallApp.CoreNew.Services.ServicesNinjectModule());
+            // Services the modules of 001 and 005 bind, not joined here.
+            foreach (var type in new[] { typeof(ILogService), typeof(IDialogManager), typeof(IAppInfoService), typeof(IPermissionManager), typeof(ISettingsManager),
+                typeof(IImageProcessor), typeof(IBluetoothManager) })
                 kernel.Bind(type).ToConstant(typeof(Fake<>).MakeGenericType(type).GetMethod("Of").Invoke(null, new object[] { null }));
+            kernel.Bind<SQLiteConnection>().ToConstant(new SQLiteConnection(":memory:"));
             var presenter = new LoadingPresenter();
             Mvx.IoCProvider = new NinjectProvider(kernel);
             Mvx.RegisterSingleton<IMvxViewPresenter>(presenter);
