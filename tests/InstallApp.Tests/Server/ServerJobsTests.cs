@@ -130,9 +130,13 @@ namespace InstallApp.Tests.Server
         public async Task AccessLogs_AreQueuedInTheDatabase_ThenUploaded()
         {
             var app = server.NewApp();
-            await LogIn(app);
             var logs = app.Get<ITalvatroServerLogService>();
             var storage = app.Get<IPhoneStorageService>();
+            // Login starts the upload loop with a first send; queue after it, or the check below races it.
+            var firstSend = new TaskCompletionSource<bool>();
+            logs.LogsSuccessfullySent += (s, e) => firstSend.TrySetResult(true);
+            await LogIn(app);
+            await Within(firstSend);
 
             logs.AddLog(1, "opened", "D0A1B2C3D4E7");
             logs.AddFailLog(2, "D0A1B2C3D4E7", "lock failed");
@@ -167,8 +171,9 @@ namespace InstallApp.Tests.Server
             app.Get<IKeysService>().KeysUpdated += (s, ok) => keysLoaded.TrySetResult(ok);
             await LogIn(app, "tech2", "tech2pass");
             await Within(keysLoaded);
+            // Calls running beside the forced logout (log flush, keys) may still end in an excused one.
             var loggedOut = new TaskCompletionSource<LogoutEventArgs>();
-            app.Get<ILoginService>().LoggedOut += (s, e) => loggedOut.TrySetResult(e);
+            app.Get<ILoginService>().LoggedOut += (s, e) => { if (!e.ShouldExcuse) loggedOut.TrySetResult(e); };
 
             using (var http = new HttpClient())
             {
