@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Text;
 using Android.Util;
@@ -13,23 +12,6 @@ using Android.Views.InputMethods;
 
 namespace Android.Text
 {
-    public interface ISpanned : Java.Lang.ICharSequence
-    {
-    }
-
-    public static class Html
-    {
-        sealed class Spanned : Java.Lang.String, ISpanned
-        {
-            public Spanned(string html) : base(System.Net.WebUtility.HtmlDecode(Regex.Replace(html ?? "", "<[^>]*>", "")))
-            {
-            }
-        }
-
-        /// <summary>The text without its tags (links and styles are not kept).</summary>
-        public static ISpanned FromHtml(string source) => new Spanned(source);
-    }
-
     public class TextChangedEventArgs : EventArgs
     {
         public TextChangedEventArgs(string text)
