@@ -23,7 +23,7 @@ namespace Android.Content
         /// <summary>The host has no other apps: the started intent is shown on the console.</summary>
         public virtual void StartActivity(Intent intent)
         {
-            Console.WriteLine($"[android] start activity: {intent.Action} {intent.Data} {intent.Type}");
+            Console.WriteLine($"[android] start activity: {intent.Action} {intent.Data} {intent.Type} {intent.Package}");
         }
 
         public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
@@ -68,6 +68,7 @@ namespace Android.Content
 
     public partial class Intent : Java.Lang.Object
     {
+        public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionDial = "android.intent.action.DIAL";
 
@@ -95,7 +96,15 @@ namespace Android.Content
         public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
 
+        public string Package { get; private set; }
+
+        public Intent SetPackage(string packageName) { Package = packageName; return this; }
+
         public Intent PutExtra(string name, int value) { extras[name] = value; return this; }
+
+        public Intent PutExtra(string name, long value) { extras[name] = value; return this; }
+
+        public Intent PutExtra(string name, bool value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, short value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, Android.OS.IParcelable value) { extras[name] = value; return this; }
 
@@ -218,6 +227,72 @@ namespace Android.Content.PM
 
         /// <summary>The host's radio has classic and LE Bluetooth.</summary>
         public bool HasSystemFeature(string name) => name == FeatureBluetoothLe;
+
+        static readonly Dictionary<string, PackageInfo> installed = new Dictionary<string, PackageInfo>();
+
+        /// <summary>Puts another program's package on the phone (a plain stand-in: its launch is shown on the console).</summary>
+        public static void Install(string packageName, string versionName, int versionCode)
+        {
+            lock (installed)
+                installed[packageName] = new PackageInfo { PackageName = packageName, VersionName = versionName, VersionCode = versionCode };
+        }
+
+        public static void Uninstall(string packageName)
+        {
+            lock (installed)
+                installed.Remove(packageName);
+        }
+
+        /// <summary>The app's own package as its AndroidManifest.xml (next to the program) declares it, or an installed one.</summary>
+        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
+        {
+            var own = OwnPackage;
+            if (own != null && own.PackageName == packageName)
+                return own;
+            lock (installed)
+                return installed.TryGetValue(packageName, out var info) ? info : throw new NameNotFoundException(packageName);
+        }
+
+        public Intent GetLaunchIntentForPackage(string packageName)
+        {
+            lock (installed)
+                return installed.ContainsKey(packageName) ? new Intent(Intent.ActionMain).SetPackage(packageName) : null;
+        }
+
+        internal static PackageInfo OwnPackage
+        {
+            get
+            {
+                var path = System.IO.Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
+                if (!File.Exists(path))
+                    return null;
+                var manifest = System.Xml.Linq.XDocument.Load(path).Root;
+                string attr(string name) => manifest.Attributes().FirstOrDefault(a => a.Name.LocalName == name)?.Value;
+                return new PackageInfo { PackageName = attr("package"), VersionName = attr("versionName"), VersionCode = int.Parse(attr("versionCode") ?? "0") };
+            }
+        }
+
+        public class NameNotFoundException : Java.Lang.Exception
+        {
+            public NameNotFoundException(string name) : base(name)
+            {
+            }
+        }
+    }
+
+    [Flags]
+    public enum PackageInfoFlags
+    {
+        Activities = 1,
+    }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string PackageName { get; set; }
+
+        public string VersionName { get; set; }
+
+        public int VersionCode { get; set; }
     }
 }
 
@@ -271,6 +346,15 @@ namespace Android.Net
     public abstract class Uri : Java.Lang.Object
     {
         public static Uri Parse(string uriString) => new StringUri(uriString);
+
+        /// <summary>The first value of the query parameter, decoded; null when the query has none.</summary>
+        public string GetQueryParameter(string key)
+        {
+            var text = ToString();
+            var query = text.IndexOf('?') < 0 ? "" : text.Substring(text.IndexOf('?') + 1).Split('#')[0];
+            return query.Split('&').Select(p => p.Split(new[] { '=' }, 2)).Where(p => System.Net.WebUtility.UrlDecode(p[0]) == key)
+                .Select(p => p.Length > 1 ? System.Net.WebUtility.UrlDecode(p[1]) : "").FirstOrDefault();
+        }
 
         public static Uri FromFile(Java.IO.File file) => new StringUri(new System.Uri(file.AbsolutePath).AbsoluteUri);
 

@@ -50,6 +50,14 @@ namespace Android.Content
         public virtual object GetSystemService(string name) => name == InputMethodService ? Android.Views.InputMethods.InputMethodManager.Instance : null;
 
         public string GetString(int resId) => Android.Util.AppResources.GetString(resId);
+
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => new Android.Graphics.Drawables.Drawable { ResourceId = id };
+
+        /// <summary>The app's package name, from its manifest.</summary>
+        public string PackageName => Android.Content.PM.PackageManager.OwnPackage?.PackageName;
+
+        /// <summary>The app's private files folder, under the host's data folder.</summary>
+        public Java.IO.File FilesDir => new Java.IO.File(System.IO.Directory.CreateDirectory(System.IO.Path.Combine(HostDataFolder, "files")).FullName);
     }
 
     public partial class Intent
@@ -292,12 +300,13 @@ namespace Android.App
 
         public T FindViewById<T>(int id) where T : View => ContentView?.FindViewById<T>(id);
 
+        /// <summary>The app's own activity starts after the current message, as on the phone.</summary>
         public override void StartActivity(Intent intent)
         {
             if (intent.Component == null)
                 base.StartActivity(intent);
             else
-                AndroidHost.Start(this, intent, -1);
+                new Handler().Post(() => AndroidHost.Start(this, intent, -1));
         }
 
         public void StartActivityForResult(Intent intent, int requestCode)
@@ -305,7 +314,7 @@ namespace Android.App
             if (intent.Component == null)
                 base.StartActivity(intent);
             else
-                AndroidHost.Start(this, intent, requestCode);
+                new Handler().Post(() => AndroidHost.Start(this, intent, requestCode));
         }
 
         public void RunOnUiThread(Action action) => new Handler().Post(action);

@@ -189,10 +189,11 @@ namespace MvvmCross.Droid.Views
         }
     }
 
-    /// <summary>The first activity: shows its layout, runs the app's Setup once and starts the app.</summary>
+    /// <summary>The first activity: shows its layout, runs the app's Setup once and starts the app once it is resumed.</summary>
     public abstract class MvxSplashScreenActivity : MvvmCross.Droid.FullFragging.Views.MvxActivity
     {
         readonly int resourceId;
+        bool started;
 
         protected MvxSplashScreenActivity(int resourceId)
         {
@@ -204,6 +205,14 @@ namespace MvvmCross.Droid.Views
             base.OnCreate(bundle);
             SetContentView(resourceId);
             MvvmCross.Droid.Platform.MvxAndroidSetup.EnsureInitialized(GetType().Assembly);
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            if (started)
+                return;
+            started = true;
             Mvx.Resolve<IMvxAppStart>().Start();
         }
     }
@@ -211,6 +220,19 @@ namespace MvvmCross.Droid.Views
 
 namespace MvvmCross.Droid.Platform
 {
+    public interface IMvxAndroidCurrentTopActivity
+    {
+        Activity Activity { get; }
+    }
+
+    /// <summary>The MvvmCross activity created or resumed last, until it is destroyed.</summary>
+    public sealed class MvxAndroidCurrentTopActivity : IMvxAndroidCurrentTopActivity
+    {
+        public static MvxAndroidCurrentTopActivity Instance { get; } = new MvxAndroidCurrentTopActivity();
+
+        public Activity Activity { get; internal set; }
+    }
+
     /// <summary>Sets the app up in MvvmCross's order; the app's Setup(Context) is found by reflection.</summary>
     public abstract class MvxAndroidSetup
     {
@@ -239,6 +261,7 @@ namespace MvvmCross.Droid.Platform
             var trace = CreateDebugTrace();
             Mvx.IoCProvider = CreateIocProvider();
             Mvx.RegisterSingleton(trace);
+            Mvx.RegisterSingleton<IMvxAndroidCurrentTopActivity>(MvxAndroidCurrentTopActivity.Instance);
             MvxMainThreadDispatcher.Instance = new MvxLooperDispatcher();
             new MvvmCross.Binding.Droid.ResourceHelpers.MvxAndroidBindingResource();
             foreach (var t in GetType().Assembly.GetTypes().Where(t => typeof(IMvxBootstrapAction).IsAssignableFrom(t) && !t.IsAbstract))
@@ -297,12 +320,26 @@ namespace MvvmCross.Droid.FullFragging.Views
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
+            MvvmCross.Droid.Platform.MvxAndroidCurrentTopActivity.Instance.Activity = this;
             var id = Intent?.GetStringExtra(MvvmCross.Droid.Views.MvxViewsContainer.RequestExtra);
             if (id != null && MvvmCross.Droid.Views.MvxViewsContainer.PendingRequests.TryGetValue(id, out var request))
             {
                 MvvmCross.Droid.Views.MvxViewsContainer.PendingRequests.Remove(id);
                 ViewModel = new MvxViewModelLoader().LoadViewModel(request);
             }
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            MvvmCross.Droid.Platform.MvxAndroidCurrentTopActivity.Instance.Activity = this;
+        }
+
+        protected override void OnDestroy()
+        {
+            if (MvvmCross.Droid.Platform.MvxAndroidCurrentTopActivity.Instance.Activity == this)
+                MvvmCross.Droid.Platform.MvxAndroidCurrentTopActivity.Instance.Activity = null;
+            base.OnDestroy();
         }
     }
 }

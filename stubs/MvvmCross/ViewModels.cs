@@ -42,6 +42,9 @@ namespace MvvmCross.Core.ViewModels
     public interface IMvxViewModel
     {
         void Start();
+
+        /// <summary>The view model's texts by key, for views that only know IMvxViewModel.</summary>
+        string this[string key] { get; }
     }
 
     /// <summary>A request to show a view model: its type and the navigation parameters as JSON (null for none).</summary>
@@ -97,12 +100,13 @@ namespace MvvmCross.Core.ViewModels
         }
     }
 
-    /// <summary>Navigation goes to the IMvxViewPresenter registered in the IoC provider.</summary>
+    /// <summary>Navigation goes to the IMvxViewPresenter registered in the IoC provider, on the main thread.</summary>
     public abstract class MvxNavigatingObject : MvxNotifyPropertyChanged
     {
         protected bool ShowViewModel<TViewModel>(object parameterValuesObject = null) where TViewModel : IMvxViewModel
         {
-            Mvx.Resolve<IMvxViewPresenter>().Show(MvxViewModelRequest.For<TViewModel>(parameterValuesObject));
+            var request = MvxViewModelRequest.For<TViewModel>(parameterValuesObject);
+            MvxMainThreadDispatcher.Run(() => Mvx.Resolve<IMvxViewPresenter>().Show(request));
             return true;
         }
     }
@@ -113,9 +117,12 @@ namespace MvvmCross.Core.ViewModels
         {
         }
 
+        /// <summary>Goes to the indexer the view model's own class declares.</summary>
+        string IMvxViewModel.this[string key] => ((dynamic)this)[key];
+
         protected bool Close(IMvxViewModel viewModel)
         {
-            Mvx.Resolve<IMvxViewPresenter>().Close(viewModel);
+            MvxMainThreadDispatcher.Run(() => Mvx.Resolve<IMvxViewPresenter>().Close(viewModel));
             return true;
         }
     }

@@ -4,18 +4,19 @@ using System.IO;
 using System.Linq;
 using Android.App;
 using Android.Bluetooth;
-using AndroidPhoneSpecifics;
+using Android.Content.PM;
 using AndroidPhoneSpecifics.PhoneMisc;
-using GalsaNix.Services;
-using GalsaNix.TalvatroUnitProtocol;
 using InstallApp.CoreNew;
 using InstallApp.CoreNew.Services;
+using InstallApp.Droid;
+using InstallApp.Droid.Helpers;
+using InstallApp.Droid.Services;
 using InstallApp.Tests.GalsaNix;
 using InstallApp.Tests.Server;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Core.Views;
 using MvvmCross.Platform;
-using MvvmCross.Platform.IoC;
+using MvvmCross.Platform.Core;
 using MvvmCross.Plugins.Messenger;
 using Ninject;
 using TalvatroUnits;
@@ -23,9 +24,11 @@ using TalvatroUnits;
 namespace InstallApp.Tests
 {
     /// <summary>
-    /// The app as Setup joins it, on the server replacement and the stand-in units of data.json: the Ninject
-    /// modules in Setup's order, MvvmCross's IoC over them, App.Initialize and the app start. The Droid module
-    /// is not in the build yet, so its five services are test doubles; Dialogs answers the dialog manager.
+    /// The app as Setup joins it, on the server replacement and the stand-in units of data.json: Setup's own
+    /// IoC provider (its five Ninject modules in its order, 005's Droid services included), App.Initialize and
+    /// the app start, with the DFU module app installed on the phone. View models run on the test's thread.
+    /// Only the dialog manager is a test double, so that Dialogs answers each dialog within the call
+    /// (the real one shows its dialogs on the Android stand-in and completes when they are tapped).
     /// </summary>
     public class AppFixture : ServerFixture, IDisposable
     {
@@ -40,13 +43,13 @@ namespace InstallApp.Tests
         {
             global::Android.Content.Context.HostDataFolder = Path.Combine(Path.GetTempPath(), "installapp-app-" + Guid.NewGuid().ToString("N"));
             ContextProvider.CurrentActivity = new Activity();
+            PackageManager.Install(ExternalDFUService.PACKAGE_NAME, "1.0", ExternalDFUService.MODULE_VERSION_CODE);
             Units = UnitPeer.RegisterAll(Path.Combine(Root, "stubs", "TalvatroServer", "data.json"));
-            Kernel = new StandardKernel(new TalvatroUnitsNinjectModule(), new global::GalsaNix.Services.ServicesNinjectModule(),
-                new InstallApp.CoreNew.Services.ServicesNinjectModule(), new DalleNoServicesNinjectModule());
-            foreach (var type in new[] { typeof(IAppInfoService), typeof(IImageProcessor), typeof(IExternalDFUService), typeof(IPermissionManager) })
-                Kernel.Bind(type).ToConstant(typeof(Fake<>).MakeGenericType(type).GetMethod("Of").Invoke(null, new object[] { null }));
-            Kernel.Bind<IDialogManager>().ToConstant(Fake<IDialogManager>.Of((name, args) => Dialogs(name, args)));
-            Mvx.IoCProvider = new NinjectProvider(Kernel);
+            var provider = new FixtureSetup().IocProvider;
+            Kernel = (StandardKernel)provider.Kernel;
+            Kernel.Rebind<IDialogManager>().ToConstant(Fake<IDialogManager>.Of((name, args) => Dialogs(name, args)));
+            Mvx.IoCProvider = provider;
+            MvxMainThreadDispatcher.Instance = null;
             Mvx.RegisterSingleton<IMvxViewPresenter>(Views);
             PluginLoader.Instance.EnsureLoaded();
             new App().Initialize();
@@ -68,19 +71,15 @@ namespace InstallApp.Tests
         }
 
         /// <summary>
-        /// MvvmCross's IoC provider over the Ninject kernel, as the Droid setup joins them.
+        /// The app's Setup, for the IoC provider it builds.
         /// </summary>
-        class NinjectProvider : IMvxIoCProvider
+        sealed class FixtureSetup : Setup
         {
-            readonly IKernel kernel;
+            public FixtureSetup() : base(Application.Context)
+            {
+            }
 
-            public NinjectProvider(IKernel kernel) => this.kernel = kernel;
-
-            public bool CanResolve<T>() where T : class => kernel.CanResolve<T>();
-            public T Resolve<T>() where T : class => kernel.Get<T>();
-            public object Resolve(Type type) => kernel.Get(type);
-            public void RegisterSingleton<T>(T instance) where T : class => kernel.Rebind<T>().ToConstant(instance);
-            public void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom => kernel.Rebind<TFrom>().To<TTo>();
+            public NinjectMvxIocProvider IocProvider => (NinjectMvxIocProvider)CreateIocProvider();
         }
 
         /// <summary>

@@ -55,6 +55,15 @@ namespace InstallApp.CoreNew.Strings {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Close preview.
+        /// </summary>
+        public static string ClosePreview {
+            get {
+                return ResourceManager.GetString("ClosePreview", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Delete.
         /// </summary>
         public static string Delete {

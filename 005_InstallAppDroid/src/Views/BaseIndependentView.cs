@@ -6,6 +6,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using AndroidPhoneSpecifics;
+using PhoneMisc = AndroidPhoneSpecifics.PhoneMisc;
 using InstallApp.CoreNew.ViewModels;
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;

@@ -2,6 +2,7 @@ using Android.App;
 using Android.Content.PM;
 using Android.OS;
 using AndroidPhoneSpecifics;
+using PhoneMisc = AndroidPhoneSpecifics.PhoneMisc;
 using MvvmCross.Droid.Views;
 
 
