@@ -242,6 +242,7 @@ namespace InstallApp.Droid
 			public const int wizard = 2131165229;
 			public const int wrong_address = 2131165230;
 			public const int yes = 2131165231;
+			public const int cancel = 2131165232;
 		}
 
 		public partial class Style

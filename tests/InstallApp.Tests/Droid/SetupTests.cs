@@ -26,10 +26,9 @@ namespace InstallApp.Tests.Droid
             PackageManager.Install(ExternalDFUService.PACKAGE_NAME, "1.0", ExternalDFUService.MODULE_VERSION_CODE);
 
             AndroidHost.StartMainLauncher(typeof(Setup).Assembly);
-            AndroidHost.UiThread.WaitIdle();
 
-            var main = Assert.IsType<MainView>(AndroidHost.CurrentActivity);
-            var login = AndroidHost.UiThread.Run(() => Assert.IsType<LoginView>(main.FragmentManager.FindFragmentById(Resource.Id.contentFrame)));
+            var main = Assert.IsType<MainView>(Shown(() => AndroidHost.CurrentActivity as MainView));
+            var login = Assert.IsType<LoginView>(Shown(() => main.FragmentManager.FindFragmentById(Resource.Id.contentFrame) as LoginView));
             var viewModel = Assert.IsType<LoginViewModel>(login.ViewModel);
             AndroidHost.UiThread.Run(() =>
             {
@@ -42,15 +41,23 @@ namespace InstallApp.Tests.Droid
             Assert.True(viewModel.PrivacyPolicy);
 
             AndroidHost.UiThread.Run(() => login.View.FindViewById<Button>(Resource.Id.loginButton).PerformClick());
-            DashboardView dashboard = null;
-            for (var i = 0; i < 100 && dashboard == null; i++)
-            {
-                AndroidHost.UiThread.WaitIdle();
-                dashboard = AndroidHost.UiThread.Run(() => main.FragmentManager.FindFragmentById(Resource.Id.contentFrame) as DashboardView);
-            }
-            Assert.NotNull(dashboard);
+            var dashboard = Assert.IsType<DashboardView>(Shown(() => main.FragmentManager.FindFragmentById(Resource.Id.contentFrame) as DashboardView));
             Assert.IsType<DashboardViewModel>(dashboard.ViewModel);
             AndroidHost.UiThread.Run(() => main.Finish());
+        }
+
+        /// <summary>
+        /// What the probe finds on the UI thread once it has settled, waiting for network answers (10 s at most).
+        /// </summary>
+        static T Shown<T>(Func<T> probe) where T : class
+        {
+            for (var i = 0; i < 100; i++)
+            {
+                AndroidHost.UiThread.WaitIdle();
+                if (AndroidHost.UiThread.Run(probe) is T found)
+                    return found;
+            }
+            return null;
         }
     }
 }
