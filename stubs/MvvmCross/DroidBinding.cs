@@ -79,7 +79,13 @@ namespace MvvmCross.Binding
                     npc.PropertyChanged += OnSourceChanged;
                     watched.Add(npc);
                 }
-                value = value == null ? null : Property(value.GetType(), name)?.GetValue(value);
+                try { value = value == null ? null : Property(value.GetType(), name)?.GetValue(value); }
+                catch (TargetInvocationException e)
+                {
+                    // As in MvvmCross: a getter that throws leaves the value unset; the target keeps what it shows.
+                    Android.Util.Log.Warn("MvxBind", $"{name}: {e.InnerException?.Message}");
+                    return;
+                }
             }
             if (converter != null)
                 value = converter.Convert(value, target.TargetType, converterParameter, CultureInfo.CurrentUICulture);
@@ -130,7 +136,7 @@ namespace MvvmCross.Binding
                 var head = pieces[0].Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
                 var options = pieces.Skip(1).Select(p => p.Split(new[] { '=' }, 2)).ToDictionary(p => p[0].Trim(), p => p.Length > 1 ? p[1].Trim().Trim('\'', '"') : null);
                 options.TryGetValue("Converter", out var converterName);
-                options.TryGetValue("ConverterParameter", out var converterParameter);
+                var converterParameter = options.TryGetValue("ConverterParameter", out var cp) ? Literal(cp) : null;
                 options.TryGetValue("Mode", out var modeName);
                 var commandParameter = options.TryGetValue("CommandParameter", out var p) ? Literal(p) : null;
                 var target = MvxTargetBindingFactoryRegistry.Instance.Create(view, head[0], commandParameter);
@@ -324,7 +330,11 @@ namespace MvvmCross.Binding.Bindings.Target
 
         public override Type TargetType => typeof(string);
 
-        protected override void SetValueImpl(object target, object value) => ((ImageView)target).SetImageResource(AppResources.Id("Drawable", value as string));
+        protected override void SetValueImpl(object target, object value)
+        {
+            if (value is string name)
+                ((ImageView)target).SetImageResource(AppResources.Id("Drawable", name));
+        }
     }
 
     /// <summary>A binding target given in code (the fluent set's For), set through the member's expression.</summary>
