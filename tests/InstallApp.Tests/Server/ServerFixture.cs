@@ -39,10 +39,10 @@ namespace InstallApp.Tests.Server
             listener.Stop();
             Url = "http://127.0.0.1:" + port;
             new Thread(() => global::TalvatroServer.Program.Main(new[] { "--urls", Url })) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("TALVATRO_SERVER_URL", Url);
+            // Named only once it listens: tests of other collections that start meanwhile read the setting too.
             for (var i = 0; i < 300; i++)
             {
-                try { using (new TcpClient("127.0.0.1", port)) return; } catch (SocketException) { Thread.Sleep(100); }
+                try { using (new TcpClient("127.0.0.1", port)) { Environment.SetEnvironmentVariable("TALVATRO_SERVER_URL", Url); return; } } catch (SocketException) { Thread.Sleep(100); }
             }
             throw new TimeoutException("the server replacement did not start");
         }
