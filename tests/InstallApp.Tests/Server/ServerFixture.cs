@@ -18,6 +18,9 @@ using InstallApp.Tests.GalsaNix;
 using Ninject;
 using SQLite;
 
+// TALVATRO_SERVER_URL is one setting for the whole process: tests that start a server run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace InstallApp.Tests.Server
 {
     /// <summary>
