@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 namespace Android.Text
 {
-    public interface ISpanned
+    public interface ISpanned : Java.Lang.ICharSequence
     {
         string Html { get; }
     }
