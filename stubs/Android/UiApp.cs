@@ -282,9 +282,11 @@ namespace Android.App
             return menuFragments.Any(f => f.IsAdded && f.OnOptionsItemSelected(item));
         }
 
-        public void SetContentView(int layoutResID)
+        public virtual void SetContentView(int layoutResID) => SetContentView(LayoutInflater.Inflate(layoutResID, null));
+
+        public void SetContentView(View view)
         {
-            ContentView = LayoutInflater.Inflate(layoutResID, null);
+            ContentView = view;
             FragmentManager.ExecutePendingTransactions();
         }
 
@@ -423,6 +425,7 @@ namespace Android.App
             container.RemoveAllViews();
             if (view != null)
                 container.AddView(view);
+            childFragmentManager?.Reshow();
             childFragmentManager?.ExecutePendingTransactions();
             if (started)
                 OnStart();
@@ -528,6 +531,13 @@ namespace Android.App
                 fragment.OnCreate(null);
             }
             fragment.DoShow(container, Started);
+        }
+
+        /// <summary>The parent fragment's view was made again (back from the back stack): its shown fragments get theirs again.</summary>
+        internal void Reshow()
+        {
+            foreach (var entry in shown.ToArray())
+                Show(entry.Key, entry.Value);
         }
 
         public void PopBackStack() => new Handler().Post(() => PopBackStackImmediate(null, PopBackStackFlags.None, 1));

@@ -810,7 +810,19 @@ namespace MvvmCross.Binding.Droid.Views
 
         public IEnumerable ItemsSource { get => adapter.ItemsSource; set => adapter.ItemsSource = value; }
 
-        public object SelectedItem { get; set; }
+        /// <summary>Setting it selects the item's row, as the view model's value is shown.</summary>
+        public object SelectedItem
+        {
+            get => selectedItem;
+            set
+            {
+                selectedItem = value;
+                var position = Enumerable.Range(0, adapter.Count).FirstOrDefault(i => Equals(adapter.GetRawItem(i), value), -1);
+                if (position >= 0)
+                    SetSelection(position);
+            }
+        }
+        object selectedItem;
 
         public event EventHandler SelectedItemChanged;
     }

@@ -335,6 +335,9 @@ namespace MvvmCross.Droid.FullFragging.Views
             MvvmCross.Droid.Platform.MvxAndroidCurrentTopActivity.Instance.Activity = this;
         }
 
+        /// <summary>The layout is inflated with its bindings to the view model.</summary>
+        public override void SetContentView(int layoutResId) => SetContentView(this.BindingInflate(layoutResId, null));
+
         protected override void OnDestroy()
         {
             if (MvvmCross.Droid.Platform.MvxAndroidCurrentTopActivity.Instance.Activity == this)
