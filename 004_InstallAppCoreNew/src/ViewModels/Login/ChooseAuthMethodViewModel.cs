@@ -16,7 +16,7 @@ namespace InstallApp.CoreNew.ViewModels.Login
         private readonly ILoginService _loginService;
 
         private string _customerId;
-        private readonly string _lastCustomerId = "LastCustomerId";
+        private readonly string _lastCustomerId = "LastCustomerIdKey";
         private CoreCommand _getAuthMethodsCommand;
         private ObservableCollection<AuthProvider> _getAuthMethods;
         private CoreCommand<AuthProvider> _selectAuthMethodCommand;

@@ -22,6 +22,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses.History
         private InstallJobAddress _jobAddress;
         private Unit _unit;
         private CoreCommand _backCommand;
+        private readonly object _token;
 
         protected override ResourceManager ResourceManager => Strings.Wizard.ResourceManager;
 
@@ -43,6 +44,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses.History
         {
             _toolBundlesService = toolBundlesService;
             _notificationsManager = notificationsManager;
+            _token = notificationsManager.Subscribe<ToolBundlesListUpdateMessage>(message => RaisePropertyChanged(nameof(ToolBundles)));
         }
 
         protected override System.Type ParameterType => typeof(System.Tuple<InstallJobAddress, Unit>);

@@ -22,10 +22,9 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses.History
         private CoreCommand _saveCommand;
 
         /// <summary>
-        /// Subclasses receive a Tuple whose first item is an InstallJobAddress, not this declared
-        /// int.
+        /// The history screen sends the job address with the comment to edit.
         /// </summary>
-        protected override Type ParameterType => typeof(Tuple<int, Comment>);
+        protected override Type ParameterType => typeof(Tuple<InstallJobAddress, Comment>);
 
         public ICommand SaveCommand => _saveCommand ?? (_saveCommand = new CoreCommand(Save));
 

@@ -30,7 +30,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses.History
 
         public EditPerformedActionsCommentViewModel HelperViewModel { get; }
 
-        protected override Type ParameterType => typeof (Tuple<int, Comment>);
+        protected override Type ParameterType => typeof (Tuple<InstallJobAddress, Comment>);
 
         protected override void OnNavigatedToAsync(object parameter)
         {
@@ -40,8 +40,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses.History
                 return;
             }
 
-            // The parameter is cast to Tuple<InstallJobAddress, Comment>, which differs from
-            // ParameterType. comment.Id must be non-null, or .Value throws.
+            // comment.Id must be non-null, or .Value throws.
             var tuple = (Tuple<InstallJobAddress, Comment>)parameter;
             var jobAddress = tuple.Item1;
             var comment = tuple.Item2;

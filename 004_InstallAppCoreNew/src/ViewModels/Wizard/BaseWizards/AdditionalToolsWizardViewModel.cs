@@ -15,11 +15,14 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         private readonly IToolBundlesService _toolBundlesService;
         private CoreCommand _nextStepCommand;
         private IEnumerable<ToolBundleGroupViewModel> _toolBundles;
+        private readonly object _token;
 
         protected AdditionalToolsWizardViewModel(GalsaNix.Services.Logs.ILogService logService, IDialogManager dialogManager, IToolBundlesService toolBundlesService, INotificationsManager notificationsManager) : base(logService, dialogManager)
         {
             _toolBundlesService = toolBundlesService;
             _notificationsManager = notificationsManager;
+            // A checked bundle or its comment changes the list the screen shows.
+            _token = notificationsManager.Subscribe<ToolBundlesListUpdateMessage>(message => RaisePropertyChanged(() => ToolBundles));
         }
 
         public CoreCommand NextStepCommand

@@ -19,6 +19,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         private readonly IPerformedActionsService _performedActionsService;
         private IEnumerable<PerformedActionViewModel> _actions;
         private CoreCommand _nextStepCommand;
+        private readonly object _token;
 
         protected PerformedActionsWizardViewModel(
             ILogService logService,
@@ -29,6 +30,8 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         {
             _performedActionsService = performedActionsService;
             _notificationsManager = notificationsManager;
+            // A ticked action's comment changes the list the screen shows.
+            _token = notificationsManager.Subscribe<PerformedActionsListUpdateMessage>(message => RaisePropertyChanged(nameof(Actions)));
         }
 
         protected abstract void Next();
