@@ -226,7 +226,8 @@ namespace TalvatroServer
                 return Ok;
             });
 
-            // External sign-in provider: a stand-in that signs in the provider's user and redirects with the token.
+            // External sign-in provider: a stand-in that signs in the provider's user and redirects with a token the
+            // app then logs in with (a pretoken needing no code).
             _app.MapGet("/oauth", (HttpContext c) =>
             {
                 var redirect = (string)c.Request.Query["redirect_uri"];
@@ -235,8 +236,9 @@ namespace TalvatroServer
                 {
                     return Results.Redirect(redirect + "?error=invalid_request&error_description=Unknown%20provider&error_token=invalid-parameter");
                 }
-                var user = _s.User((int)provider["userId"]);
-                return Results.Redirect(redirect + "?access_token=" + _s.Open(user, FirstCustomer(user), null).Token);
+                var token = Store.NewToken();
+                _s.Pretokens[token] = new Pending { UserId = (int)provider["userId"] };
+                return Results.Redirect(redirect + "?access_token=" + token);
             });
             _app.MapGet("/external_auth", () => Results.Text("Signed in."));
         }
@@ -381,16 +383,21 @@ namespace TalvatroServer
                 comment["updatedDate"] = Store.Now;
                 return PublicComment(comment);
             });
-            // Thumbnails first (a new image), then the full picture under the same image id.
+            // Thumbnails first (a new image in the conversation), then the full picture under the same image id.
             Private("POST", ja + "/image", r =>
             {
-                _s.JobAddress(r.S, r.R("id"));
-                return new JObject { ["id"] = _s.NextId(), ["thumbnail"] = StoreImage(r.Bytes), ["content"] = null };
+                var id = (int)_s.JobAddress(r.S, r.R("id")).jobAddress["id"];
+                var image = new JObject { ["id"] = _s.NextId(), ["thumbnail"] = StoreImage(r.Bytes), ["content"] = null };
+                AddComment(r.S, id, new JObject { ["message"] = null, ["parameters"] = new JArray(), ["images"] = new JArray(image) });
+                return image;
             });
             Private("PUT", ja + "/image/{imageId}", r =>
             {
-                _s.JobAddress(r.S, r.R("id"));
-                return new JObject { ["id"] = r.R("imageId"), ["content"] = StoreImage(r.Bytes) };
+                var id = (int)_s.JobAddress(r.S, r.R("id")).jobAddress["id"];
+                var image = _s.A("conversations").Where(c => (int)c["addressId"] == id && c["images"] != null)
+                    .SelectMany(c => c["images"]).FirstOrDefault(i => (int)i["id"] == r.R("imageId")) ?? throw Store.Invalid("imageId");
+                image["content"] = StoreImage(r.Bytes);
+                return image;
             });
             Private("GET", "/conversation/image/{hash}", r =>
                 _s.Images.TryGetValue((string)r.C.Request.RouteValues["hash"], out var image) ? image : throw Store.Invalid("hash"));

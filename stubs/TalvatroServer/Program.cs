@@ -83,7 +83,7 @@ namespace TalvatroServer
 
         public string Q(string name) => C.Request.Query[name].FirstOrDefault();
 
-        // Image uploads: raw bytes, or a JSON base64 string when sent as JSON.
-        public byte[] Bytes => C.Request.ContentType?.StartsWith("application/json") == true ? (byte[])Json : Raw;
+        // Image uploads: the image's own bytes, sent with an image content type.
+        public byte[] Bytes => C.Request.ContentType?.StartsWith("image/") == true ? Raw : throw Store.Invalid("image");
     }
 }
