@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Android.App;
 using Android.Bluetooth;
 using AndroidPhoneSpecifics;
@@ -10,6 +11,7 @@ using GalsaNix.Services;
 using GalsaNix.TalvatroUnitProtocol;
 using InstallApp.CoreNew;
 using InstallApp.CoreNew.Services;
+using InstallApp.CoreNew.ViewModels;
 using InstallApp.Tests.GalsaNix;
 using InstallApp.Tests.Server;
 using MvvmCross.Core.ViewModels;
@@ -35,6 +37,8 @@ namespace InstallApp.Tests
         public readonly Presenter Views = new Presenter();
         public readonly UnitPeer[] Units;
         public Func<string, object[], object> Dialogs = (name, args) => null;
+        /// <summary>Answers the other doubled host services (app info, image processor, DFU module, permissions) by method name.</summary>
+        public Func<string, object[], object> Host = (name, args) => null;
 
         public AppFixture()
         {
@@ -44,7 +48,7 @@ namespace InstallApp.Tests
             Kernel = new StandardKernel(new TalvatroUnitsNinjectModule(), new global::GalsaNix.Services.ServicesNinjectModule(),
                 new InstallApp.CoreNew.Services.ServicesNinjectModule(), new DalleNoServicesNinjectModule());
             foreach (var type in new[] { typeof(IAppInfoService), typeof(IImageProcessor), typeof(IExternalDFUService), typeof(IPermissionManager) })
-                Kernel.Bind(type).ToConstant(typeof(Fake<>).MakeGenericType(type).GetMethod("Of").Invoke(null, new object[] { null }));
+                Kernel.Bind(type).ToConstant(typeof(Fake<>).MakeGenericType(type).GetMethod("Of").Invoke(null, new object[] { (Func<string, object[], object>)((name, args) => Host(name, args)) }));
             Kernel.Bind<IDialogManager>().ToConstant(Fake<IDialogManager>.Of((name, args) => Dialogs(name, args)));
             Mvx.IoCProvider = new NinjectProvider(Kernel);
             Mvx.RegisterSingleton<IMvxViewPresenter>(Views);
@@ -55,6 +59,9 @@ namespace InstallApp.Tests
 
         public void Dispose()
         {
+            // The app goes away: its screens stop, which cancels what they run (scans, loads).
+            foreach (var screen in Views.Shown.OfType<BaseViewModel>().ToList())
+                screen.OnHidden();
             foreach (var unit in Units)
                 BluetoothAir.Unregister(unit);
         }
@@ -92,16 +99,29 @@ namespace InstallApp.Tests
 
             public IMvxViewModel Top => Shown.LastOrDefault();
 
+            // The host's UI thread: the synchronization context the app was built on, if any.
+            readonly SynchronizationContext ui = SynchronizationContext.Current;
+
             public T Get<T>() where T : class, IMvxViewModel => Shown.OfType<T>().LastOrDefault();
 
-            // A view stands before the screens its view model's start opens.
-            public void Show(MvxViewModelRequest request)
+            // A view stands before the screens its view model's start opens. The host builds views on its UI
+            // thread, which has a synchronization context.
+            public void Show(MvxViewModelRequest request) => OnUi(() =>
             {
+                var context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(context ?? new SynchronizationContext());
                 var index = Shown.Count;
-                Shown.Insert(index, new MvxViewModelLoader().LoadViewModel(request));
-            }
+                try { Shown.Insert(index, new MvxViewModelLoader().LoadViewModel(request)); }
+                finally { SynchronizationContext.SetSynchronizationContext(context); }
+            });
 
-            public void Close(IMvxViewModel viewModel) => Shown.Remove(viewModel);
+            public void Close(IMvxViewModel viewModel) => OnUi(() => Shown.Remove(viewModel));
+
+            void OnUi(Action action)
+            {
+                if (ui == null) action();
+                else ui.Send(_ => action(), null);
+            }
         }
     }
 }

@@ -39,10 +39,11 @@ namespace InstallApp.Tests.Server
             listener.Stop();
             Url = "http://127.0.0.1:" + port;
             new Thread(() => global::TalvatroServer.Program.Main(new[] { "--urls", Url })) { IsBackground = true }.Start();
-            Environment.SetEnvironmentVariable("TALVATRO_SERVER_URL", Url);
+            // Named for the app (a process-wide setting) only once it listens, as other tests may read it meanwhile.
             for (var i = 0; i < 300; i++)
             {
-                try { using (new TcpClient("127.0.0.1", port)) return; } catch (SocketException) { Thread.Sleep(100); }
+                try { using (new TcpClient("127.0.0.1", port)) { Environment.SetEnvironmentVariable("TALVATRO_SERVER_URL", Url); return; } }
+                catch (SocketException) { Thread.Sleep(100); }
             }
             throw new TimeoutException("the server replacement did not start");
         }
