@@ -7,8 +7,7 @@ using System.Net.Http;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
-using Android.Content;
-using AndroidPhoneSpecifics.PhoneMisc;
+using Android.Content.PM;
 using GalsaNix.Services;
 using GalsaNix.Services.Models;
 using GalsaNix.Services.Server;
@@ -25,6 +24,7 @@ using InstallApp.CoreNew.ViewModels.JobAddresses.History;
 using InstallApp.CoreNew.ViewModels.JobAddresses.LinkedAddressesManagement;
 using InstallApp.CoreNew.ViewModels.Jobs;
 using InstallApp.CoreNew.ViewModels.Login;
+using InstallApp.Droid.Services;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Ninject;
@@ -45,17 +45,11 @@ namespace InstallApp.Tests.Jobs
         {
             using (var app = new AppFixture())
             {
-                var phone = new Phone();
-                ContextProvider.CurrentActivity = phone;
-                EventHandler<CheckResult> moduleCheck = null;
-                var host = new List<string>();
-                app.Host = (name, args) =>
-                {
-                    host.Add(name);
-                    if (name == "add_ModuleCheckResult") moduleCheck = (EventHandler<CheckResult>)args[0];
-                    if (name == "CheckModule") moduleCheck(null, CheckResult.MISSING_PACKAGE);
-                    return null;
-                };
+                PackageManager.Uninstall(ExternalDFUService.PACKAGE_NAME);
+                // The phone has no other apps: the intents started for them are shown on its console.
+                var console = Console.Out;
+                var screen = new StringWriter();
+                Console.SetOut(TextWriter.Synchronized(screen));
                 var said = new List<string>();
                 app.Dialogs = (name, args) =>
                 {
@@ -67,10 +61,11 @@ namespace InstallApp.Tests.Jobs
                 await LogIn(app, "tech1", "wrong");
                 await Until(() => said.Contains("ShowOkMessage: Wrong user name or password") && !login.IsBusy);
                 var dashboard = await LogIn(app);
-                await Until(() => host.Contains("InstallModule"));
+                await Until(() => screen.ToString().Contains("start activity: android.intent.action.VIEW market://details?id=" + ExternalDFUService.PACKAGE_NAME));
 
                 Tap<UpdateAppDashboardCommand>(dashboard);
-                Assert.Equal("http://127.0.0.1/update", phone.Started.Single().Data.ToString());
+                Console.SetOut(console);
+                Assert.Contains("start activity: android.intent.action.VIEW http://127.0.0.1/update", screen.ToString());
                 Tap<LogoutDashboardCommand>(dashboard);
                 await Until(() => app.Views.Top is LoginViewModel);
                 Assert.False(app.Kernel.Get<ISessionManager>().IsSessionAlive);
@@ -107,7 +102,6 @@ namespace InstallApp.Tests.Jobs
         {
             using (var app = new AppFixture())
             {
-                app.Host = (name, args) => name == "CheckPermissions" ? (object)true : null;
                 var login = (LoginViewModel)app.Views.Top;
                 login.PrivacyPolicy = true;
                 login.ExternalLoginCommand.Execute(null);
@@ -218,26 +212,11 @@ namespace InstallApp.Tests.Jobs
         {
             using (var app = new AppFixture())
             {
-                var folder = Path.Combine(Path.GetTempPath(), "installapp-photos-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(folder);
-                var photo = Path.Combine(folder, "door.jpg");
-                File.WriteAllBytes(photo, Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray());
-                var bytes = File.ReadAllBytes(photo);
+                // The photo the person takes: a 2x2 PNG.
+                var photo = Path.Combine(Path.GetTempPath(), "installapp-photo-" + Guid.NewGuid().ToString("N") + ".png");
+                var bytes = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4IScHRAwQCgAfJgQRoo8irwAAAABJRU5ErkJggg==");
+                File.WriteAllBytes(photo, bytes);
                 CrossMedia.PhotoSource = () => Task.FromResult(photo);
-                app.Host = (name, args) =>
-                {
-                    switch (name)
-                    {
-                        case "get_AppFolder": return folder;
-                        case "CreateThumbnailAsync":
-                            var thumbnail = Path.Combine(folder, "thumb-" + Path.GetFileName((string)args[0]));
-                            File.WriteAllBytes(thumbnail, File.ReadAllBytes((string)args[0]).Take(100).ToArray());
-                            return Task.FromResult(thumbnail);
-                        case "LoadImageAsync": return Task.FromResult(File.ReadAllBytes((string)args[0]));
-                        case "getImageMimeType": return "image/jpeg";
-                        default: return null;
-                    }
-                };
                 var address = await OpenAddress(app, 300, 400);
                 Tap<AddressHistoryDashboardCommand>(address);
                 var history = app.Views.Get<JobAddressHistoryViewModel>();
@@ -259,7 +238,7 @@ namespace InstallApp.Tests.Jobs
                 {
                     var token = app.Kernel.Get<ISessionManager>().SessionToken;
                     Assert.Equal(bytes, await browser.GetByteArrayAsync($"{app.Url}/api/conversation/image/{withImage.Images.Single().Content}?token={token}"));
-                    Assert.Equal(bytes.Take(100), await browser.GetByteArrayAsync($"{app.Url}/api/conversation/image/{withImage.Images.Single().Thumbnail}?token={token}"));
+                    Assert.Equal(bytes, await browser.GetByteArrayAsync($"{app.Url}/api/conversation/image/{withImage.Images.Single().Thumbnail}?token={token}"));
                 }
                 Assert.False(app.Kernel.Get<ISynchronizationService>().HasDataToSync);
                 history.RefreshCommand.Execute(null);
@@ -477,14 +456,6 @@ namespace InstallApp.Tests.Jobs
                 if (failure != null)
                     ExceptionDispatchInfo.Capture(failure).Throw();
             }
-        }
-
-        /// <summary>The phone's current activity: keeps the intents the app starts.</summary>
-        class Phone : global::Android.App.Activity
-        {
-            public readonly List<Intent> Started = new List<Intent>();
-
-            public override void StartActivity(Intent intent) => Started.Add(intent);
         }
     }
 }
