@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Android.App;
 using Android.Bluetooth;
 using Android.Content.PM;
 using AndroidPhoneSpecifics.PhoneMisc;
 using InstallApp.CoreNew;
 using InstallApp.CoreNew.Services;
+using InstallApp.CoreNew.ViewModels;
 using InstallApp.Droid;
 using InstallApp.Droid.Helpers;
 using InstallApp.Droid.Services;
@@ -58,6 +60,9 @@ namespace InstallApp.Tests
 
         public void Dispose()
         {
+            // The app goes away: its screens stop, which cancels what they run (scans, loads).
+            foreach (var screen in Views.Shown.OfType<BaseViewModel>().ToList())
+                screen.OnHidden();
             foreach (var unit in Units)
                 BluetoothAir.Unregister(unit);
         }
@@ -91,16 +96,29 @@ namespace InstallApp.Tests
 
             public IMvxViewModel Top => Shown.LastOrDefault();
 
+            // The host's UI thread: the synchronization context the app was built on, if any.
+            readonly SynchronizationContext ui = SynchronizationContext.Current;
+
             public T Get<T>() where T : class, IMvxViewModel => Shown.OfType<T>().LastOrDefault();
 
-            // A view stands before the screens its view model's start opens.
-            public void Show(MvxViewModelRequest request)
+            // A view stands before the screens its view model's start opens. The host builds views on its UI
+            // thread, which has a synchronization context.
+            public void Show(MvxViewModelRequest request) => OnUi(() =>
             {
+                var context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(context ?? new SynchronizationContext());
                 var index = Shown.Count;
-                Shown.Insert(index, new MvxViewModelLoader().LoadViewModel(request));
-            }
+                try { Shown.Insert(index, new MvxViewModelLoader().LoadViewModel(request)); }
+                finally { SynchronizationContext.SetSynchronizationContext(context); }
+            });
 
-            public void Close(IMvxViewModel viewModel) => Shown.Remove(viewModel);
+            public void Close(IMvxViewModel viewModel) => OnUi(() => Shown.Remove(viewModel));
+
+            void OnUi(Action action)
+            {
+                if (ui == null) action();
+                else ui.Send(_ => action(), null);
+            }
         }
     }
 }
