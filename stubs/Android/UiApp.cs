@@ -481,7 +481,8 @@ namespace Android.App
 
         public Fragment FindFragmentById(int id) => shown.TryGetValue(id, out var f) ? f : null;
 
-        public Fragment FindFragmentByTag(string tag) => shown.Values.FirstOrDefault(f => f.Tag as string == tag);
+        /// <summary>A shown fragment by its tag, else one kept in the back stack.</summary>
+        public Fragment FindFragmentByTag(string tag) => shown.Values.Concat(backStack.SelectMany(s => s.Values)).FirstOrDefault(f => f.Tag as string == tag);
 
         /// <summary>The fragments shown now, with their shown children.</summary>
         public IEnumerable<Fragment> Shown() => shown.Values.ToArray().SelectMany(f => new[] { f }.Concat(f.IsAdded ? f.ChildFragmentManager.Shown() : Enumerable.Empty<Fragment>()));

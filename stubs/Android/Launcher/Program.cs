@@ -24,8 +24,9 @@ namespace Launcher
 {
     public static class Program
     {
-        public const string Help = "commands: tap <view> | type <view> <text> | key <view> done|go | pick [<list>] <n> | hold <list> <n> | menu <item>|up | back"
-            + " | scan [<code>] | photo [<file>] | wait [<seconds>|<text>] | quit    (<view>: id name, label as shown (Button#2) or its text)";
+        public const string Help = "commands: tap <view> | type <view> <text> | key <view> done|go | pick [<list>] <n>|<text> | hold [<list>] <n>|<text> | menu <item>|up | back"
+            + " | scan [<code>] | photo [<file>] | web <url> | install <package> [<version code>] | wait [<seconds>|<text>] | quit"
+            + "    (<view>: id name, label as shown (Button#2) or its text)";
 
         /// <summary>Arguments: the unit data file (default: data.json next to the program).</summary>
         public static int Main(string[] args)
@@ -125,13 +126,20 @@ namespace Launcher
                     screen.WriteLine(Program.Help);
                     return;
                 case "back":
-                    AndroidHost.Back();
+                    // The camera (photo or QR) covers the screen while it waits: back closes it.
+                    if (codes.Waiting || photos.Waiting)
+                        (codes.Waiting ? codes : photos).Give(null);
+                    else
+                        AndroidHost.Back();
                     return;
                 case "scan":
                     codes.Give(rest == "" ? null : rest);
                     return;
                 case "photo":
                     photos.Give(rest == "" ? null : Path.GetFullPath(rest));
+                    return;
+                case "install":
+                    Android.Content.PM.PackageManager.Install(name, "1.0", arg == "" ? 1 : int.Parse(arg));
                     return;
                 case "wait":
                     if (int.TryParse(rest, out var s))
@@ -156,10 +164,13 @@ namespace Launcher
                         break;
                     case "pick":
                     case "hold":
-                        Pick(words[0] == "hold", arg == "" ? null : name, int.Parse(arg == "" ? name : arg));
+                        Pick(words[0] == "hold", rest);
                         break;
                     case "menu":
                         Menu(rest);
+                        break;
+                    case "web":
+                        targets.Select(t => t.Value).OfType<WebView>().First().Navigate(rest);
                         break;
                     default:
                         throw new ArgumentException("unknown command; " + Program.Help);
@@ -185,23 +196,40 @@ namespace Launcher
                 ((TextView)view).Text = text;
         }
 
-        void Pick(bool hold, string name, int n)
+        /// <summary>Picks a row (by number or by a text it shows) of the named list, else of the top dialog or the first list.</summary>
+        void Pick(bool hold, string rest)
         {
-            if (name == null && AndroidHost.Windows.LastOrDefault() is AlertDialog dialog && dialog.Items != null)
+            var words = rest.Split(' ', 2);
+            var view = words.Length == 2 && targets.Any(t => t.Key == words[0]) ? Find(words[0]) : null;
+            var which = view != null ? words[1] : rest;
+            if (view == null && AndroidHost.Windows.LastOrDefault() is AlertDialog dialog && dialog.Items != null)
             {
-                dialog.PickItem(n);
+                dialog.PickItem(Index(which, dialog.Items));
                 return;
             }
-            var view = name == null ? targets.Select(t => t.Value).FirstOrDefault(v => v is AdapterView || v is AutoCompleteTextView) : Find(name);
+            view = view ?? targets.Select(t => t.Value).FirstOrDefault(v => v is AdapterView || v is AutoCompleteTextView);
+            var rows = view is AutoCompleteTextView complete ? suggestions.GetValueOrDefault(complete) ?? new List<View>()
+                : Enumerable.Range(0, ((ViewGroup)view).ChildCount).Select(((ViewGroup)view).GetChildAt).ToList();
+            var n = Index(which, rows.Select(Texts).ToList());
             if (view is Spinner spinner)
                 spinner.SetSelection(n);
-            else if (view is AutoCompleteTextView complete)
-                complete.PerformCompletion(n);
+            else if (view is AutoCompleteTextView)
+                ((AutoCompleteTextView)view).PerformCompletion(n);
             else if (hold)
                 ((AdapterView)view).PerformItemLongClick(n);
             else
-                ((AdapterView)view).PerformItemClick(((AdapterView)view).GetChildAt(n), n, n);
+                ((AdapterView)view).PerformItemClick(rows[n], n, n);
         }
+
+        static int Index(string which, IList<string> rows)
+        {
+            var n = int.TryParse(which, out var i) ? i : rows.ToList().FindIndex(r => r.Contains(which, StringComparison.OrdinalIgnoreCase));
+            return n >= 0 && n < rows.Count ? n : throw new ArgumentException("no row " + which);
+        }
+
+        /// <summary>The texts a view and its descendants show.</summary>
+        static string Texts(View view) => string.Join(" ", new[] { (view as TextView)?.Text }
+            .Concat(Enumerable.Range(0, (view as ViewGroup)?.ChildCount ?? 0).Select(i => Texts(((ViewGroup)view).GetChildAt(i)))).Where(t => !string.IsNullOrEmpty(t)));
 
         void Menu(string name)
         {
