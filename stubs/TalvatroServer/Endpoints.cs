@@ -266,6 +266,10 @@ namespace TalvatroServer
                     case "MOUNT":
                         address["unitId"] = (unit ?? throw Store.Invalid("bluetoothAddress"))["id"];
                         break;
+                    case "MAINTAIN":
+                        // A replaced unit takes the old one's place.
+                        if (unit != null) { address["unitId"] = unit["id"]; }
+                        break;
                     case "UNMOUNT":
                         address["unitId"] = null;
                         break;
@@ -304,14 +308,17 @@ namespace TalvatroServer
             Private("GET", "/locksmith/unitsettingspresets/{unitId}", r => _s.A("unitSettingsPresets").Cast<JObject>()
                 .Where(p => p["unitIds"].Values<int>().Contains(r.R("unitId")))
                 .Select(p => new JObject(p.Properties().Where(x => x.Name != "unitIds"))).ToArray());
-            Func<Req, object> check = r =>
+            // For a mount at a job address, a unit mounted at another address comes back without its id (unavailable).
+            Func<Req, bool, object> check = (r, mount) =>
             {
-                if (r.Q("installJobAddressId") != null) { _s.JobAddress(r.S, int.Parse(r.Q("installJobAddressId"))); }
-                return r.Json.Select(u => _s.UnitByBt((string)u["bluetoothAddress"])).Where(u => u != null).Select(_s.PublicUnit).ToArray();
+                var addressId = r.Q("installJobAddressId") == null ? null : (int?)_s.JobAddress(r.S, int.Parse(r.Q("installJobAddressId"))).jobAddress["addressId"];
+                return r.Json.Select(u => _s.UnitByBt((string)u["bluetoothAddress"])).Where(u => u != null)
+                    .Select(u => mount && addressId != null && _s.A("addresses").Any(a => (int?)a["unitId"] == (int)u["id"] && (int)a["id"] != addressId)
+                        ? new JObject { ["bluetoothAddress"] = u["bluetoothAddress"] } : _s.PublicUnit(u)).ToArray();
             };
-            Private("POST", "/locksmith/unit/check", check);
-            Private("POST", "/locksmith/unit/check/configure", check);
-            Private("POST", "/private/unit/check", check);
+            Private("POST", "/locksmith/unit/check", r => check(r, true));
+            Private("POST", "/locksmith/unit/check/configure", r => check(r, false));
+            Private("POST", "/private/unit/check", r => check(r, false));
             Private("POST", "/locksmith/unit/checkqrcode", r => _s.PublicUnit(
                 _s.A("units").Cast<JObject>().FirstOrDefault(u => (string)u["qrCode"] == r.Q("qrCode")) ?? throw Store.Invalid("qrCode")));
             Private("GET", "/locksmith/toolbundleset", r => _s.Data["toolBundleSet"]);
@@ -322,6 +329,8 @@ namespace TalvatroServer
                     ? _s.A("firmware").Cast<JObject>().Where(f => (string)f["unitType"] == (string)unit["unitType"]).OrderByDescending(f => (int)f["version"]).FirstOrDefault()
                     : null) ?? throw new ApiException(409, "firmware-up-to-date", "The unit runs the newest firmware");
                 var image = Convert.FromBase64String((string)firmware["image"]);
+                // From here the server counts the unit as running the firmware it was given.
+                unit["softwareVersion"] = $"{(int)firmware["version"] / 100}.{(int)firmware["version"] % 100:00}";
                 return new JObject { ["version"] = firmware["version"], ["image"] = image, ["hash"] = SHA256.HashData(image) };
             });
         }

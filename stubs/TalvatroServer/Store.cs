@@ -151,7 +151,7 @@ namespace TalvatroServer
                 ["securityConfig"] = new JObject
                 {
                     ["roles"] = user["roles"].DeepClone(),
-                    ["permissions"] = new JArray(),
+                    ["permissions"] = user["permissions"]?.DeepClone() ?? new JArray(),
                     ["sessionLifetime"] = Data["sessionLifetime"],
                     ["usePersistentSession"] = true,
                     ["customer"] = Customer(session.CustomerId),
@@ -246,7 +246,7 @@ namespace TalvatroServer
                 ["keyDeriveKey"] = unit["keyDeriveKey"],
                 ["commands"] = new JArray(types.Select(t => new JObject
                 {
-                    ["type"] = t, ["value"] = null, ["validFrom"] = now - 60000, ["validTo"] = to,
+                    ["type"] = t, ["value"] = null, ["validFrom"] = now - 60000, ["validTo"] = to, ["encryptValidPeriod"] = ValidPeriod(unit, now - 60000, to),
                     ["beforeDoorOpenDelay"] = 0, ["doorOpenTime"] = 5, ["pincode"] = unit["pincode"]
                 })),
                 ["hardwareVersion"] = unit["hardwareVersion"],
@@ -264,6 +264,17 @@ namespace TalvatroServer
                 ["addresses"] = address == null ? new JArray() : new JArray(PublicAddress(address)),
                 ["doorProperties"] = address?["doorProperties"] ?? 0
             };
+        }
+
+        // The validity period as the unit takes it: from and to (Unix seconds) encrypted with the unit's key derive key.
+        static string ValidPeriod(JObject unit, long from, long to)
+        {
+            using (var aes = Aes.Create())
+            {
+                aes.Key = Convert.FromBase64String((string)unit["keyDeriveKey"]);
+                var block = BitConverter.GetBytes(from / 1000).Concat(BitConverter.GetBytes(to / 1000)).ToArray();
+                return Convert.ToBase64String(aes.EncryptEcb(block, PaddingMode.None));
+            }
         }
 
         public JObject KeyFor(string bt)

@@ -17,8 +17,8 @@ namespace InstallApp.CoreNew.Services
     /// <summary>
     /// Updates a unit's application firmware from the phone: the server sends the image, the unit
     /// is switched into its bootloader online, and the image goes over the Nordic DFU protocol
-    /// (start with the image size, receive, data with packet receipts, validate, activate and
-    /// reset).
+    /// (start with the image size, init packet, receive, data with packet receipts, validate,
+    /// activate and reset).
     /// </summary>
     class FirmwareUpdateService : IFirmwareUpdateService
     {
@@ -94,6 +94,11 @@ namespace InstallApp.CoreNew.Services
                 await communication.SendFirmwareDataAsync(sizes, cancellationToken);
                 await WaitForResponseAsync(responses, DfuOperations.StartDfuRequest, cancellationToken);
 
+                await communication.SendDataAsync(new byte[] { (byte)DfuOperations.InitializeDfuParametersRequest, 0 }, cancellationToken);
+                await communication.SendFirmwareDataAsync(InitPacket(firmware), cancellationToken);
+                await communication.SendDataAsync(new byte[] { (byte)DfuOperations.InitializeDfuParametersRequest, 1 }, cancellationToken);
+                await WaitForResponseAsync(responses, DfuOperations.InitializeDfuParametersRequest, cancellationToken);
+
                 await communication.SendDataAsync(new[] { (byte)DfuOperations.ReceiveFirmwareImageRequest }, cancellationToken);
                 var chunkSize = communication.MaxFirmwareChunkSize;
                 var packets = 0;
@@ -110,6 +115,25 @@ namespace InstallApp.CoreNew.Services
 
                 await communication.SendDataAsync(new[] { (byte)DfuOperations.ActivateAndResetRequest }, cancellationToken);
             }
+        }
+
+        /// <summary>
+        /// Device type and revision (any), the application's version, the soft devices it runs on
+        /// (any) and the CRC-16 CCITT of the image, little endian.
+        /// </summary>
+        private static byte[] InitPacket(Firmware firmware)
+        {
+            var crc = 0xFFFF;
+            foreach (var b in firmware.Image)
+            {
+                crc ^= b << 8;
+                for (var i = 0; i < 8; i++)
+                    crc = (crc & 0x8000) != 0 ? (crc << 1 ^ 0x1021) & 0xFFFF : crc << 1 & 0xFFFF;
+            }
+            return new[] { 0xFF, 0xFF, 0xFF, 0xFF }.Select(b => (byte)b)
+                .Concat(BitConverter.GetBytes((uint)firmware.Version))
+                .Concat(BitConverter.GetBytes((ushort)1)).Concat(BitConverter.GetBytes((ushort)0xFFFE))
+                .Concat(BitConverter.GetBytes((ushort)crc)).ToArray();
         }
 
         /// <summary>

@@ -1,6 +1,9 @@
+using System.Linq;
 using GalsaNix.Services;
+using GalsaNix.Services.Context;
 using GalsaNix.Services.Login;
 using GalsaNix.Services.Logs;
+using GalsaNix.Services.Models;
 using GalsaNix.Services.Settings;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.ViewModels.Jobs;
@@ -26,13 +29,17 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
     }
 
     /// <summary>
-    /// Opens the detached lock test on the list that finds units by Bluetooth and by QR code.
+    /// Opens the detached lock test by the user's permissions: a contractor finds the unit by its
+    /// QR code, an all-access user by Bluetooth or QR code, any other user by Bluetooth.
     /// </summary>
     public class TestLockDashboardCommand : DashboardCommand
     {
-        public TestLockDashboardCommand(ILogService logService, IDialogManager dialogManager)
+        private readonly IAppContext _appContext;
+
+        public TestLockDashboardCommand(ILogService logService, IDialogManager dialogManager, IAppContext appContext)
             : base(logService, dialogManager)
         {
+            _appContext = appContext;
         }
 
         public override string Image => "dashboard_testlock";
@@ -41,7 +48,13 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         protected override void DoCommand()
         {
-            NavigateTo<TestLockAndQRListViewModel>();
+            var permissions = _appContext.SecurityConfig.Permissions;
+            if (permissions.Any(permission => permission.Type == PermissionType.Contractor))
+                NavigateTo<QrScanViewModel>();
+            else if (permissions.Any(permission => permission.Type == PermissionType.INSTALLJOB_MASTER))
+                NavigateTo<TestLockAndQRListViewModel>();
+            else
+                NavigateTo<TestLockListViewModel>();
         }
     }
 

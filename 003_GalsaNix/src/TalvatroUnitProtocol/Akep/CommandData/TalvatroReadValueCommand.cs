@@ -32,6 +32,10 @@ namespace GalsaNix.TalvatroUnitProtocol.Akep.CommandData
 
         public int? Value { get; }
 
-        public string ToUserFriendlyString() => Value?.ToString() ?? Data.ToHexString();
+        /// <summary>
+        /// A hardware version is its two bytes, major and minor (5.3); other values their number.
+        /// </summary>
+        public string ToUserFriendlyString() => CommandOptionType == TalvatroUnitCommandDataType.HardwareVersion && Data.Length == 2
+            ? $"{Data[0]}.{Data[1]}" : Value?.ToString() ?? Data.ToHexString();
     }
 }

@@ -21,9 +21,9 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 
         protected override void Next()
         {
-            // Sends only job, unit and battery voltage; later steps receive neither tool bundles
-            // nor the door mask from here.
-            NavigateTo<SpecialDoorInstructionsMountWizardViewModel>(Tuple.Create(JobAddress, Unit, BatteryVoltage));
+            // Sends job, unit, battery voltage and BT mode; later steps receive neither tool
+            // bundles nor the door mask from here.
+            NavigateTo<SpecialDoorInstructionsMountWizardViewModel>(Tuple.Create(JobAddress, Unit, BatteryVoltage, BtMode));
         }
 
         #endregion

@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using GalsaNix.Services;
+using GalsaNix.Services.DoorProperties;
+using GalsaNix.Services.FileSystem;
+using InstallApp.CoreNew.Services.FileSystem;
+using InstallApp.CoreNew.ViewModels;
+using InstallApp.CoreNew.ViewModels.AdjustTx;
+using InstallApp.CoreNew.ViewModels.Dashboard;
+using InstallApp.CoreNew.ViewModels.DahboardCommands;
+using InstallApp.CoreNew.ViewModels.JobAddresses;
+using InstallApp.CoreNew.ViewModels.Jobs;
+using InstallApp.CoreNew.ViewModels.Login;
+using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
+using InstallApp.Tests.GalsaNix;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Core.Views;
+using MvvmCross.Platform;
+using Ninject;
+using Plugin.Media;
+using TalvatroUnits;
+using Xunit;
+using ZXing.Mobile;
+
+// Each server fixture names its server in the process-wide TALVATRO_SERVER_URL, which an app reads when it first
+// needs the server: test classes with their own servers must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace InstallApp.Tests.Jobs
+{
+    /// <summary>
+    /// The app as a person uses it on the phone: one UI thread with its message loop runs the app (built by
+    /// AppFixture) and the person's steps; shown screens get OnShownAsync as their views do; dialogs are answered
+    /// by Answer (by method name) and their texts kept in Said.
+    /// </summary>
+    public class UnitJobsPhone : SynchronizationContext
+    {
+        readonly BlockingCollection<(SendOrPostCallback, object)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
+        Thread thread;
+        Exception crash;
+
+        public AppFixture App;
+        public readonly List<string> Said = new List<string>();
+        public Func<string, object[], object> Answer = (name, args) => null;
+        public readonly Queue<string> QrCodes = new Queue<string>();
+        public readonly DfuModuleApp DfuModule = new DfuModuleApp();
+
+        public override void Post(SendOrPostCallback d, object state)
+        {
+            try { queue.Add((d, state)); } catch (InvalidOperationException) { }
+        }
+
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            if (Thread.CurrentThread == thread) { d(state); return; }
+            using (var done = new ManualResetEventSlim())
+            {
+                Post(_ => { try { d(state); } finally { done.Set(); } }, null);
+                done.Wait();
+            }
+        }
+
+        /// <summary>Starts the app on the UI thread, runs the person's steps there and fails on a crash.</summary>
+        public static void Run(Func<UnitJobsPhone, Task> steps, int timeoutSeconds = 120)
+        {
+            var phone = new UnitJobsPhone();
+            phone.thread = new Thread(() =>
+            {
+                SetSynchronizationContext(phone);
+                phone.Post(async _ =>
+                {
+                    try
+                    {
+                        phone.App = new AppFixture();
+                        Mvx.RegisterSingleton<IMvxViewPresenter>(new MainThreadPresenter(phone));
+                        phone.App.Kernel.Rebind<IExternalDFUService>().ToConstant(phone.DfuModule);
+                        if (phone.App.Kernel.Get<IAppInfoService>() is Fake<IAppInfoService>)
+                        {
+                            phone.App.Kernel.Rebind<IAppInfoService>().ToConstant(Fake<IAppInfoService>.Of((name, args) => name == "get_AppFolder" ? global::Android.Content.Context.HostDataFolder : null));
+                            phone.App.Kernel.Rebind<IFileSystemManager>().To<FileSystemManager>().InSingletonScope();
+                        }
+                        if (phone.App.Kernel.Get<IImageProcessor>() is Fake<IImageProcessor>)
+                            phone.App.Kernel.Rebind<IImageProcessor>().ToConstant(Fake<IImageProcessor>.Of((name, args) =>
+                                name == "CreateThumbnailAsync" ? Task.FromResult((string)args[0]) : name == "LoadImageAsync" ? Task.FromResult(File.ReadAllBytes((string)args[0])) : null));
+                        MobileBarcodeScanner.CodeSource = () => Task.FromResult(phone.QrCodes.Count > 0 ? phone.QrCodes.Dequeue() : null);
+                        CrossMedia.PhotoSource = () => Task.FromResult(Photo);
+                        phone.App.Dialogs = phone.Dialog;
+                        await steps(phone);
+                    }
+                    catch (Exception e) { phone.crash = phone.crash ?? e; }
+                    finally { phone.queue.CompleteAdding(); }
+                }, null);
+                foreach (var (d, state) in phone.queue.GetConsumingEnumerable())
+                {
+                    try { d(state); }
+                    catch (Exception e) { phone.crash = phone.crash ?? e; }
+                }
+            }) { IsBackground = true };
+            phone.thread.Start();
+            var finished = phone.thread.Join(TimeSpan.FromSeconds(timeoutSeconds));
+            phone.App?.Dispose();
+            if (phone.crash != null)
+                throw new Exception("the app failed", phone.crash);
+            if (!finished)
+                throw new TimeoutException("the job did not finish: " + string.Join(" | ", phone.Said));
+        }
+
+        /// <summary>The host shows and closes screens on its main thread, whichever thread asks.</summary>
+        class MainThreadPresenter : IMvxViewPresenter
+        {
+            readonly UnitJobsPhone phone;
+
+            public MainThreadPresenter(UnitJobsPhone phone) => this.phone = phone;
+
+            public void Show(MvxViewModelRequest request) => phone.OnMainThread(() => phone.App.Views.Show(request));
+
+            public void Close(IMvxViewModel viewModel) => phone.OnMainThread(() => phone.App.Views.Close(viewModel));
+        }
+
+        void OnMainThread(Action action)
+        {
+            if (Thread.CurrentThread == thread) action(); else Post(_ => action(), null);
+        }
+
+        /// <summary>The DFU module is an app of its own: the check finds it installed; a start is noted.</summary>
+        public class DfuModuleApp : IExternalDFUService
+        {
+            public string StartedFor;
+
+            public event EventHandler<CheckResult> ModuleCheckResult;
+
+            public void CheckModule() => ModuleCheckResult?.Invoke(this, CheckResult.OK);
+
+            public void InstallModule()
+            {
+            }
+
+            public void StartModuleAsync(string sessionToken, string bluetoothAddress, long? installJobAddressId = null, string apiUrl = null, bool force = false) =>
+                StartedFor = bluetoothAddress;
+        }
+
+        /// <summary>A photo file as the camera gives it.</summary>
+        static readonly string Photo = Path.Combine(Path.GetTempPath(), "installapp-photo.jpg");
+
+        static UnitJobsPhone() => File.WriteAllBytes(Photo, new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 });
+
+        public StandInUnit Unit(int id) => App.Units.Single(peer => peer.Unit.Id == id).Unit;
+
+        /// <summary>Answers the TX dialog: waits for its reading, lets the person choose, saves, and ends when it closes.</summary>
+        public Task Adjust(AdjustTxDialogViewModel dialog, Action<AdjustTxDialogViewModel> choose)
+        {
+            var closed = new TaskCompletionSource<bool>();
+            dialog.CloseRequired += (s, e) => closed.TrySetResult(true);
+            Post(async _ =>
+            {
+                await Until(() => !dialog.IsBusy && dialog.Item.HasDetectedTxStrength, "TX read");
+                choose(dialog);
+                dialog.SaveCommand.Execute(null);
+            }, null);
+            return closed.Task;
+        }
+
+        /// <summary>The wizard's last step: a photo from the camera and a comment, saved.</summary>
+        public async Task CommentWithPhoto(string comment)
+        {
+            var step = await Shown<CommentAndPhotoWizardViewModel>();
+            lock (Said) Said.Clear();
+            step.MakePictureCommand.Execute(null);
+            await Until(() => step.Images.Any() && step.Images.All(i => i.Thumbnail != null), "photo");
+            step.Comment = comment;
+            step.SaveCommand.Execute(null);
+            await Until(() => !App.Views.Shown.Contains(step), "saved");
+            Assert.DoesNotContain(Said, s => s.StartsWith("ShowOkMessage"));
+        }
+
+        object Dialog(string name, object[] args)
+        {
+            lock (Said) Said.Add(name + ": " + string.Join(", ", args.Where(a => a != null && !(a is Array)).Select(a => a.ToString())));
+            var answer = Answer(name, args);
+            if (answer != null) return answer;
+            switch (name)
+            {
+                case "ShowYesNoQuestionAsync": return Task.FromResult(true);
+                case "ShowInputDialogAsync": return Task.FromResult("");
+                case "ShowSelectionAsync": return Task.FromResult(((object[])args[1]).First());
+                case "ShowSpecialDoorInstructionsDialogAsync": return Task.FromResult<IEnumerable<UserDoorProperty>>(new List<UserDoorProperty>());
+                default: return null;
+            }
+        }
+
+        /// <summary>Waits on the UI thread until the condition holds.</summary>
+        public async Task Until(Func<bool> condition, string what, int timeoutMs = 45000)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.ElapsedMilliseconds > timeoutMs)
+                    throw new TimeoutException("waited for " + what + "; dialogs: " + string.Join(" | ", Said));
+                await Task.Delay(25);
+            }
+        }
+
+        /// <summary>Waits until T is the top screen and shows it, as its view does.</summary>
+        public async Task<T> Shown<T>() where T : BaseViewModel
+        {
+            await Until(() => App.Views.Top is T, typeof(T).Name + " on top (top: " + App.Views.Top?.GetType().Name + ")");
+            var screen = (T)App.Views.Top;
+            screen.OnShownAsync();
+            return screen;
+        }
+
+        public bool Saw(string text) { lock (Said) return Said.Any(s => s.Contains(text)); }
+
+        /// <summary>Logs in with the password and reaches the dashboard.</summary>
+        public async Task<DashboardViewModel> LogIn(string login = "tech1", string password = "tech1pass")
+        {
+            var screen = await Shown<LoginViewModel>();
+            screen.LoginName = login;
+            screen.Password = password;
+            screen.CustomerId = "1";
+            screen.PrivacyPolicy = true;
+            screen.LoginCommand.Execute(null);
+            return await Shown<DashboardViewModel>();
+        }
+
+        /// <summary>From the dashboard through the job list and the job to the address's dashboard, its unit found.</summary>
+        public async Task<JobAddressViewModel> OpenAddress(int jobId, int jobAddressId, bool unitInRange = true)
+        {
+            var jobs = App.Views.Get<JobListViewModel>();
+            if (jobs == null)
+            {
+                Tap<ShowJobsDashboardCommand>(await LogIn());
+                jobs = await Shown<JobListViewModel>();
+            }
+            await Until(() => jobs.Jobs?.Any() == true, "jobs");
+            jobs.OpenJobCommand.Execute(jobs.Jobs.Single(j => j.Id == jobId));
+            var job = await Shown<JobViewModel>();
+            await Until(() => job.FilteredAddresses?.Any(a => a.JobAddress.Id == jobAddressId) == true, "addresses");
+            job.OpenAddressCommand.Execute(job.FilteredAddresses.First(a => a.JobAddress.Id == jobAddressId));
+            var address = await Shown<JobAddressViewModel>();
+            await Until(() => unitInRange ? address.UnitWasDiscovered : address.FailedToDiscoverUnit, "the unit scanned");
+            return address;
+        }
+
+        public T Tap<T>(BaseDashboardViewModel dashboard) where T : DashboardCommand
+        {
+            var command = dashboard.DashboardCommands.OfType<T>().First();
+            command.Command.Execute(null);
+            return command;
+        }
+    }
+}
