@@ -4,11 +4,15 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using GalsaNix.Services;
 using GalsaNix.Services.DoorProperties;
 using GalsaNix.Services.FileSystem;
+using GalsaNix.Services.Session;
+using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.FileSystem;
 using InstallApp.CoreNew.ViewModels;
 using InstallApp.CoreNew.ViewModels.AdjustTx;
@@ -87,7 +91,7 @@ namespace InstallApp.Tests.Jobs
                         }
                         if (phone.App.Kernel.Get<IImageProcessor>() is Fake<IImageProcessor>)
                             phone.App.Kernel.Rebind<IImageProcessor>().ToConstant(Fake<IImageProcessor>.Of((name, args) =>
-                                name == "CreateThumbnailAsync" ? Task.FromResult((string)args[0]) : name == "LoadImageAsync" ? Task.FromResult(File.ReadAllBytes((string)args[0])) : null));
+                                name == "CreateThumbnailAsync" ? Thumbnail((string)args[0]) : name == "LoadImageAsync" ? Task.FromResult(File.ReadAllBytes((string)args[0])) : null));
                         MobileBarcodeScanner.CodeSource = () => Task.FromResult(phone.QrCodes.Count > 0 ? phone.QrCodes.Dequeue() : null);
                         CrossMedia.PhotoSource = () => Task.FromResult(Photo);
                         phone.App.Dialogs = phone.Dialog;
@@ -150,6 +154,12 @@ namespace InstallApp.Tests.Jobs
 
         static UnitJobsPhone() => File.WriteAllBytes(Photo, new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 });
 
+        static Task<string> Thumbnail(string photo)
+        {
+            File.WriteAllBytes(photo + ".thumb", File.ReadAllBytes(photo).Take(3).ToArray());
+            return Task.FromResult(photo + ".thumb");
+        }
+
         public StandInUnit Unit(int id) => App.Units.Single(peer => peer.Unit.Id == id).Unit;
 
         /// <summary>Answers the TX dialog: waits for its reading, lets the person choose, saves, and ends when it closes.</summary>
@@ -166,7 +176,7 @@ namespace InstallApp.Tests.Jobs
             return closed.Task;
         }
 
-        /// <summary>The wizard's last step: a photo from the camera and a comment, saved.</summary>
+        /// <summary>The wizard's last step: a photo from the camera and a comment, saved; the full photo follows in the background.</summary>
         public async Task CommentWithPhoto(string comment)
         {
             var step = await Shown<CommentAndPhotoWizardViewModel>();
@@ -176,6 +186,10 @@ namespace InstallApp.Tests.Jobs
             step.Comment = comment;
             step.SaveCommand.Execute(null);
             await Until(() => !App.Views.Shown.Contains(step), "saved");
+            var photo = Convert.ToHexString(SHA256.HashData(File.ReadAllBytes(Photo))).ToLowerInvariant();
+            using (var http = new HttpClient())
+                await Until(() => http.GetAsync($"{App.Url}/api/conversation/image/{photo}?token={App.Kernel.Get<ISessionManager>().SessionToken}").Result.IsSuccessStatusCode,
+                    "full photo uploaded in the background");
             Assert.DoesNotContain(Said, s => s.StartsWith("ShowOkMessage"));
         }
 

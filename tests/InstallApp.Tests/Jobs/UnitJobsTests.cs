@@ -62,7 +62,7 @@ namespace InstallApp.Tests.Jobs
             address.RescanCommand.Execute(null);
             await phone.Until(() => address.UnitWasDiscovered, "rescan");
             var open = phone.Tap<OpenDashboardCommand>(address);
-            await phone.Until(() => phone.Said.Any() && !open.IsBusy, "refusal");
+            await phone.Until(() => phone.Saw("ShowOkMessage") && !open.IsBusy, "refusal");
             Assert.False(peer.Unit.IsOpen);
         });
 
@@ -126,7 +126,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void DfuUpdateOfADetachedUnitStartsTheModule_AfterDfuCheckOpensAndLocks() => UnitJobsPhone.Run(async phone =>
+        public void DfuUpdateOfADetachedUnitStartsTheModule_AfterDfuCheckOpensTheUnit() => UnitJobsPhone.Run(async phone =>
         {
             var dashboard = await phone.LogIn();
             phone.Tap<TestLockDashboardCommand>(dashboard);
@@ -212,7 +212,7 @@ namespace InstallApp.Tests.Jobs
             phone.Tap<ManufacturerTestDashboardCommand>(dashboard);
             await phone.Shown<ManufacturerTestQrScanViewModel>();
             var test = await phone.Shown<ManufacturerTestDashboardViewModel>();
-            await phone.Until(() => test.UnitWasDiscovered && test.DashboardCommands.OfType<OpenOnlineDashboardCommand>().Any(c => !c.IsBusy), "opened online");
+            await phone.Until(() => phone.Unit(101).ConnectionCounter > 0 && test.DashboardCommands.OfType<OpenOnlineDashboardCommand>().All(c => !c.IsBusy), "opened online");
             Assert.Equal("D0A1B2C3D4E6", test.BluetoothAddress);
         });
 
@@ -220,13 +220,9 @@ namespace InstallApp.Tests.Jobs
         public void MountWizardRunsAllStepsToTheCommentAndPhoto() => UnitJobsPhone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 400);
-            phone.Answer = (name, args) => name == "ShowAdjustTxDialogAsync" ? phone.Adjust((AdjustTxDialogViewModel)args[0], dialog => { }) : null;
             address.StartWizardCommand.Execute(null);
             await phone.Shown<MountWizardViewModel>();
-            (await phone.Shown<WannaReplaceUnitMountWizardViewModel>()).NoCommand.Execute(null);
-            var units = await phone.Shown<AvailableUnitsMountWizardViewModel>();
-            await phone.Until(() => units.DiscoveredUnits.Any(u => u.IsSelectable && u.BluetoothAddress == "D0A1B2C3D4E5"), "unit listed");
-            units.SelectUnitCommand.Execute(units.DiscoveredUnits.First(u => u.BluetoothAddress == "D0A1B2C3D4E5"));
+            (await phone.Shown<WannaReplaceUnitMountWizardViewModel>()).YesCommand.Execute(null);
             await phone.Shown<ReadUnitDataMountWizardViewModel>();
             var configure = await phone.Shown<ConfigureLockMountWizardViewModel>();
             configure.ConfigureCommand.Execute(null);
@@ -263,7 +259,7 @@ namespace InstallApp.Tests.Jobs
         [Fact]
         public void UnmountWizardCompletesTheAddress() => UnitJobsPhone.Run(async phone =>
         {
-            var address = await phone.OpenAddress(301, 405, unitInRange: true);
+            var address = await phone.OpenAddress(301, 405);
             address.StartWizardCommand.Execute(null);
             await phone.Shown<UnmountWizardViewModel>();
             (await phone.Shown<ReadyToCompleteUnmountWizardViewModel>()).CompleteCommand.Execute(null);
@@ -312,7 +308,7 @@ namespace InstallApp.Tests.Jobs
             phone.Tap<ReplaceUnitDashboardCommand>(address);
             await phone.Shown<MountWizardViewModel>();
             var units = await phone.Shown<AvailableUnitsMountWizardViewModel>();
-            await phone.Until(() => units.DiscoveredUnits.Count(u => u.SecondLineText != null) == 4, "units checked");
+            await phone.Until(() => new[] { "D0A1B2C3D4E5", "D0A1B2C3D4E8" }.All(bt => units.DiscoveredUnits.Any(u => u.BluetoothAddress == bt && u.SecondLineText != null)), "units checked");
             Assert.False(units.DiscoveredUnits.Single(u => u.BluetoothAddress == "D0A1B2C3D4E5").IsSelectable);
             units.SelectUnitCommand.Execute(units.DiscoveredUnits.Single(u => u.BluetoothAddress == "D0A1B2C3D4E8"));
             await phone.Shown<ReadUnitDataMountWizardViewModel>();
