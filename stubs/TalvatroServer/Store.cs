@@ -137,6 +137,7 @@ namespace TalvatroServer
             var result = (JObject)user.DeepClone();
             result.Remove("password");
             result.Remove("customerIds");
+            result.Remove("permissions");
             result["customer"] = Customer(user["customerIds"].Values<int>().FirstOrDefault());
             result["doorNotifications"] = result["doorNotifications"] ?? new JArray();
             return result;

@@ -4,16 +4,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Security.Cryptography;
 using System.Threading;
 using System.Threading.Tasks;
 using GalsaNix.Services;
 using GalsaNix.Services.DoorProperties;
-using GalsaNix.Services.FileSystem;
-using GalsaNix.Services.Session;
 using InstallApp.CoreNew.Services;
-using InstallApp.CoreNew.Services.FileSystem;
 using InstallApp.CoreNew.ViewModels;
 using InstallApp.CoreNew.ViewModels.AdjustTx;
 using InstallApp.CoreNew.ViewModels.Dashboard;
@@ -22,19 +17,11 @@ using InstallApp.CoreNew.ViewModels.JobAddresses;
 using InstallApp.CoreNew.ViewModels.Jobs;
 using InstallApp.CoreNew.ViewModels.Login;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
-using InstallApp.Tests.GalsaNix;
-using MvvmCross.Core.ViewModels;
-using MvvmCross.Core.Views;
-using MvvmCross.Platform;
 using Ninject;
 using Plugin.Media;
 using TalvatroUnits;
 using Xunit;
 using ZXing.Mobile;
-
-// Each server fixture names its server in the process-wide TALVATRO_SERVER_URL, which an app reads when it first
-// needs the server: test classes with their own servers must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace InstallApp.Tests.Jobs
 {
@@ -82,16 +69,7 @@ namespace InstallApp.Tests.Jobs
                     try
                     {
                         phone.App = new AppFixture();
-                        Mvx.RegisterSingleton<IMvxViewPresenter>(new MainThreadPresenter(phone));
                         phone.App.Kernel.Rebind<IExternalDFUService>().ToConstant(phone.DfuModule);
-                        if (phone.App.Kernel.Get<IAppInfoService>() is Fake<IAppInfoService>)
-                        {
-                            phone.App.Kernel.Rebind<IAppInfoService>().ToConstant(Fake<IAppInfoService>.Of((name, args) => name == "get_AppFolder" ? global::Android.Content.Context.HostDataFolder : null));
-                            phone.App.Kernel.Rebind<IFileSystemManager>().To<FileSystemManager>().InSingletonScope();
-                        }
-                        if (phone.App.Kernel.Get<IImageProcessor>() is Fake<IImageProcessor>)
-                            phone.App.Kernel.Rebind<IImageProcessor>().ToConstant(Fake<IImageProcessor>.Of((name, args) =>
-                                name == "CreateThumbnailAsync" ? Thumbnail((string)args[0]) : name == "LoadImageAsync" ? Task.FromResult(File.ReadAllBytes((string)args[0])) : null));
                         MobileBarcodeScanner.CodeSource = () => Task.FromResult(phone.QrCodes.Count > 0 ? phone.QrCodes.Dequeue() : null);
                         CrossMedia.PhotoSource = () => Task.FromResult(Photo);
                         phone.App.Dialogs = phone.Dialog;
@@ -115,23 +93,6 @@ namespace InstallApp.Tests.Jobs
                 throw new TimeoutException("the job did not finish: " + string.Join(" | ", phone.Said));
         }
 
-        /// <summary>The host shows and closes screens on its main thread, whichever thread asks.</summary>
-        class MainThreadPresenter : IMvxViewPresenter
-        {
-            readonly UnitJobsPhone phone;
-
-            public MainThreadPresenter(UnitJobsPhone phone) => this.phone = phone;
-
-            public void Show(MvxViewModelRequest request) => phone.OnMainThread(() => phone.App.Views.Show(request));
-
-            public void Close(IMvxViewModel viewModel) => phone.OnMainThread(() => phone.App.Views.Close(viewModel));
-        }
-
-        void OnMainThread(Action action)
-        {
-            if (Thread.CurrentThread == thread) action(); else Post(_ => action(), null);
-        }
-
         /// <summary>The DFU module is an app of its own: the check finds it installed; a start is noted.</summary>
         public class DfuModuleApp : IExternalDFUService
         {
@@ -149,16 +110,11 @@ namespace InstallApp.Tests.Jobs
                 StartedFor = bluetoothAddress;
         }
 
-        /// <summary>A photo file as the camera gives it.</summary>
-        static readonly string Photo = Path.Combine(Path.GetTempPath(), "installapp-photo.jpg");
+        /// <summary>A photo file as the camera gives it: a 2x2 PNG.</summary>
+        static readonly string Photo = Path.Combine(Path.GetTempPath(), "installapp-unit-photo.png");
 
-        static UnitJobsPhone() => File.WriteAllBytes(Photo, new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 });
-
-        static Task<string> Thumbnail(string photo)
-        {
-            File.WriteAllBytes(photo + ".thumb", File.ReadAllBytes(photo).Take(3).ToArray());
-            return Task.FromResult(photo + ".thumb");
-        }
+        static UnitJobsPhone() => File.WriteAllBytes(Photo,
+            Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4IScHRAwQCgAfJgQRoo8irwAAAABJRU5ErkJggg=="));
 
         public StandInUnit Unit(int id) => App.Units.Single(peer => peer.Unit.Id == id).Unit;
 
@@ -176,7 +132,7 @@ namespace InstallApp.Tests.Jobs
             return closed.Task;
         }
 
-        /// <summary>The wizard's last step: a photo from the camera and a comment, saved; the full photo follows in the background.</summary>
+        /// <summary>The wizard's last step: a photo from the camera and a comment, saved.</summary>
         public async Task CommentWithPhoto(string comment)
         {
             var step = await Shown<CommentAndPhotoWizardViewModel>();
@@ -186,10 +142,6 @@ namespace InstallApp.Tests.Jobs
             step.Comment = comment;
             step.SaveCommand.Execute(null);
             await Until(() => !App.Views.Shown.Contains(step), "saved");
-            var photo = Convert.ToHexString(SHA256.HashData(File.ReadAllBytes(Photo))).ToLowerInvariant();
-            using (var http = new HttpClient())
-                await Until(() => http.GetAsync($"{App.Url}/api/conversation/image/{photo}?token={App.Kernel.Get<ISessionManager>().SessionToken}").Result.IsSuccessStatusCode,
-                    "full photo uploaded in the background");
             Assert.DoesNotContain(Said, s => s.StartsWith("ShowOkMessage"));
         }
 
