@@ -35,7 +35,7 @@ namespace InstallApp.Tests.Jobs
         static readonly CancellationToken None = CancellationToken.None;
 
         [Fact]
-        public void OpenAndLockTheUnitOfAnAddress_AccessLogsGoUpAtLogout() => UnitJobsPhone.Run(async phone =>
+        public void OpenAndLockTheUnitOfAnAddress_AccessLogsGoUpAtLogout() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 400);
             var unit = phone.Unit(100);
@@ -50,7 +50,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void UnitOutOfRangeOffersNoOpen_UnitWithAnotherPincodeRefusesIt() => UnitJobsPhone.Run(async phone =>
+        public void UnitOutOfRangeOffersNoOpen_UnitWithAnotherPincodeRefusesIt() => Phone.Run(async phone =>
         {
             var peer = phone.App.Units.Single(p => p.Unit.Id == 100);
             BluetoothAir.Unregister(peer);
@@ -67,7 +67,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void ReadUnitStatusShowsWhatTheUnitHolds() => UnitJobsPhone.Run(async phone =>
+        public void ReadUnitStatusShowsWhatTheUnitHolds() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 400);
             phone.Tap<ReadStatusDashboardCommand>(address);
@@ -77,7 +77,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void AdjustTxWritesTheChosenValueToTheUnit() => UnitJobsPhone.Run(async phone =>
+        public void AdjustTxWritesTheChosenValueToTheUnit() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 400);
             phone.Answer = (name, args) => name == "ShowAdjustTxDialogAsync" ? phone.Adjust((AdjustTxDialogViewModel)args[0], dialog => dialog.LeTxIndex = 4) : null;
@@ -91,7 +91,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void BtModeLeOnlyAndDualAndOnlineConfigurationRunThroughTheRelay() => UnitJobsPhone.Run(async phone =>
+        public void BtModeLeOnlyAndDualAndOnlineConfigurationRunThroughTheRelay() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 401);
             foreach (var tap in new Func<DashboardCommand>[] { () => phone.Tap<ConfigureLeOnlyDashboardCommand>(address),
@@ -105,7 +105,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void ManageLedsSwitchesTheUnitsLeds() => UnitJobsPhone.Run(async phone =>
+        public void ManageLedsSwitchesTheUnitsLeds() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 400);
             var leds = phone.Tap<ManageLedsDashboardCommand>(address);
@@ -113,7 +113,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void DfuUpdateOfTheAttachedUnitUploadsTheNewFirmware_UpToDateAsksToForce() => UnitJobsPhone.Run(async phone =>
+        public void DfuUpdateOfTheAttachedUnitUploadsTheNewFirmware_UpToDateAsksToForce() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 400);
             var dfu = phone.Tap<DFUUpdateAttachedUnitDashboardCommand>(address);
@@ -126,7 +126,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void DfuUpdateOfADetachedUnitStartsTheModule_AfterDfuCheckOpensTheUnit() => UnitJobsPhone.Run(async phone =>
+        public void DfuUpdateOfADetachedUnitStartsTheModule_AfterDfuCheckOpensTheUnit() => Phone.Run(async phone =>
         {
             var dashboard = await phone.LogIn();
             phone.Tap<TestLockDashboardCommand>(dashboard);
@@ -145,7 +145,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void TestLockFromTheBluetoothListReadsAndWritesLockSettings() => UnitJobsPhone.Run(async phone =>
+        public void TestLockFromTheBluetoothListReadsAndWritesLockSettings() => Phone.Run(async phone =>
         {
             var dashboard = await phone.LogIn("tech2", "tech2pass");
             phone.Tap<TestLockDashboardCommand>(dashboard);
@@ -170,7 +170,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void TestLockFromTheQrScanOpensTheUnitOnline() => UnitJobsPhone.Run(async phone =>
+        public void TestLockFromTheQrScanOpensTheUnitOnline() => Phone.Run(async phone =>
         {
             var dashboard = await phone.LogIn("tech3", "tech3pass");
             phone.QrCodes.Enqueue("TLV-103");
@@ -185,7 +185,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void TestLockFromTheBluetoothAndQrListChangesTheHardwareType() => UnitJobsPhone.Run(async phone =>
+        public void TestLockFromTheBluetoothAndQrListChangesTheHardwareType() => Phone.Run(async phone =>
         {
             var dashboard = await phone.LogIn();
             phone.QrCodes.Enqueue("TLV-103");
@@ -205,7 +205,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void ManufacturerTestScansTheQrAndOpensTheUnitOnline() => UnitJobsPhone.Run(async phone =>
+        public void ManufacturerTestScansTheQrAndOpensTheUnitOnline() => Phone.Run(async phone =>
         {
             var dashboard = await phone.LogIn();
             phone.QrCodes.Enqueue("TLV-101");
@@ -217,7 +217,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void MountWizardRunsAllStepsToTheCommentAndPhoto() => UnitJobsPhone.Run(async phone =>
+        public void MountWizardRunsAllStepsToTheCommentAndPhoto() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 400);
             address.StartWizardCommand.Execute(null);
@@ -257,7 +257,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void UnmountWizardCompletesTheAddress() => UnitJobsPhone.Run(async phone =>
+        public void UnmountWizardCompletesTheAddress() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(301, 405);
             address.StartWizardCommand.Execute(null);
@@ -270,7 +270,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void MaintainAndReplaceBatteryWizardsReportToolsAndActions() => UnitJobsPhone.Run(async phone =>
+        public void MaintainAndReplaceBatteryWizardsReportToolsAndActions() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 401);
             address.StartWizardCommand.Execute(null);
@@ -302,7 +302,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void ReplaceUnitMountsAnotherUnitAfterTheBoxImageCheck() => UnitJobsPhone.Run(async phone =>
+        public void ReplaceUnitMountsAnotherUnitAfterTheBoxImageCheck() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 401);
             phone.Tap<ReplaceUnitDashboardCommand>(address);

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Android.Bluetooth;
 using GalsaNix.Services;
 using GalsaNix.Services.DoorProperties;
 using InstallApp.CoreNew.Services;
@@ -27,14 +28,16 @@ namespace InstallApp.Tests.Jobs
 {
     /// <summary>
     /// The app as a person uses it on the phone: one UI thread with its message loop runs the app (built by
-    /// AppFixture) and the person's steps; shown screens get OnShownAsync as their views do; dialogs are answered
-    /// by Answer (by method name) and their texts kept in Said.
+    /// AppFixture) and the person's steps, so the app's continuations come back to it as on the phone; shown
+    /// screens get OnShownAsync as their views do; dialogs are answered by Answer (by method name) and their
+    /// texts kept in Said.
     /// </summary>
-    public class UnitJobsPhone : SynchronizationContext
+    public class Phone : SynchronizationContext
     {
         readonly BlockingCollection<(SendOrPostCallback, object)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
         Thread thread;
         Exception crash;
+        int waitMs;
 
         public AppFixture App;
         public readonly List<string> Said = new List<string>();
@@ -42,25 +45,36 @@ namespace InstallApp.Tests.Jobs
         public readonly Queue<string> QrCodes = new Queue<string>();
         public readonly DfuModuleApp DfuModule = new DfuModuleApp();
 
+        // Work posted once the person is done still runs, off the UI thread.
         public override void Post(SendOrPostCallback d, object state)
         {
-            try { queue.Add((d, state)); } catch (InvalidOperationException) { }
+            if (!TryPost(d, state))
+                ThreadPool.QueueUserWorkItem(_ => d(state));
         }
 
         public override void Send(SendOrPostCallback d, object state)
         {
-            if (Thread.CurrentThread == thread) { d(state); return; }
             using (var done = new ManualResetEventSlim())
             {
-                Post(_ => { try { d(state); } finally { done.Set(); } }, null);
-                done.Wait();
+                if (Thread.CurrentThread == thread || !TryPost(_ => { try { d(state); } finally { done.Set(); } }, null))
+                    d(state);
+                else
+                    done.Wait();
             }
         }
 
-        /// <summary>Starts the app on the UI thread, runs the person's steps there and fails on a crash.</summary>
-        public static void Run(Func<UnitJobsPhone, Task> steps, int timeoutSeconds = 120)
+        bool TryPost(SendOrPostCallback d, object state)
         {
-            var phone = new UnitJobsPhone();
+            try { queue.Add((d, state)); return true; } catch (InvalidOperationException) { return false; }
+        }
+
+        /// <summary>
+        /// Starts the app on the UI thread, runs the person's steps there (each wait gives up after waitMs), puts the
+        /// app away and fails on a crash.
+        /// </summary>
+        public static void Run(Func<Phone, Task> steps, int waitMs = 45000)
+        {
+            var phone = new Phone { waitMs = waitMs };
             phone.thread = new Thread(() =>
             {
                 SetSynchronizationContext(phone);
@@ -68,12 +82,14 @@ namespace InstallApp.Tests.Jobs
                 {
                     try
                     {
-                        phone.App = new AppFixture();
-                        phone.App.Kernel.Rebind<IExternalDFUService>().ToConstant(phone.DfuModule);
-                        MobileBarcodeScanner.CodeSource = () => Task.FromResult(phone.QrCodes.Count > 0 ? phone.QrCodes.Dequeue() : null);
-                        CrossMedia.PhotoSource = () => Task.FromResult(Photo);
-                        phone.App.Dialogs = phone.Dialog;
-                        await steps(phone);
+                        using (phone.App = new AppFixture())
+                        {
+                            phone.App.Kernel.Rebind<IExternalDFUService>().ToConstant(phone.DfuModule);
+                            MobileBarcodeScanner.CodeSource = () => Task.FromResult(phone.QrCodes.Count > 0 ? phone.QrCodes.Dequeue() : null);
+                            CrossMedia.PhotoSource = () => Task.FromResult(Photo);
+                            phone.App.Dialogs = phone.Dialog;
+                            await steps(phone);
+                        }
                     }
                     catch (Exception e) { phone.crash = phone.crash ?? e; }
                     finally { phone.queue.CompleteAdding(); }
@@ -85,8 +101,12 @@ namespace InstallApp.Tests.Jobs
                 }
             }) { IsBackground = true };
             phone.thread.Start();
-            var finished = phone.thread.Join(TimeSpan.FromSeconds(timeoutSeconds));
-            phone.App?.Dispose();
+            var finished = phone.thread.Join(TimeSpan.FromMinutes(2));
+            if (!finished)
+                phone.App?.Dispose();
+            // The phone is put away: its stopped screens end their Bluetooth inquiry (the radio is shared).
+            for (var i = 0; i < 100 && BluetoothAdapter.DefaultAdapter.IsDiscovering; i++)
+                Thread.Sleep(50);
             if (phone.crash != null)
                 throw new Exception("the app failed", phone.crash);
             if (!finished)
@@ -110,11 +130,12 @@ namespace InstallApp.Tests.Jobs
                 StartedFor = bluetoothAddress;
         }
 
-        /// <summary>A photo file as the camera gives it: a 2x2 PNG.</summary>
-        static readonly string Photo = Path.Combine(Path.GetTempPath(), "installapp-unit-photo.png");
+        /// <summary>The photo the camera gives: a 2x2 PNG, in a file.</summary>
+        public static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4IScHRAwQCgAfJgQRoo8irwAAAABJRU5ErkJggg==");
 
-        static UnitJobsPhone() => File.WriteAllBytes(Photo,
-            Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4IScHRAwQCgAfJgQRoo8irwAAAABJRU5ErkJggg=="));
+        static readonly string Photo = Path.Combine(Path.GetTempPath(), "installapp-photo.png");
+
+        static Phone() => File.WriteAllBytes(Photo, Png);
 
         public StandInUnit Unit(int id) => App.Units.Single(peer => peer.Unit.Id == id).Unit;
 
@@ -161,12 +182,12 @@ namespace InstallApp.Tests.Jobs
         }
 
         /// <summary>Waits on the UI thread until the condition holds.</summary>
-        public async Task Until(Func<bool> condition, string what, int timeoutMs = 45000)
+        public async Task Until(Func<bool> condition, string what = "the condition")
         {
             var clock = Stopwatch.StartNew();
             while (!condition())
             {
-                if (clock.ElapsedMilliseconds > timeoutMs)
+                if (clock.ElapsedMilliseconds > waitMs)
                     throw new TimeoutException("waited for " + what + "; dialogs: " + string.Join(" | ", Said));
                 await Task.Delay(25);
             }
@@ -186,13 +207,20 @@ namespace InstallApp.Tests.Jobs
         /// <summary>Logs in with the password and reaches the dashboard.</summary>
         public async Task<DashboardViewModel> LogIn(string login = "tech1", string password = "tech1pass")
         {
+            await TryLogIn(login, password);
+            return await Shown<DashboardViewModel>();
+        }
+
+        /// <summary>Fills in the login screen and taps login.</summary>
+        public async Task<LoginViewModel> TryLogIn(string login, string password)
+        {
             var screen = await Shown<LoginViewModel>();
             screen.LoginName = login;
             screen.Password = password;
             screen.CustomerId = "1";
             screen.PrivacyPolicy = true;
             screen.LoginCommand.Execute(null);
-            return await Shown<DashboardViewModel>();
+            return screen;
         }
 
         /// <summary>From the dashboard through the job list and the job to the address's dashboard, its unit found.</summary>
@@ -208,7 +236,7 @@ namespace InstallApp.Tests.Jobs
             jobs.OpenJobCommand.Execute(jobs.Jobs.Single(j => j.Id == jobId));
             var job = await Shown<JobViewModel>();
             await Until(() => job.FilteredAddresses?.Any(a => a.JobAddress.Id == jobAddressId) == true, "addresses");
-            job.OpenAddressCommand.Execute(job.FilteredAddresses.First(a => a.JobAddress.Id == jobAddressId));
+            job.OpenAddressCommand.Execute(job.FilteredAddresses.Single(a => a.JobAddress.Id == jobAddressId));
             var address = await Shown<JobAddressViewModel>();
             await Until(() => unitInRange ? address.UnitWasDiscovered : address.FailedToDiscoverUnit, "the unit scanned");
             return address;
@@ -216,7 +244,7 @@ namespace InstallApp.Tests.Jobs
 
         public T Tap<T>(BaseDashboardViewModel dashboard) where T : DashboardCommand
         {
-            var command = dashboard.DashboardCommands.OfType<T>().First();
+            var command = dashboard.DashboardCommands.OfType<T>().Single();
             command.Command.Execute(null);
             return command;
         }
