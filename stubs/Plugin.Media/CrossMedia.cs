@@ -1,5 +1,6 @@
 // Stand-in for Plugin.Media (camera and gallery): a plain stand-in. The host sets PhotoSource, which gives the
-// path of the photo file the person chose (null when they cancel); a taken photo is copied under the name asked.
+// path of the photo file the person chose (null when they cancel); a taken photo is copied under the name asked,
+// a picked one into a folder of its own.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -30,10 +31,16 @@ namespace Plugin.Media
                 return new MediaFile(path);
             }
 
+            /// <summary>The picked photo is copied, as the gallery hands the app a copy: the app may delete the file it gets.</summary>
             public async Task<MediaFile> PickPhotoAsync()
             {
                 var source = await ChooseAsync();
-                return source == null ? null : new MediaFile(source);
+                if (source == null)
+                    return null;
+                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "Gallery", Guid.NewGuid().ToString("N"))).FullName;
+                var path = Path.Combine(folder, Path.GetFileName(source));
+                File.Copy(source, path, true);
+                return new MediaFile(path);
             }
 
             private static async Task<string> ChooseAsync()

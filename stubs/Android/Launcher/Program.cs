@@ -104,6 +104,8 @@ namespace Launcher
                     screen.WriteLine("! " + (e.InnerException ?? e).Message);
                 }
                 Show(Settle(seconds, until));
+                if (AndroidHost.CurrentActivity == null)
+                    break;
             }
             AndroidHost.UiThread.Run(() =>
             {

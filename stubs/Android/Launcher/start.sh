@@ -13,8 +13,11 @@ done
 port=5055
 while (echo >"/dev/tcp/127.0.0.1/$port") 2>/dev/null; do port=$((port + 1)); done
 dotnet "$root/stubs/TalvatroServer/bin/Debug/net10.0/TalvatroServer.dll" --urls "http://127.0.0.1:$port" --data "$data" >"$log.server" 2>&1 &
-server=$!
-trap 'kill $server 2>/dev/null; wait $server 2>/dev/null' EXIT
+server=$! launcher=
+trap 'kill $server $launcher 2>/dev/null; wait 2>/dev/null' EXIT
+trap 'exit 130' INT TERM
 for _ in $(seq 300); do (echo >"/dev/tcp/127.0.0.1/$port") 2>/dev/null && break; kill -0 $server || exit 1; sleep 0.1; done
 echo "server replacement on http://127.0.0.1:$port (log $log.server); app log $log" >&2
-TALVATRO_SERVER_URL="http://127.0.0.1:$port" dotnet "$root/stubs/Android/Launcher/bin/Debug/net10.0/Launcher.dll" "$data" 2>"$log"
+TALVATRO_SERVER_URL="http://127.0.0.1:$port" dotnet "$root/stubs/Android/Launcher/bin/Debug/net10.0/Launcher.dll" "$data" <&0 2>"$log" &
+launcher=$!
+wait $launcher
