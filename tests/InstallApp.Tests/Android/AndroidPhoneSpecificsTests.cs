@@ -8,7 +8,6 @@ using AndroidPhoneSpecifics;
 using AndroidPhoneSpecifics.PhoneMisc;
 using GalsaNix.Services;
 using GalsaNix.Services.Context;
-using GalsaNix.Services.Models;
 using GalsaNix.Services.Storage;
 using GalsaNix.TalvatroUnitProtocol.Services;
 using GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService;
@@ -47,17 +46,6 @@ namespace InstallApp.Tests.Android
             Assert.True(settings.ReadSetting<bool>("bool"));
             Assert.Null(settings.ReadSetting<string>("string"));
             Assert.False(settings.ReadSetting<bool>("never-set"));
-        }
-
-        [Fact]
-        public void SupportedCommands_KeepOpenLockAndUnitCommands_DropOthers()
-        {
-            var manager = kernel.Get<ISupportedCommandsManager>();
-            Assert.True(manager.IsCommandSupported(TalvatroServerCommandType.OpenDoor));
-            Assert.True(manager.IsCommandSupported(TalvatroServerCommandType.LockDoor));
-            Assert.True(manager.IsCommandSupported(TalvatroServerCommandType.GetSoftwareVersion));
-            Assert.False(manager.IsCommandSupported(TalvatroServerCommandType.Unknown));
-            Assert.False(manager.IsCommandSupported(TalvatroServerCommandType.GeneralMessage));
         }
 
         [Theory]

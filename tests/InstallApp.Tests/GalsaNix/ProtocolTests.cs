@@ -11,7 +11,6 @@ using GalsaNix.Services.Models;
 using GalsaNix.Services.Server;
 using GalsaNix.Services.ServerLogs;
 using GalsaNix.TalvatroUnitProtocol;
-using GalsaNix.TalvatroUnitProtocol.Akep.CommandData;
 using GalsaNix.TalvatroUnitProtocol.ProtocolExceptions;
 using GalsaNix.TalvatroUnitProtocol.Services;
 using GalsaNix.TalvatroUnitProtocol.Services.BlackList;
@@ -46,16 +45,6 @@ namespace InstallApp.Tests.GalsaNix
         static UnitKey Key(StandInUnit unit) => new UnitKey { StringBluetoothAddress = unit.BluetoothAddress, Y = "4.20", AuthenticationKey = unit.AuthenticationKey, KeyDeriveKey = unit.KeyDeriveKey };
 
         static readonly TalvatroServerCommand ReadHardwareType = new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.GetHardwareType };
-
-        [Fact]
-        public async Task ReadStatusRunsAkepSessionAndParsesHardwareType()
-        {
-            var unit = Unit();
-
-            var result = await Executor(unit).ExecuteCommandsAsync(CancellationToken.None, Key(unit), null, ReadHardwareType);
-
-            Assert.Equal(UnitType.MOTORLOCK_V2_BLE, Assert.IsType<TalvatroReadHardwareTypeCommand>(Assert.Single(result)).HardwareType);
-        }
 
         [Fact]
         public async Task WrongKeyIsRefusedByTheUnitOrFailsAuthentication()

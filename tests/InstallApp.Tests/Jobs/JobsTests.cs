@@ -53,7 +53,12 @@ namespace InstallApp.Tests.Jobs
 
             var login = await phone.TryLogIn("tech1", "wrong");
             await phone.Until(() => phone.Said.Contains("ShowOkMessage: Wrong user name or password") && !login.IsBusy);
+            Assert.False(app.Kernel.Get<ISessionManager>().IsSessionAlive);
             var dashboard = await phone.LogIn();
+            Assert.True(app.Kernel.Get<ISessionManager>().IsSessionAlive);
+            var user = app.Kernel.Get<global::GalsaNix.Services.Context.IAppContext>().User;
+            Assert.Equal("tech1", user.Login);
+            Assert.Equal(1, user.Customer.Id);
             await phone.Until(() => screen.ToString().Contains("start activity: android.intent.action.VIEW market://details?id=" + ExternalDFUService.PACKAGE_NAME));
 
             phone.Tap<UpdateAppDashboardCommand>(dashboard);
@@ -85,6 +90,7 @@ namespace InstallApp.Tests.Jobs
             await phone.Until(() => app.Views.Top is DashboardViewModel);
             Assert.NotEqual(token, session.SessionToken);
             Assert.True(session.IsSessionAlive);
+            Assert.Equal(10, app.Kernel.Get<global::GalsaNix.Services.Context.IAppContext>().UserId);
         });
 
         [Fact]

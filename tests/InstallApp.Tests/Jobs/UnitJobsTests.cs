@@ -91,7 +91,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void BtModeLeOnlyAndDualAndOnlineConfigurationRunThroughTheRelay() => Phone.Run(async phone =>
+        public void BtModeLeOnlyAndDualAndOnlineConfigurationCallTheRelayAndShowItsSuccess() => Phone.Run(async phone =>
         {
             var address = await phone.OpenAddress(300, 401);
             foreach (var tap in new Func<DashboardCommand>[] { () => phone.Tap<ConfigureLeOnlyDashboardCommand>(address),
@@ -170,7 +170,7 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void TestLockFromTheQrScanOpensTheUnitOnline() => Phone.Run(async phone =>
+        public void TestLockFromTheQrScanCallsTheRelaysOpenAndConnectsToTheUnitItNames() => Phone.Run(async phone =>
         {
             var dashboard = await phone.LogIn("tech3", "tech3pass");
             phone.QrCodes.Enqueue("TLV-103");
@@ -180,7 +180,7 @@ namespace InstallApp.Tests.Jobs
             await phone.Until(() => scan.BluetoothAddress == "D0A1B2C3D4E8", "QR read");
             var open = scan.DashboardCommands.OfType<OpenOnlineByQrDashboardCommand>().Single();
             open.Command.Execute(null);
-            await phone.Until(() => !open.IsBusy && phone.Unit(103).ConnectionCounter > 0, "opened online");
+            await phone.Until(() => !open.IsBusy && phone.Unit(103).ConnectionCounter > 0, "connected by the relay's open");
             Assert.Empty(phone.Said);
         });
 
@@ -205,14 +205,14 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void ManufacturerTestScansTheQrAndOpensTheUnitOnline() => Phone.Run(async phone =>
+        public void ManufacturerTestScansTheQrThenCallsTheRelaysOpenAndConnectsToTheUnit() => Phone.Run(async phone =>
         {
             var dashboard = await phone.LogIn();
             phone.QrCodes.Enqueue("TLV-101");
             phone.Tap<ManufacturerTestDashboardCommand>(dashboard);
             await phone.Shown<ManufacturerTestQrScanViewModel>();
             var test = await phone.Shown<ManufacturerTestDashboardViewModel>();
-            await phone.Until(() => phone.Unit(101).ConnectionCounter > 0 && test.DashboardCommands.OfType<OpenOnlineDashboardCommand>().All(c => !c.IsBusy), "opened online");
+            await phone.Until(() => phone.Unit(101).ConnectionCounter > 0 && test.DashboardCommands.OfType<OpenOnlineDashboardCommand>().All(c => !c.IsBusy), "connected by the relay's open");
             Assert.Equal("D0A1B2C3D4E6", test.BluetoothAddress);
         });
 

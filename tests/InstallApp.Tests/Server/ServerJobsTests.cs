@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using GalsaNix.Services.Context;
 using GalsaNix.Services.DoorProperties;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Login;
@@ -37,35 +36,6 @@ namespace InstallApp.Tests.Server
 
         static async Task<T> Within<T>(TaskCompletionSource<T> done) =>
             await done.Task.WaitAsync(TimeSpan.FromSeconds(20));
-
-        [Fact]
-        public async Task LogInWithPassword_GoodOneOpensSession_WrongOneIsRefused()
-        {
-            var app = server.NewApp();
-            var error = await Assert.ThrowsAsync<ServerException>(() => LogIn(app, password: "wrong"));
-            Assert.Equal(ServerExceptionType.None, error.ExceptionType);
-            Assert.False(app.Get<ISessionManager>().IsSessionAlive);
-
-            await LogIn(app);
-            Assert.True(app.Get<ISessionManager>().IsSessionAlive);
-            Assert.Equal("tech1", app.Get<IAppContext>().User.Login);
-            Assert.Equal(1, app.Get<IAppContext>().User.Customer.Id);
-        }
-
-        [Fact]
-        public async Task ReloginAfterRestart_RenewsTheStoredSession()
-        {
-            var settings = new ConcurrentDictionary<string, object>();
-            await LogIn(server.NewApp(settings));
-
-            var restarted = server.NewApp(settings);
-            var session = restarted.Get<ISessionManager>();
-            var oldToken = session.SessionToken;
-            Assert.True(session.IsSessionAlive);
-            await restarted.Get<ILoginService>().ReloginAsync(ServerFixture.PhoneBluetoothAddress, None);
-            Assert.NotEqual(oldToken, session.SessionToken);
-            Assert.Equal(10, restarted.Get<IAppContext>().UserId);
-        }
 
         [Fact]
         public async Task LogOut_DropsTheSessionOnBothSides()

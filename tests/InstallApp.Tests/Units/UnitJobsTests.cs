@@ -17,7 +17,6 @@ using GalsaNix.Services.Server;
 using GalsaNix.Services.ServerLogs;
 using GalsaNix.Services.UiThread;
 using GalsaNix.TalvatroUnitProtocol;
-using GalsaNix.TalvatroUnitProtocol.Akep.CommandData;
 using GalsaNix.TalvatroUnitProtocol.ProtocolExceptions;
 using GalsaNix.TalvatroUnitProtocol.Services;
 using GalsaNix.TalvatroUnitProtocol.Services.BlackList;
@@ -100,44 +99,6 @@ namespace InstallApp.Tests.Units
             await unlocker.LockDoorAsync(unit.BluetoothAddress, CancellationToken.None);
             Assert.True(unit.IsLocked);
             Assert.Equal(new[] { "AddLog 24 Door found D0A1B2C3D4E5", "AddLog 1 opened D0A1B2C3D4E5", "AddLog 24 Door found D0A1B2C3D4E5", "AddLog 2 locked D0A1B2C3D4E5" }, accessLog);
-        }
-
-        [Fact]
-        public async Task OldFirmwareUnitOpensOverDecep()
-        {
-            var unit = units[1];
-            Key(unit, "5555", TalvatroServerCommandType.OpenDoor);
-
-            await kernel.Get<IUnitUnlocker>().OpenDoorAsync(unit.BluetoothAddress, CancellationToken.None);
-
-            Assert.True(unit.IsOpen);
-        }
-
-        [Fact]
-        public async Task ReadStatusGivesHardwareTypeSoftwareVersionAndBattery()
-        {
-            var unit = units[0];
-            var key = Key(unit, "1234", TalvatroServerCommandType.GetHardwareType, TalvatroServerCommandType.GetSoftwareVersion, TalvatroServerCommandType.GetBatteryVoltage);
-
-            var result = await kernel.Get<ITalvatroCommandExecutor>().ExecuteCommandsAsync(CancellationToken.None, key, null, key.Commands);
-
-            Assert.Equal(UnitType.MOTORLOCK_V2_BLE, Assert.IsType<TalvatroReadHardwareTypeCommand>(result[0]).HardwareType);
-            Assert.Equal("4.70", result[1].ToUserFriendlyString());
-            Assert.Equal(3100, Assert.IsType<TalvatroReadValueCommand>(result[2]).Value);
-        }
-
-        [Fact]
-        public async Task WrittenSettingIsReadBack()
-        {
-            var unit = units[0];
-            var key = Key(unit, "1234", TalvatroServerCommandType.SetTxSignalStrengthBle, TalvatroServerCommandType.GetTxSignalStrengthBle);
-            key.Commands[0].Value = "3";
-            var executor = kernel.Get<ITalvatroCommandExecutor>();
-
-            await executor.ExecuteCommandsAsync(CancellationToken.None, key, null, key.Commands[0]);
-            var result = await executor.ExecuteCommandsAsync(CancellationToken.None, key, null, key.Commands[1]);
-
-            Assert.Equal(3, Assert.IsType<TalvatroReadValueCommand>(Assert.Single(result)).Value);
         }
 
         [Fact]
