@@ -83,7 +83,7 @@ namespace TalvatroServer
 
         public string Q(string name) => C.Request.Query[name].FirstOrDefault();
 
-        // Image uploads: the image's own bytes, sent with an image content type.
-        public byte[] Bytes => C.Request.ContentType?.StartsWith("image/") == true ? Raw : throw Store.Invalid("image");
+        // Image uploads: the image's bytes as a JSON base64 string, as the app sends them.
+        public byte[] Bytes => C.Request.ContentType?.StartsWith("application/json") == true ? (byte[])Json : throw Store.Invalid("image");
     }
 }

@@ -73,13 +73,8 @@ namespace AndroidPhoneSpecifics.PhoneMisc
             {
                 return (T)(object)valueAsString;
             }
-
-            if (typeof(T) == typeof(bool))
-            {
-                return (T)(object)Convert.ToBoolean(valueAsString);
-            }
             
-            // Only int, long, string and bool are read back; any other type throws.
+            // Only int, long and string are read back; any other type throws.
             throw new NotSupportedException("Need to implement convertation from string");
         }
         public void SaveSetting<T>(string key, T value)

@@ -217,13 +217,16 @@ namespace InstallApp.CoreNew.ViewModels
         /// <param name="beforeLoadStarted">The before load started.</param>
         /// <param name="rethrowException">if set to <c>true</c> [rethrow exception].</param>
         /// <param name="showDialog">if set to <c>true</c> [show dialog].</param>
+        /// <param name="useCache">whether the load may use cached data; LoadAsync holds no cache, the load task factory decides.</param>
+        /// <param name="doNotNotifyLoading">if set to <c>true</c> the busy state is left alone.</param>
         /// <returns></returns>
-        public async Task LoadAsync(Func<CancellationToken, Task> loadTaskFactory, Action preLoad = null, Action afterLoad = null, Action beforeLoadFinished = null, Action beforeLoadStarted = null, bool rethrowException = false, bool showDialog = true, string exceptionMessage = "")
+        public async Task LoadAsync(Func<CancellationToken, Task> loadTaskFactory, Action preLoad = null, Action afterLoad = null, Action beforeLoadFinished = null, Action beforeLoadStarted = null, bool rethrowException = false, bool showDialog = true, string exceptionMessage = "", bool useCache = true, bool doNotNotifyLoading = false)
         {
             RefreshCancellationTokenSource();
 
             beforeLoadStarted?.Invoke();
-            SetIsBusy();
+            if (!doNotNotifyLoading)
+                SetIsBusy();
             preLoad?.Invoke();
 
             try
@@ -291,7 +294,8 @@ namespace InstallApp.CoreNew.ViewModels
             finally
             {
                 beforeLoadFinished?.Invoke();
-                UnsetIsBusy();
+                if (!doNotNotifyLoading)
+                    UnsetIsBusy();
                 afterLoad?.Invoke();
             }
         }

@@ -39,14 +39,11 @@ namespace InstallApp.Tests.Android
             settings.SaveSetting("int", 42);
             settings.SaveSetting("long", 1L << 40);
             settings.SaveSetting("string", "abc");
-            settings.SaveSetting("bool", true);
             settings.RemoveSetting("string");
 
             Assert.Equal(42, settings.ReadSetting<int>("int"));
             Assert.Equal(1L << 40, settings.ReadSetting<long>("long"));
-            Assert.True(settings.ReadSetting<bool>("bool"));
             Assert.Null(settings.ReadSetting<string>("string"));
-            Assert.False(settings.ReadSetting<bool>("never-set"));
         }
 
         [Fact]

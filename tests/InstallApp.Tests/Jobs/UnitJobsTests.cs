@@ -239,6 +239,7 @@ namespace InstallApp.Tests.Jobs
             var instructions = await phone.Shown<SpecialDoorInstructionsMountWizardViewModel>();
             await phone.Until(() => instructions.DoorProperties != null && instructions.Key != null, "door properties");
             Assert.Equal(BtMode.DUAL, instructions.BtMode);
+            Assert.Equal(3100, instructions.BatteryVoltage);
             instructions.DoorProperties.Single(p => p.Bit == 1).ShouldBeEnabled = true;
             instructions.NextStepCommand.Execute(null);
             var tools = await phone.Shown<AdditionalToolsMountWizardViewModel>();

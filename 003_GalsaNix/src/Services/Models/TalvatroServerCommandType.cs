@@ -74,6 +74,10 @@ namespace GalsaNix.Services.Models
         /// </summary>
         SetHardwareType = 85,
         /// <summary>
+        /// Disconnect after the last command
+        /// </summary>
+        DisconnectAfter = 96,
+        /// <summary>
         /// The unknown
         /// </summary>
         Unknown = 95,

@@ -52,7 +52,7 @@ namespace InstallApp.CoreNew.Services.CommentsAndQuestions
                             $"/locksmith/installjobaddress/{addressId}/image", thumb, cancellationToken,
                             new TalvatroServerRequestConfig
                             {
-                                RequestContentType = TalvatroServerRequestConfig.ContentType.ByteArray
+                                RequestContentType = TalvatroServerRequestConfig.ContentType.Json
                             });
 
                 images.Add(thumbnail);
@@ -72,7 +72,7 @@ namespace InstallApp.CoreNew.Services.CommentsAndQuestions
                 $"/locksmith/installjobaddress/{addressId}/image/{imageId}", image, cancellationToken,
                 new TalvatroServerRequestConfig
                 {
-                    RequestContentType = TalvatroServerRequestConfig.ContentType.ByteArray
+                    RequestContentType = TalvatroServerRequestConfig.ContentType.Json
                 });
         }
 

@@ -66,8 +66,8 @@ namespace InstallApp.CoreNew.ViewModels.Dashboard
             var adjustTxDashboardCommand = Get<AdjustTxDashboardCommand>();
             DashboardCommands.Add(adjustTxDashboardCommand);
 
-            // Lock testing is offered to both installer-and-manufacturer and all-access
-            // permissions; the manufacturer test below needs installer-and-manufacturer alone.
+            // Lock testing is offered to both manufacturer and master permissions; the
+            // manufacturer test below needs the manufacturer permission alone.
             if (_appContext.SecurityConfig.Permissions.Any(permission => permission.Type == PermissionType.INSTALLJOB_MANUFACTURER || permission.Type == PermissionType.INSTALLJOB_MASTER))
             {
                 var testLocksDashboardCommand = Get<TestLockDashboardCommand>();

@@ -107,6 +107,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 			if (IsBusy) return;
 
 			var commands = ParameterCommands.Select(parameterCommand => new TalvatroServerCommand {Type = (int) parameterCommand.TalvatroServerCommandType}).ToList();
+			commands.Add(new TalvatroServerCommand {Type = (int) TalvatroServerCommandType.DisconnectAfter});
 
 			await LoadAsync(cancellationToken => _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, Key, null, commands.ToArray()),
 			() =>

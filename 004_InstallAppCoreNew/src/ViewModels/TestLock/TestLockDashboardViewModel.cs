@@ -239,7 +239,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
 
 		    try
 		    {
-		        await LoadAsync(GetKeyNoCacheAsync);
+		        await LoadAsync(GetKeyNoCacheAsync, useCache: false, doNotNotifyLoading: true);
                 
 		        Unit = await CheckUnitAsync(CancellationToken);
 		        if (Unit?.Id != null)
@@ -247,7 +247,8 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
 		            UnitSettingsPresets = await _unitsManager.GetPresetsAsync(CancellationToken, Unit.Id.Value);
 		        }
 
-		        await LoadAsync(ScanForUnitAsync);
+		        await LoadAsync(ScanForUnitAsync, useCache: false,
+		            doNotNotifyLoading: true);
 		    }
 		    catch (TaskCanceledException)
 		    {

@@ -24,13 +24,18 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.CommandExecution
     public interface ITalvatroCommandExecutor
     {
         /// <summary>
-        /// Both command arguments are optional and default to null, so callers must check which
-        /// commands were actually given.
+        /// Both command arguments are optional: the major command defaults to null and the minor
+        /// commands to none, so callers must check which commands were actually given.
         /// </summary>
         Task<ITalvatroCommandData[]> ExecuteCommandsAsync(
             CancellationToken cancellationToken, UnitKey unitKey, 
             TalvatroServerCommand majorCommand = null, 
             params TalvatroServerCommand[] minorCommands);
+
+        /// <summary>
+        /// Reads the preset's values from the unit; null when the unit gave none.
+        /// </summary>
+        Task<PresetCommandResult> SendPresetCommandAsync(CancellationToken cancellationToken, UnitKey unitKey, PresetCommand presetCommand);
 
         event EventHandler<TalvatroUnitCommunicationEventArgs> ProgressMade;
         event EventHandler<ITalvatroCommandData> CommandExecuted;

@@ -145,6 +145,17 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.CommandExecution
             return commandResults.ToArray();
         }
 
+        /// <summary>
+        /// The preset's read goes through ExecuteCommandsAsync, so the whitelist, logging and
+        /// progress events apply to it as to any minor command.
+        /// </summary>
+        public async Task<PresetCommandResult> SendPresetCommandAsync(CancellationToken cancellationToken, UnitKey unitKey, PresetCommand presetCommand)
+        {
+            var commandResults = await ExecuteCommandsAsync(cancellationToken, unitKey, null,
+                new TalvatroServerCommand {Type = (int) presetCommand}).ConfigureAwait(false);
+            return commandResults.Any() ? new PresetCommandResult {CommandResults = commandResults} : null;
+        }
+
         #endregion
         #region Communication
 

@@ -3,12 +3,12 @@ using System.Linq;
 using InstallApp.CoreNew.Helpers;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Strings;
+using GalsaNix.Managers;
 using GalsaNix.TalvatroUnitProtocol.Akep.Commands;
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.Models;
-using GalsaNix.TalvatroUnitProtocol.Akep.CommandData;
 using GalsaNix.Services.Storage;
 using GalsaNix.Services.DoorProperties;
 
@@ -89,7 +89,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 			// twice.
 			if (minorCommands.All(command => command.CommandType != TalvatroServerCommandType.GetBatteryVoltage))
             {
-                minorCommands.Add(new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.GetBatteryVoltage });
+                minorCommands.Add(new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.GetBatteryVoltage, Value = "FALSE;FALSE;FALSE" });
             }
 
             // A null result means the technician cancelled, so no commands are sent and the button
@@ -106,15 +106,18 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
             _settingsManager.SaveDoorPropertiesSettings(doorProperties);
             await LoadAsync(async cancellationToken =>
                 {
-                    var results = await _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, Key, majorCommand, minorCommands.ToArray());
-					// The battery voltage read with the open; no reading counts as a failed open
-					// test.
-					var voltage = results.OfType<TalvatroReadValueCommand>().FirstOrDefault(commandResult => commandResult.CommandOptionType == TalvatroUnitCommandDataType.BatteryStatus);
-					if (voltage == null)
+                    await _talvatroCommandExecutor.ExecuteCommandsAsync(cancellationToken, Key, majorCommand, minorCommands.ToArray());
+					// A voltage preset is read after the open; a null reply counts as a failed
+					// open test.
+					var unitKey = await _talvatroCommandExecutor.SendPresetCommandAsync(cancellationToken, Key, PresetCommand.Voltage);
+					if (unitKey == null)
 					{
 						throw new Exception(Strings.Wizard.TestOpenFailed);
 					}
-					BatteryVoltage = voltage.Value.GetValueOrDefault();
+					else
+					{
+						BatteryVoltage = BatteryHelper.GetBatteryValue(unitKey.CommandResults.Where(commandResult => commandResult != null && commandResult.CommandOptionType == TalvatroUnitCommandDataType.BatteryStatus).ToList());
+					}
                     ActionLabel = string.Empty;
                     Next();
                 });
