@@ -24,6 +24,9 @@ namespace TalvatroServer
 
         static readonly JObject Ok = new JObject();
 
+        // A 1x1 white PNG.
+        const string BlankImage = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGP4DwABAQEAsTj2FAAAAABJRU5ErkJggg==";
+
         // A call with ?token= checked against the open sessions.
         void Private(string method, string path, Func<Req, object> handler) => Map(method, path, true, handler);
 
@@ -92,6 +95,7 @@ namespace TalvatroServer
             {
                 var body = r.Json;
                 JObject user;
+                int? chosen = null;
                 var pretoken = Str(body, "pretoken");
                 if (pretoken != null)
                 {
@@ -102,12 +106,13 @@ namespace TalvatroServer
                     }
                     _s.Pretokens.Remove(pretoken);
                     user = _s.User(pending.UserId.Value);
+                    chosen = pending.CustomerId;
                 }
                 else
                 {
                     user = _s.FindLogin(Str(body, "userName", "login"), Str(body, "password"), Id(body, "customer"));
                 }
-                var customerId = Id(body, "customer") is int c && c > 0 ? c : FirstCustomer(user);
+                var customerId = (Id(body, "customer") ?? chosen) is int c && c > 0 ? c : FirstCustomer(user);
                 return LoginAnswer(_s.Open(user, customerId, Str(body, "bluetoothAddress")));
             });
             Private("POST", "/relogin", r =>
@@ -118,8 +123,9 @@ namespace TalvatroServer
             Public("POST", "/prelogin", r =>
             {
                 var body = r.Json;
-                var user = _s.FindLogin(Str(body, "login", "userName"), Str(body, "password"), int.TryParse(Str(body, "custommerId", "customerId"), out var cid) ? cid : (int?)null);
-                return new JObject { ["pretoken"] = SendCode(new Pending { Mobile = (string)user["mobile"], UserId = (int)user["id"] }) };
+                var customerId = int.TryParse(Str(body, "custommerId", "customerId"), out var cid) ? cid : (int?)null;
+                var user = _s.FindLogin(Str(body, "login", "userName"), Str(body, "password"), customerId);
+                return new JObject { ["pretoken"] = SendCode(new Pending { Mobile = (string)user["mobile"], UserId = (int)user["id"], CustomerId = customerId }) };
             });
             Private("POST", "/changeCustomer/{id}", r =>
             {
@@ -186,7 +192,10 @@ namespace TalvatroServer
             Private("POST", "/private/customer/register", r =>
             {
                 var user = _s.User(r.S.UserId);
-                var customer = new JObject { ["id"] = _s.NextId(), ["name"] = $"{user["firstName"]} {user["lastName"]}".Trim(), ["type"] = "PRIVATE" };
+                // The profile posted: the user's names and, if given, the customer's name.
+                var profile = r.Json["user"] as JObject;
+                foreach (var name in new[] { "firstName", "lastName" }) { if (Str(profile, name) != null) { user[name] = Str(profile, name); } }
+                var customer = new JObject { ["id"] = _s.NextId(), ["name"] = Str(profile?["customer"], "name") ?? $"{user["firstName"]} {user["lastName"]}".Trim(), ["type"] = "PRIVATE" };
                 _s.A("customers").Add(customer);
                 ((JArray)user["customerIds"]).Add(customer["id"]);
                 ((JArray)user["roles"]).Add(new JObject { ["id"] = 2, ["name"] = "PRIVATE_ADMIN" });
@@ -547,6 +556,9 @@ namespace TalvatroServer
                 if (_s.A("doorProperties").Any(d => (int)d["bit"] == (int)r.Json["bit"])) { throw Store.Invalid("bit"); }
                 var property = new JObject();
                 foreach (var name in new[] { "bit", "name", "canBeHidden", "priority", "actionTypes" }) { property[name] = r.Json[name]; }
+                // Each property has an image the app fetches at login: a new one gets a plain blank image.
+                property["imageToken"] = Store.NewToken();
+                property["image"] = BlankImage;
                 _s.A("doorProperties").Add(property);
                 return "ok";
             });

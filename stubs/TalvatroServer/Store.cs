@@ -40,6 +40,7 @@ namespace TalvatroServer
         public string Code;
         public string Mobile;
         public int? UserId;
+        public int? CustomerId;
         public bool Confirmed;
     }
 
