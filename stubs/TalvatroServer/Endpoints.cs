@@ -95,7 +95,9 @@ namespace TalvatroServer
                 var pretoken = Str(body, "pretoken");
                 if (pretoken != null)
                 {
-                    var pending = Pretoken(pretoken);
+                    // An unknown or already used pretoken is a refused login.
+                    var pending = _s.Pretokens.TryGetValue(pretoken, out var p) ? p
+                        : throw new ApiException(401, "login-invalid-credentials", "Unknown pretoken");
                     if (pending.UserId == null || pending.Code != Str(body, "code"))
                     {
                         throw new ApiException(400, "invalid-code", "Wrong confirmation code");

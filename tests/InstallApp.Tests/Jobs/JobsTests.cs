@@ -88,34 +88,41 @@ namespace InstallApp.Tests.Jobs
         });
 
         [Fact]
-        public void ExternalSignInThroughTheProviderRemembersTheCustomer() => Run(async phone =>
+        public void ExternalSignInThroughTheProviderRemembersTheCustomerAndSignsInAgainAfterLogout() => Run(async phone =>
         {
             var app = phone.App;
-            var login = (LoginViewModel)app.Views.Top;
-            login.PrivacyPolicy = true;
-            login.ExternalLoginCommand.Execute(null);
-            var choose = app.Views.Get<ChooseAuthMethodViewModel>();
-            choose.CustomerId = "c-1";
-            choose.GetAuthMethodsCommand.Execute(null);
-            await phone.Until(() => choose.AuthMethods?.Count == 2);
-            choose.SelectAuthMethodCommand.Execute(choose.AuthMethods.Single(p => p.Local != true));
-
-            // The web view: the provider's page redirects to the app's address with the token.
-            var web = app.Views.Get<ExternalAuthViewModel>();
-            var url = app.Url + "/oauth?response_type=token&client_id=installapp&redirect_uri=" + Uri.EscapeDataString(web.Host + "/external_auth")
-                      + "&provider=" + web.AuthProvider.Name;
-            using (var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
+            for (var round = 0; round < 2; round++)
             {
-                var redirect = (await browser.GetAsync(url)).Headers.Location.ToString();
-                web.WebViewResult(redirect.Split("access_token=")[1], null, null, null);
-            }
-            await phone.Until(() => app.Views.Top is DashboardViewModel);
-            Assert.Equal("Bo", app.Kernel.Get<global::GalsaNix.Services.Context.IAppContext>().User.FirstName);
-            Assert.DoesNotContain(choose, app.Views.Shown);
+                var login = (LoginViewModel)app.Views.Top;
+                login.PrivacyPolicy = true;
+                login.ExternalLoginCommand.Execute(null);
+                var choose = app.Views.Get<ChooseAuthMethodViewModel>();
+                choose.CustomerId = "c-1";
+                choose.GetAuthMethodsCommand.Execute(null);
+                await phone.Until(() => choose.AuthMethods?.Count == 2);
+                choose.SelectAuthMethodCommand.Execute(choose.AuthMethods.Single(p => p.Local != true));
 
-            phone.Tap<LogoutDashboardCommand>((DashboardViewModel)app.Views.Top);
-            await phone.Until(() => app.Views.Top is LoginViewModel);
-            Assert.Equal("1", ((LoginViewModel)app.Views.Top).CustomerId);
+                // The web view: the provider's page redirects to the app's address with the token.
+                var web = app.Views.Get<ExternalAuthViewModel>();
+                var url = app.Url + "/oauth?response_type=token&client_id=installapp&redirect_uri=" + Uri.EscapeDataString(web.Host + "/external_auth")
+                          + "&provider=" + web.AuthProvider.Name;
+                using (var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
+                {
+                    var redirect = (await browser.GetAsync(url)).Headers.Location.ToString();
+                    web.WebViewResult(redirect.Split("access_token=")[1], null, null, null);
+                }
+                await phone.Until(() => app.Views.Top is DashboardViewModel);
+                Assert.Equal("Bo", app.Kernel.Get<global::GalsaNix.Services.Context.IAppContext>().User.FirstName);
+                Assert.DoesNotContain(choose, app.Views.Shown);
+                // Only the login screen shown handles the result: the one of the first round takes no part.
+                await Task.Delay(300);
+                Assert.True(app.Kernel.Get<ISessionManager>().IsSessionAlive);
+                Assert.DoesNotContain(phone.Said, s => s.StartsWith("ShowOkMessage"));
+
+                phone.Tap<LogoutDashboardCommand>((DashboardViewModel)app.Views.Top);
+                await phone.Until(() => app.Views.Top is LoginViewModel);
+                Assert.Equal("1", ((LoginViewModel)app.Views.Top).CustomerId);
+            }
         });
 
         [Fact]

@@ -4,7 +4,8 @@ namespace InstallApp.CoreNew.ViewModels.Login
 {
     /// <summary>
     /// The two ways a login finishes: with a password, or with the result of the external sign-in.
-    /// MainViewModel follows the LoggedIn event to the dashboard.
+    /// MainViewModel follows the LoggedIn event to the dashboard. Once a login from this screen has
+    /// succeeded it stops handling sign-in results: the next login screen handles the next one.
     /// </summary>
     public partial class LoginViewModel
     {
@@ -18,6 +19,7 @@ namespace InstallApp.CoreNew.ViewModels.Login
                 await _loginService.LoginAsync(LoginName, Password, CustomerId, _deviceInfoProvider.BluetoothAddress, cancellationToken);
                 _phoneStorageService.SaveSetting(_lastLoginNameKey, LoginName);
                 _phoneStorageService.SaveSetting(_lastCustomerIdKey, CustomerId);
+                _loginService.ExternalAuthResultEvent -= _loginService_ExternalAuthResultEvent;
             });
         }
 
@@ -32,7 +34,11 @@ namespace InstallApp.CoreNew.ViewModels.Login
                 return;
             }
 
-            await LoadAsync(cancellationToken => _loginService.LoginAsync(e.Token, null, _deviceInfoProvider.BluetoothAddress, cancellationToken));
+            await LoadAsync(async cancellationToken =>
+            {
+                await _loginService.LoginAsync(e.Token, null, _deviceInfoProvider.BluetoothAddress, cancellationToken);
+                _loginService.ExternalAuthResultEvent -= _loginService_ExternalAuthResultEvent;
+            });
         }
     }
 }

@@ -55,7 +55,8 @@ namespace InstallApp.CoreNew.ViewModels.Login
             {
                 PrivacyPolicy = true;
             }
-            // This subscription is made in the constructor and is never removed in this class.
+            // This subscription is made in the constructor and removed once a login from this screen
+            // has succeeded (LoginViewModel.Actions.cs).
             _loginService.ExternalAuthResultEvent += _loginService_ExternalAuthResultEvent;
         }
 
