@@ -677,9 +677,13 @@ namespace Android.Webkit
         }
     }
 
-    /// <summary>No page is rendered: the view keeps its URL, and the host follows a link or redirect with Navigate.</summary>
+    /// <summary>
+    /// No page is rendered: the view GETs the URL it loads and keeps the address and the answer's status; a redirect
+    /// goes through Navigate, as a link the host follows does.
+    /// </summary>
     public class WebView : View
     {
+        static readonly System.Net.Http.HttpClient Http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false });
         WebViewClient client;
 
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs)
@@ -690,19 +694,55 @@ namespace Android.Webkit
 
         public string Url { get; private set; }
 
+        /// <summary>The status of the loaded page ("200 OK"), or why it could not be loaded; null while loading.</summary>
+        public string Status { get; private set; }
+
         public void SetWebViewClient(WebViewClient value) => client = value;
 
         public void SetWebChromeClient(WebChromeClient value)
         {
         }
 
-        public void LoadUrl(string url) => Url = url;
+        public void LoadUrl(string url)
+        {
+            Url = url;
+            Status = null;
+            Load(url);
+        }
 
         /// <summary>The page goes to another URL: the client may take it over.</summary>
         public void Navigate(string url)
         {
             if (client == null || !client.ShouldOverrideUrlLoading(this, url))
-                Url = url;
+                LoadUrl(url);
+        }
+
+        /// <summary>Its answer comes back on the UI thread, unless another URL is loading by then.</summary>
+        async void Load(string url)
+        {
+            string status;
+            Uri redirect = null;
+            try
+            {
+                using (var answer = await Http.GetAsync(url).ConfigureAwait(false))
+                {
+                    status = (int)answer.StatusCode + " " + answer.ReasonPhrase;
+                    if ((int)answer.StatusCode / 100 == 3 && answer.Headers.Location != null)
+                        redirect = new Uri(new Uri(url), answer.Headers.Location);
+                }
+            }
+            catch (Exception e)
+            {
+                status = "not loaded: " + e.Message;
+            }
+            Post(() =>
+            {
+                if (Url != url)
+                    return;
+                Status = status;
+                if (redirect != null)
+                    Navigate(redirect.AbsoluteUri);
+            });
         }
     }
 }

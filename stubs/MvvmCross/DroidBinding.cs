@@ -855,7 +855,10 @@ namespace MvvmCross.Binding.Droid.Views
         public event EventHandler SelectedObjectChanged;
     }
 
-    /// <summary>An image from a file path or URL; nothing is drawn, the view keeps what it shows.</summary>
+    /// <summary>
+    /// An image from a file path or URL; nothing is drawn, the view keeps what it shows. An http(s) URL is fetched
+    /// through the DownloadCache plugin: the view then shows the fetched file.
+    /// </summary>
     public class MvxImageView : ImageView
     {
         string imageUrl;
@@ -867,7 +870,27 @@ namespace MvvmCross.Binding.Droid.Views
         public string ImageUrl
         {
             get => imageUrl;
-            set { imageUrl = value; Source = value; }
+            set
+            {
+                imageUrl = value;
+                var http = value != null && (value.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || value.StartsWith("https://", StringComparison.OrdinalIgnoreCase));
+                Source = http ? null : value;
+                Fetch = http ? "loading" : null;
+                if (http)
+                    MvvmCross.Platform.Mvx.Resolve<MvvmCross.Plugins.DownloadCache.IMvxFileDownloadCache>().RequestLocalFilePath(value,
+                        path => Post(() => Fetched(value, path)), error => Post(() => Fetched(value, null)));
+            }
+        }
+
+        /// <summary>For an http(s) URL: loading, loaded or missing (the fetch failed).</summary>
+        public string Fetch { get; private set; }
+
+        void Fetched(string url, string path)
+        {
+            if (url != imageUrl)
+                return;
+            Source = path;
+            Fetch = path != null ? "loaded" : "missing";
         }
     }
 }

@@ -70,13 +70,44 @@ namespace MvvmCross.Platform.Plugins
 
 namespace MvvmCross.Plugins.DownloadCache
 {
-    /// <summary>Images come from local files here: nothing is downloaded or cached.</summary>
+    using System.IO;
+    using System.Net.Http;
+
+    public interface IMvxFileDownloadCache
+    {
+        void RequestLocalFilePath(string httpSource, Action<string> success, Action<Exception> error);
+    }
+
+    /// <summary>Fetches an http(s) file into the app's cache folder; each request fetches it again.</summary>
+    public class MvxFileDownloadCache : IMvxFileDownloadCache
+    {
+        static readonly HttpClient Http = new HttpClient();
+
+        public async void RequestLocalFilePath(string httpSource, Action<string> success, Action<Exception> error)
+        {
+            try
+            {
+                var bytes = await Http.GetByteArrayAsync(httpSource).ConfigureAwait(false);
+                var folder = Directory.CreateDirectory(Path.Combine(Context.HostDataFolder, "cache", "downloads")).FullName;
+                var path = Path.Combine(folder, Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(httpSource))));
+                File.WriteAllBytes(path, bytes);
+                success(path);
+            }
+            catch (Exception e)
+            {
+                error(e);
+            }
+        }
+    }
+
+    /// <summary>Registers the download cache the image views fetch their http(s) images with.</summary>
     public class PluginLoader
     {
         public static readonly PluginLoader Instance = new PluginLoader();
 
         public void EnsureLoaded()
         {
+            Mvx.RegisterSingleton<IMvxFileDownloadCache>(new MvxFileDownloadCache());
         }
     }
 }

@@ -247,6 +247,14 @@ namespace TalvatroServer
 
         public void MapJobsAndUnits()
         {
+            // The vendor's new-job web page, which the app opens with the session token: a plain stand-in page for a
+            // live session; other tokens are refused.
+            _app.MapGet("/locksmith/index.html", (HttpContext c) =>
+            {
+                _s.Check(c.Request.Query["token"], false);
+                return Results.Content("<!DOCTYPE html>\n<!-- Stand-in for the vendor's new-job web page: a plain page, it creates no job. -->\n"
+                    + "<html><head><title>New install job</title></head><body><h1>New install job</h1></body></html>\n", "text/html");
+            });
             Private("GET", "/units/keys", r =>
             {
                 r.S.RefreshKeys = false;

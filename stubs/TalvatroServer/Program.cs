@@ -1,8 +1,8 @@
 // Stand-in for the vendor's server (the Talvatro back end the app talks to). Not the vendor's code: a small
 // ASP.NET Core app bound to loopback, its state in memory, seeded from data.json (users and passwords, customers,
 // install jobs and addresses, units and their keys, tool bundles, door properties, presets, relations ...).
-// It serves every endpoint the app calls; the external sign-in provider (/oauth) and the online relay to units
-// (/api/ep/...) are plain stand-ins. Start: dotnet run --project stubs/TalvatroServer -- --urls http://127.0.0.1:5055
+// It serves every endpoint the app calls; the external sign-in provider (/oauth), the new-job web page
+// (/locksmith/index.html) and the online relay to units (/api/ep/...) are plain stand-ins. Start: dotnet run --project stubs/TalvatroServer -- --urls http://127.0.0.1:5055
 using System;
 using System.IO;
 using System.Linq;

@@ -388,8 +388,9 @@ namespace Launcher
                 case TextView label: state = label.Text == "" ? null : Quote(label.Text); break;
                 case SeekBar seek: state = $"{seek.Progress} of {seek.Max}"; break;
                 case ProgressBar _: state = "(busy)"; break;
+                case MvvmCross.Binding.Droid.Views.MvxImageView fetched when fetched.Fetch != null: state = $"<{fetched.ImageUrl.Split('?')[0]}> {fetched.Fetch}"; break;
                 case ImageView image: state = image.Source == null ? null : $"<{Path.GetFileName(image.Source)}>"; break;
-                case WebView web: state = "page " + web.Url; break;
+                case WebView web: state = $"page {web.Url} ({web.Status ?? "loading"})"; break;
                 case Spinner spinner: state = $"({spinner.ChildCount} items, [{spinner.SelectedItemPosition}] selected)"; break;
                 case AdapterView list: state = $"({list.ChildCount} items)"; break;
                 case ExpandableListView groups: state = $"({groups.ChildCount} rows)"; break;

@@ -142,6 +142,12 @@ namespace InstallApp.Tests.Jobs
             Assert.True(list.CanAddJob);
             list.AddJobCommand.Execute(null);
             Assert.EndsWith("/locksmith/index.html?token=" + app.Kernel.Get<ISessionManager>().SessionToken, app.Views.Get<NewJobViewModel>().Url);
+            using (var browser = new HttpClient())
+            {
+                var page = new Uri(app.Views.Get<NewJobViewModel>().Url).PathAndQuery;
+                Assert.Contains("New install job", await browser.GetStringAsync(app.Url + page));
+                Assert.Equal(System.Net.HttpStatusCode.Unauthorized, (await browser.GetAsync(app.Url + page + "0")).StatusCode);
+            }
 
             list.SearchText = "";
             list.OpenJobCommand.Execute(list.Jobs.Single(j => j.Id == 300));
