@@ -95,30 +95,32 @@ namespace Android.Util
 namespace Android.Graphics
 {
     /// <summary>
-    /// Plain stand-in for the renderer's bitmaps: an image keeps its encoded bytes and the size read from its
-    /// JPEG or PNG header; scaling gives the new size without resampling, and compressing writes the bytes kept.
+    /// Stand-in for the renderer's bitmaps on SkiaSharp: an image is decoded from its file, scaled with filtering
+    /// as asked and compressed to JPEG or PNG at the given quality.
     /// </summary>
     public sealed class Bitmap : Java.Lang.Object
     {
-        readonly byte[] encoded;
+        readonly SkiaSharp.SKBitmap pixels;
 
-        internal Bitmap(byte[] encoded, int width, int height)
+        internal Bitmap(SkiaSharp.SKBitmap pixels)
         {
-            this.encoded = encoded;
-            Width = width;
-            Height = height;
+            this.pixels = pixels;
         }
 
-        public int Width { get; }
+        public int Width => pixels.Width;
 
-        public int Height { get; }
+        public int Height => pixels.Height;
 
-        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(src.encoded, dstWidth, dstHeight);
+        public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) =>
+            new Bitmap(src.pixels.Resize(new SkiaSharp.SKImageInfo(dstWidth, dstHeight), filter ? new SkiaSharp.SKSamplingOptions(SkiaSharp.SKFilterMode.Linear, SkiaSharp.SKMipmapMode.Linear) : SkiaSharp.SKSamplingOptions.Default));
 
-        public System.Threading.Tasks.Task<bool> CompressAsync(CompressFormat format, int quality, System.IO.Stream stream)
+        public System.Threading.Tasks.Task<bool> CompressAsync(CompressFormat format, int quality, System.IO.Stream stream) =>
+            System.Threading.Tasks.Task.FromResult(pixels.Encode(stream, format == CompressFormat.Png ? SkiaSharp.SKEncodedImageFormat.Png : SkiaSharp.SKEncodedImageFormat.Jpeg, quality));
+
+        protected override void Dispose(bool disposing)
         {
-            stream.Write(encoded, 0, encoded.Length);
-            return System.Threading.Tasks.Task.FromResult(true);
+            if (disposing)
+                pixels.Dispose();
         }
 
         public enum CompressFormat
@@ -130,34 +132,11 @@ namespace Android.Graphics
 
     public static class BitmapFactory
     {
+        /// <summary>The decoded image, or null where the file holds no image it can read (as Android gives).</summary>
         public static async System.Threading.Tasks.Task<Bitmap> DecodeFileAsync(string pathName)
         {
-            var data = await File.ReadAllBytesAsync(pathName);
-            int width = 0, height = 0;
-            if (data.Length > 24 && data[0] == 0x89 && data[1] == 0x50)
-            {
-                width = Int(data, 16, 4);
-                height = Int(data, 20, 4);
-            }
-            for (var i = 2; data.Length > 3 && data[0] == 0xFF && data[1] == 0xD8 && i + 9 < data.Length && data[i] == 0xFF; i += 2 + Int(data, i + 2, 2))
-            {
-                var marker = data[i + 1];
-                if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-                {
-                    height = Int(data, i + 5, 2);
-                    width = Int(data, i + 7, 2);
-                    break;
-                }
-            }
-            return new Bitmap(data, width, height);
-        }
-
-        static int Int(byte[] data, int offset, int count)
-        {
-            var value = 0;
-            for (var i = 0; i < count; i++)
-                value = value << 8 | data[offset + i];
-            return value;
+            var pixels = SkiaSharp.SKBitmap.Decode(await File.ReadAllBytesAsync(pathName));
+            return pixels == null ? null : new Bitmap(pixels);
         }
     }
 

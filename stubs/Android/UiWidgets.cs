@@ -102,6 +102,13 @@ namespace Android.Widget
             }
         }
 
+        /// <summary>The text as a char sequence (such as Html.FromHtml gives); the view shows it as read.</summary>
+        public Java.Lang.ICharSequence TextFormatted
+        {
+            get => new Java.Lang.String(Text);
+            set => Text = value?.ToString();
+        }
+
         public string Hint { get; set; }
 
         public string InputType { get; set; }

@@ -43,6 +43,8 @@ namespace InstallApp.Tests.Droid
                 Assert.Contains("[0] \"301\"  \"Battery round\"", jobs);
                 Assert.Contains("[1] \"300\"  \"New units at Havnegade\"", jobs);
                 Assert.Contains("[DashboardView]", screens.Single(s => s.StartsWith("back")));
+                // Each of the six tiles shows its image.
+                Assert.Equal(6, screens.Single(s => s.StartsWith("back")).Split('\n').Count(l => l.Contains("ImageView") && l.Contains("<dashboard_")));
                 Assert.Contains("[LoginView]", screens.Last());
                 Assert.Equal(0, launcher.ExitCode);
             }

@@ -25,6 +25,7 @@ using InstallApp.Droid.Services;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Ninject;
+using SkiaSharp;
 using Xunit;
 
 namespace InstallApp.Tests.Jobs
@@ -213,7 +214,12 @@ namespace InstallApp.Tests.Jobs
             {
                 var token = app.Kernel.Get<ISessionManager>().SessionToken;
                 Assert.Equal(Phone.Png, await browser.GetByteArrayAsync($"{app.Url}/api/conversation/image/{withImage.Images.Single().Content}?token={token}"));
-                Assert.Equal(Phone.Png, await browser.GetByteArrayAsync($"{app.Url}/api/conversation/image/{withImage.Images.Single().Thumbnail}?token={token}"));
+                // The thumbnail is the photo scaled to 200 on its longer side, as a JPEG.
+                var thumbnail = await browser.GetByteArrayAsync($"{app.Url}/api/conversation/image/{withImage.Images.Single().Thumbnail}?token={token}");
+                Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF }, thumbnail.Take(3));
+                var size = SKBitmap.DecodeBounds(thumbnail);
+                Assert.Equal((200, 150), (size.Width, size.Height));
+                Assert.True(thumbnail.Length < Phone.Png.Length);
             }
             Assert.False(app.Kernel.Get<ISynchronizationService>().HasDataToSync);
             history.RefreshCommand.Execute(null);

@@ -20,6 +20,7 @@ using InstallApp.CoreNew.ViewModels.Login;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
 using Ninject;
 using Plugin.Media;
+using SkiaSharp;
 using TalvatroUnits;
 using Xunit;
 using ZXing.Mobile;
@@ -130,12 +131,24 @@ namespace InstallApp.Tests.Jobs
                 StartedFor = bluetoothAddress;
         }
 
-        /// <summary>The photo the camera gives: a 2x2 PNG, in a file.</summary>
-        public static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4IScHRAwQCgAfJgQRoo8irwAAAABJRU5ErkJggg==");
+        /// <summary>The photo the camera gives: a 400x300 PNG of noise, as a photo's detail, in a file.</summary>
+        public static readonly byte[] Png = MakePng(400, 300);
 
-        static readonly string Photo = Path.Combine(Path.GetTempPath(), "installapp-photo.png");
+        static readonly string Photo = Path.Combine(Path.GetTempPath(), $"installapp-photo-{Environment.ProcessId}.png");
 
         static Phone() => File.WriteAllBytes(Photo, Png);
+
+        static byte[] MakePng(int width, int height)
+        {
+            var random = new Random(1);
+            using (var bitmap = new SKBitmap(width, height))
+            {
+                for (var x = 0; x < width; x++)
+                    for (var y = 0; y < height; y++)
+                        bitmap.SetPixel(x, y, new SKColor((byte)random.Next(256), (byte)random.Next(256), (byte)random.Next(256)));
+                return bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+            }
+        }
 
         public StandInUnit Unit(int id) => App.Units.Single(peer => peer.Unit.Id == id).Unit;
 
