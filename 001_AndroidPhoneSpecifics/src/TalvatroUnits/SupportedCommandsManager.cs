@@ -16,9 +16,22 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
         /// </summary>
         private static readonly short[] SupportedTypes =
         {
+            (short)TalvatroServerCommandType.ErrorCodeRequest,
+            (short)TalvatroServerCommandType.GetSoftwareVersion,
+            (short)TalvatroServerCommandType.BeepConfirmation,
+            (short)TalvatroServerCommandType.UnitSerialNumberRequest,
+            (short)TalvatroServerCommandType.UnlockArguments,
+            (short)TalvatroServerCommandType.TamperStartAfterUnlock,
+            (short)TalvatroServerCommandType.TamperStart,
+            (short)TalvatroServerCommandType.SendLandscapeProperties,
+            (short)TalvatroServerCommandType.SendLandscapeElement,
+            (short)TalvatroServerCommandType.StartCommand,
+            (short)TalvatroServerCommandType.TalvatroAppUserNameGet,
+            (short)TalvatroServerCommandType.TalvatroAppUserPasswordGet,
+            (short)TalvatroServerCommandType.ProgrammingMode,
+            (short)TalvatroServerCommandType.EmPincodeRequest,
             (short)TalvatroServerCommandType.OpenDoor,
             (short)TalvatroServerCommandType.LockDoor,
-            (short)TalvatroServerCommandType.GetSoftwareVersion,
             (short)TalvatroServerCommandType.GetHardwareVersion,
             (short)TalvatroServerCommandType.GetTxSignalStrength,
             (short)TalvatroServerCommandType.GetBatteryVoltage,

@@ -21,12 +21,17 @@ namespace InstallApp.CoreNew.Helpers
         {
             UnitGroups = new Dictionary<UnitGroupType, List<UnitType>>
             {
-                { UnitGroupType.Motorlock, new List<UnitType>{ UnitType.LOCK,UnitType.LOCKABLE_MOTORLOCK,UnitType.MOTORLOCK_BLE,UnitType.MOTORLOCK_V2_BLE,UnitType.WiFiOnline,UnitType.WiFiOnlineWithMotor } },
-                { UnitGroupType.KeyBox, new List<UnitType>{ UnitType.KEYBOX_STAIRCASE,UnitType.KEYBOX_PRIVATE,UnitType.KEYBOX_STAIRCASE_MAX_POWER,UnitType.KEYBOX_PRIVATE_BLE,UnitType.KEYBOX_MOTORIZED_V2 } },
-                { UnitGroupType.StairCase, new List<UnitType>{ UnitType.PUBLIC,UnitType.PRIVATE,UnitType.PUBLIC_MAX_POWER } },
-                { UnitGroupType.Strike, new List<UnitType>{ UnitType.STRIKE,UnitType.STRIKE_BLE } },
-                { UnitGroupType.RF, new List<UnitType>{ UnitType.RFBiometricReader } }
+                { UnitGroupType.Motorlock, new List<UnitType>{ UnitType.VELVONIX_TALVATRO_LOCK_I,UnitType.AUTOLATCH_TYPE_II,UnitType.AUTOLATCH_TYPE_SMALL,UnitType.AUTOLATCH_TYPE_III } },
+                { UnitGroupType.KeyBox, new List<UnitType>{ UnitType.KEYBOX_CARD,UnitType.KEYBOX,UnitType.VIKING_KEYBOX, UnitType.KEY_HOLDER, UnitType.KEYMATIC } },
+                { UnitGroupType.StairCase, new List<UnitType>{ UnitType.BOBI_TIMER,UnitType.GROUND_FLOOR_BELL,UnitType.TALVATRO_STAIRCASE_LIGHT_SWITCH,UnitType.TALVATRO_STAIRCASE_LIGHT_SWITCH_NEW_DISPLAY } },
+                { UnitGroupType.Strike, new List<UnitType>{ UnitType.TALVATRO_ELECTRONIC_STRIKE,UnitType.VIKING_DOOR_STRIKE } }
             };
+            // The unit types the server and the units report join the same groups.
+            UnitGroups[UnitGroupType.Motorlock].AddRange(new[]{ UnitType.LOCK,UnitType.LOCKABLE_MOTORLOCK,UnitType.MOTORLOCK_BLE,UnitType.MOTORLOCK_V2_BLE,UnitType.WiFiOnline,UnitType.WiFiOnlineWithMotor });
+            UnitGroups[UnitGroupType.KeyBox].AddRange(new[]{ UnitType.KEYBOX_STAIRCASE,UnitType.KEYBOX_PRIVATE,UnitType.KEYBOX_STAIRCASE_MAX_POWER,UnitType.KEYBOX_PRIVATE_BLE,UnitType.KEYBOX_MOTORIZED_V2 });
+            UnitGroups[UnitGroupType.StairCase].AddRange(new[]{ UnitType.PUBLIC,UnitType.PRIVATE,UnitType.PUBLIC_MAX_POWER });
+            UnitGroups[UnitGroupType.Strike].AddRange(new[]{ UnitType.STRIKE,UnitType.STRIKE_BLE });
+            UnitGroups.Add(UnitGroupType.RF, new List<UnitType>{ UnitType.RFBiometricReader });
 
             UnitTypes = new Dictionary<UnitType, UnitGroupType>();
             foreach (var group in UnitGroups)

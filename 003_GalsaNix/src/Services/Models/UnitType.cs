@@ -76,6 +76,66 @@ namespace GalsaNix.Services.Models
         /// <summary>
         /// The RF biometric reader
         /// </summary>
-        RFBiometricReader = 20
+        RFBiometricReader = 20,
+        /// <summary>
+        /// The velvonix talvatro lock I
+        /// </summary>
+        VELVONIX_TALVATRO_LOCK_I = 21,
+        /// <summary>
+        /// The autolatch type II
+        /// </summary>
+        AUTOLATCH_TYPE_II = 22,
+        /// <summary>
+        /// The autolatch type small
+        /// </summary>
+        AUTOLATCH_TYPE_SMALL = 23,
+        /// <summary>
+        /// The autolatch type III
+        /// </summary>
+        AUTOLATCH_TYPE_III = 24,
+        /// <summary>
+        /// The keybox card
+        /// </summary>
+        KEYBOX_CARD = 25,
+        /// <summary>
+        /// The keybox
+        /// </summary>
+        KEYBOX = 26,
+        /// <summary>
+        /// The viking keybox
+        /// </summary>
+        VIKING_KEYBOX = 27,
+        /// <summary>
+        /// The key holder
+        /// </summary>
+        KEY_HOLDER = 28,
+        /// <summary>
+        /// The keymatic
+        /// </summary>
+        KEYMATIC = 29,
+        /// <summary>
+        /// The bobi timer
+        /// </summary>
+        BOBI_TIMER = 30,
+        /// <summary>
+        /// The ground floor bell
+        /// </summary>
+        GROUND_FLOOR_BELL = 31,
+        /// <summary>
+        /// The talvatro staircase light switch
+        /// </summary>
+        TALVATRO_STAIRCASE_LIGHT_SWITCH = 32,
+        /// <summary>
+        /// The talvatro staircase light switch new display
+        /// </summary>
+        TALVATRO_STAIRCASE_LIGHT_SWITCH_NEW_DISPLAY = 33,
+        /// <summary>
+        /// The talvatro electronic strike
+        /// </summary>
+        TALVATRO_ELECTRONIC_STRIKE = 34,
+        /// <summary>
+        /// The viking door strike
+        /// </summary>
+        VIKING_DOOR_STRIKE = 35
     }
 }

@@ -34,6 +34,14 @@ namespace GalsaNix.Services.ServerLogs
         void AddFailLog(int type, string bluetoothAddress, string message);
 
         /// <summary>
+        /// Adds the fail log of a type given as long, such as a LogType.
+        /// </summary>
+        /// <param name="type">The type.</param>
+        /// <param name="bluetoothAddress">The bluetooth address.</param>
+        /// <param name="message">The message.</param>
+        void AddFailLog(long type, string bluetoothAddress, string message);
+
+        /// <summary>
         /// Sends the logs asynchronous.
         /// </summary>
         /// <param name="token">The token.</param>

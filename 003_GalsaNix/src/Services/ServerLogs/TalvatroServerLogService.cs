@@ -100,6 +100,11 @@ namespace GalsaNix.Services.ServerLogs
 			PhoneStorageService.Add(new AccessLogModel { BluetoothAddress = bluetoothAddress, Type = type + 100, Message = message, Date = TalvatroServerDateTimeHelper.ServerTimeUtcMillisecondsUnix, UserId = AppContex.UserId });
 		}
 
+		public void AddFailLog(long type, string bluetoothAddress, string message)
+		{
+			AddFailLog((int)type, bluetoothAddress, message);
+		}
+
 		async Task LoginService_PreLogout()
 		{
 			// Cancels the periodic loop and uses a new token for the final flush.

@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using Android.Graphics;
 
 namespace InstallApp.CoreNew.Services.Media
 {

@@ -6,6 +6,8 @@ using GalsaNix.Services.Logs;
 
 namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 {
+    using Dashboard = InstallApp.CoreNew.Strings.Dashboard;
+
     public class AddressHistoryDashboardCommand : DashboardCommand
     {
         public AddressHistoryDashboardCommand(ILogService logService, IDialogManager dialogManager) : base(logService, dialogManager)
@@ -19,7 +21,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_notes";
 
-        public override string Label => Strings.Dashboard.History;
+        public override string Label => Dashboard.History;
 
         protected override void DoCommand()
         {

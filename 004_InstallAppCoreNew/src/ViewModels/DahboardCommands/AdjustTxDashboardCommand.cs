@@ -9,6 +9,8 @@ using InstallApp.CoreNew.ViewModels.AdjustTx;
 
 namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 {
+    using Dashboard = InstallApp.CoreNew.Strings.Dashboard;
+
     public class AdjustTxDashboardCommand : UnitOperationDashboardCommand
     { 
         public AdjustTxDashboardCommand(ILogService logService, IDialogManager dialogManager,
@@ -24,7 +26,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_adjusttx";
 
-        public override string Label => Strings.Dashboard.AdjustTX;
+        public override string Label => Dashboard.AdjustTX;
 
 
         /// <summary>

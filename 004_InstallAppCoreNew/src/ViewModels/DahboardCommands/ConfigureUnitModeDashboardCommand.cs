@@ -13,6 +13,8 @@ using InstallApp.CoreNew.Strings;
 
 namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 {
+    using Dashboard = InstallApp.CoreNew.Strings.Dashboard;
+
     /// <summary>
     /// Base for commands that switch a unit's Bluetooth mode online; subclasses only supply BtMode
     /// and their label and image.
@@ -104,7 +106,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_makele";
 
-        public override string Label => Strings.Dashboard.ConfigureLEOnly;
+        public override string Label => Dashboard.ConfigureLEOnly;
     }
 
     public class ConfigureDualDashboardCommand : ConfigureUnitModeDashboardCommand
@@ -120,6 +122,6 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_makedual";
 
-        public override string Label => Strings.Dashboard.ConfigureDualMode;
+        public override string Label => Dashboard.ConfigureDualMode;
     }
 }

@@ -14,6 +14,8 @@ using InstallApp.CoreNew.ViewModels.JobAddresses;
 
 namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 {
+    using Dashboard = InstallApp.CoreNew.Strings.Dashboard;
+
     /// <summary>
     /// Base for firmware updates; the server may reject a version, which switches to a forced
     /// update.
@@ -35,7 +37,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_updatedfu";
 
-        public override string Label => Strings.Dashboard.UpdateDFU;
+        public override string Label => Dashboard.UpdateDFU;
 
         protected override bool IsEnabledInternal => !base.IsEnabledInternal || UnitKey.Protocol == ProtocolType.Akep;
         
@@ -127,12 +129,12 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
             // not started in those cases.
             if (CheckResult.MISSING_PACKAGE.Equals(checkResult))
             {
-                if(await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModulePrompt))
+                if(await DialogManager.ShowYesNoQuestionAsync(Dashboard.DFUModulePromptTitle, Dashboard.DFUModulePrompt))
                     _externalDFUService.InstallModule();
             }
             else if (CheckResult.WRONG_VERSION.Equals(checkResult))
             {
-                if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModuleVersionPrompt))
+                if (await DialogManager.ShowYesNoQuestionAsync(Dashboard.DFUModulePromptTitle, Dashboard.DFUModuleVersionPrompt))
                     _externalDFUService.InstallModule();
             }
             else

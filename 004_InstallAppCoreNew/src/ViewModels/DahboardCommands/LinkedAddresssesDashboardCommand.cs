@@ -6,6 +6,8 @@ using GalsaNix.Services.Logs;
 
 namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 {
+    using Dashboard = InstallApp.CoreNew.Strings.Dashboard;
+
     public class LinkedAddresssesDashboardCommand : DashboardCommand
     {
         public LinkedAddresssesDashboardCommand(ILogService logService, IDialogManager dialogManager) : base(logService, dialogManager)
@@ -14,7 +16,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_linkeddoors";
 
-        public override string Label => Strings.Dashboard.LinkedAddresses;
+        public override string Label => Dashboard.LinkedAddresses;
 
         /// <summary>
         /// Read at execution time, not at construction.

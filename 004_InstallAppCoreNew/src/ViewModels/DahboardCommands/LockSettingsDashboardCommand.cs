@@ -15,6 +15,8 @@ using GalsaNix.Services.Models;
 
 namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 {
+    using Dashboard = InstallApp.CoreNew.Strings.Dashboard;
+
     public class LockSettingsDashboardCommand : OnlineByQrDashboardCommand
     {
         public LockSettingsDashboardCommand(ILogService logService, IDialogManager dialogManager,
@@ -28,7 +30,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_locksettings";
 
-        public override string Label => Strings.Dashboard.LockSettings;
+        public override string Label => Dashboard.LockSettings;
 
         public InstallJobAddress JobAddress { get; set; }
 

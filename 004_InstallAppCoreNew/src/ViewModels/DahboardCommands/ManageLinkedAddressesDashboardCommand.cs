@@ -6,6 +6,8 @@ using GalsaNix.Services.Logs;
 
 namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 {
+    using Dashboard = InstallApp.CoreNew.Strings.Dashboard;
+
     public class ManageLinkedAddressesDashboardCommand : DashboardCommand
     {
         public ManageLinkedAddressesDashboardCommand(ILogService logService, IDialogManager dialogManager) : base(logService, dialogManager)
@@ -14,7 +16,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Image => "dashboard_managelinkedaddresses";
 
-        public override string Label => Strings.Dashboard.ManageLinkedAddresses;
+        public override string Label => Dashboard.ManageLinkedAddresses;
 
         /// <summary>
         /// Invoked on each execution, so the current address is passed at navigation time.

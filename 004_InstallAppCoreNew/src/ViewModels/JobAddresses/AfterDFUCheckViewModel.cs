@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
 using GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService;
 using GalsaNix.Services.Context;
+using GalsaNix.Services.Exceptions;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.Models;

@@ -7,6 +7,8 @@ using System.Windows.Input;
 
 namespace InstallApp.CoreNew.ViewModels.TestLock {
 
+    using LockSettings = InstallApp.CoreNew.Strings.LockSettings;
+
     /// <summary>
     /// ViewModel для настроек
     /// </summary>
@@ -185,7 +187,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock {
         /// </summary>
         public string this[string index] {
             get {
-                return Strings.LockSettings.ResourceManager.GetString(index);
+                return LockSettings.ResourceManager.GetString(index);
             }
         }
 
@@ -291,7 +293,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock {
             get {
                 if (_custom == null) {
                     _custom = new UnitSettingsPreset();
-                    _custom.DisplayName = Strings.LockSettings.ResourceManager.GetString("Custom");
+                    _custom.DisplayName = LockSettings.ResourceManager.GetString("Custom");
                 }
                 return _custom;
             }

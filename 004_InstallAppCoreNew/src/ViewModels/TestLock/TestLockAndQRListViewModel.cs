@@ -12,6 +12,8 @@ using GalsaNix.Services.Context;
 
 namespace InstallApp.CoreNew.ViewModels.TestLock
 {
+    using TestLock = InstallApp.CoreNew.Strings.TestLock;
+
     /// <summary>
     /// BluetoothAndQRList view model.
     /// </summary>
@@ -50,9 +52,9 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
             SetEmpty();
         }
 
-        public override string Title => Strings.TestLock.Title;
+        public override string Title => TestLock.Title;
 
-        protected override ResourceManager ResourceManager => Strings.TestLock.ResourceManager;
+        protected override ResourceManager ResourceManager => TestLock.ResourceManager;
 
         public CoreCommand ScanCommand => _scanCommand ?? (_scanCommand = new CoreCommand(Scan));
 

@@ -16,6 +16,14 @@ namespace GalsaNix.TalvatroUnitProtocol.Akep.Commands
         HardwareType = 15,
         Timeouts = 16,
         TimeoutsEnc = 22,
+        CountryCode1 = 31,
+        TotalMemory = 32,
+        MaxRecordCount = 33,
+        KeysCount = 34,
+        Key = 35,
+        OutputLineConfig = 36,
+        Time = 37,
+        OuputLineConfigWithConfigMask = 38,
         TxSignalStrengthBLE = 30
     }
 }

@@ -24,7 +24,6 @@ namespace GalsaNix.TalvatroUnitProtocol.Akep.Services
         private readonly Dictionary<TalvatroServerCommandType, TalvatroUnitCommandDataType> CommandDataTypes = new Dictionary
             <TalvatroServerCommandType, TalvatroUnitCommandDataType>
         {
-            {TalvatroServerCommandType.GetSoftwareVersion, TalvatroUnitCommandDataType.SoftwareVersion},
             {TalvatroServerCommandType.GetHardwareVersion, TalvatroUnitCommandDataType.HardwareVersion},
             {TalvatroServerCommandType.GetTxSignalStrength, TalvatroUnitCommandDataType.TxSignalStrength},
             {TalvatroServerCommandType.GetBatteryVoltage, TalvatroUnitCommandDataType.BatteryStatus},
@@ -37,6 +36,20 @@ namespace GalsaNix.TalvatroUnitProtocol.Akep.Services
             {TalvatroServerCommandType.TimeoutsEnc, TalvatroUnitCommandDataType.TimeoutsEnc},
             {TalvatroServerCommandType.SetTxSignalStrengthBle, TalvatroUnitCommandDataType.TxSignalStrengthBLE},
             {TalvatroServerCommandType.SetHardwareType, TalvatroUnitCommandDataType.HardwareType},
+            {TalvatroServerCommandType.ReadGlobalUdid, TalvatroUnitCommandDataType.CountryCode1},
+            {TalvatroServerCommandType.ReadMemoryCard, TalvatroUnitCommandDataType.TotalMemory},
+            {TalvatroServerCommandType.GetSoftwareVersion, TalvatroUnitCommandDataType.SoftwareVersion},
+            {TalvatroServerCommandType.ReadMaxRecordsCount, TalvatroUnitCommandDataType.MaxRecordCount},
+            {TalvatroServerCommandType.ReadKeyCount, TalvatroUnitCommandDataType.KeysCount},
+            {TalvatroServerCommandType.ReadKeyRecord, TalvatroUnitCommandDataType.Key},
+            {TalvatroServerCommandType.ReadTimeTab, TalvatroUnitCommandDataType.OutputLineConfig},
+            {TalvatroServerCommandType.WriteTimeTab, TalvatroUnitCommandDataType.OutputLineConfig},
+            {TalvatroServerCommandType.WriteKeyRecord, TalvatroUnitCommandDataType.Key},
+            {TalvatroServerCommandType.ReadOutputDurations, TalvatroUnitCommandDataType.OutputLineConfig},
+            {TalvatroServerCommandType.WriteOutputDurations, TalvatroUnitCommandDataType.OutputLineConfig},
+            {TalvatroServerCommandType.WriteTime, TalvatroUnitCommandDataType.Time},
+            {TalvatroServerCommandType.WriteConfiguration, TalvatroUnitCommandDataType.OuputLineConfigWithConfigMask},
+            {TalvatroServerCommandType.ReadConfiguration, TalvatroUnitCommandDataType.OutputLineConfig},
         };
 
         /// <summary>
@@ -44,14 +57,22 @@ namespace GalsaNix.TalvatroUnitProtocol.Akep.Services
         /// </summary>
         private readonly HashSet<TalvatroServerCommandType> ReadServerCommands = new HashSet<TalvatroServerCommandType>
         {
-            TalvatroServerCommandType.GetSoftwareVersion,
             TalvatroServerCommandType.GetHardwareVersion,
             TalvatroServerCommandType.GetTxSignalStrength,
             TalvatroServerCommandType.GetBatteryVoltage,
             TalvatroServerCommandType.GetHardwareType,
             TalvatroServerCommandType.GetConnectionCounter,
             TalvatroServerCommandType.GetTimeouts,
-            TalvatroServerCommandType.GetTxSignalStrengthBle
+            TalvatroServerCommandType.GetTxSignalStrengthBle,
+            TalvatroServerCommandType.ReadGlobalUdid,
+            TalvatroServerCommandType.ReadMemoryCard,
+            TalvatroServerCommandType.GetSoftwareVersion,
+            TalvatroServerCommandType.ReadMaxRecordsCount,
+            TalvatroServerCommandType.ReadKeyCount,
+            TalvatroServerCommandType.ReadKeyRecord,
+            TalvatroServerCommandType.ReadTimeTab,
+            TalvatroServerCommandType.ReadOutputDurations,
+            TalvatroServerCommandType.ReadConfiguration
         };
 
         private readonly HashSet<TalvatroServerCommandType> WriteServerCommands = new HashSet<TalvatroServerCommandType>
@@ -61,6 +82,11 @@ namespace GalsaNix.TalvatroUnitProtocol.Akep.Services
             TalvatroServerCommandType.TimeoutsEnc,
             TalvatroServerCommandType.SetTxSignalStrengthBle,
             TalvatroServerCommandType.SetHardwareType,
+            TalvatroServerCommandType.WriteTimeTab,
+            TalvatroServerCommandType.WriteKeyRecord,
+            TalvatroServerCommandType.WriteOutputDurations,
+            TalvatroServerCommandType.WriteTime,
+            TalvatroServerCommandType.WriteConfiguration,
         };
 
         #endregion

@@ -13,6 +13,8 @@ using InstallApp.CoreNew.Strings;
 
 namespace InstallApp.CoreNew.ViewModels.JobAddresses.LinkedAddressesManagement
 {
+    using Dashboard = InstallApp.CoreNew.Strings.Dashboard;
+
     /// <summary>
     /// Screen listing the addresses linked to one address of a job, grouped by relation kind, with
     /// a select-and-delete mode and navigation along the links.
@@ -38,7 +40,7 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses.LinkedAddressesManagement
 
         protected override ResourceManager ResourceManager => ManageLinkedAddresses.ResourceManager;
 
-        public override string Title => Strings.Dashboard.ManageLinkedAddresses;
+        public override string Title => Dashboard.ManageLinkedAddresses;
 
         protected override Type ParameterType => typeof (InstallJobAddress);
 

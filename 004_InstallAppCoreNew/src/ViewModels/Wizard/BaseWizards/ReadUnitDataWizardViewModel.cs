@@ -219,7 +219,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
                     ActionLabel = Strings.Wizard.SynchronizingUnitDataFailed;
                     // Unexpected sync failures are also reported to the server log under the
                     // unit's Bluetooth address.
-                    this.Get<GalsaNix.Services.ServerLogs.ITalvatroServerLogService>().AddFailLog((int)TalvatroServerCommandType.GeneralMessage, Unit.BluetoothAddress, e.Message);
+                    this.Get<GalsaNix.Services.ServerLogs.ITalvatroServerLogService>().AddFailLog((long)LogType.SynchronizingUnitDataFailed, Unit.BluetoothAddress, e.Message);
                 }
             });
         }

@@ -5,9 +5,11 @@ using System.Threading.Tasks;
 using InstallApp.CoreNew.Helpers;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Strings;
+using GalsaNix.Managers;
 using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
 using GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService;
 using GalsaNix.Utils;
+using GalsaNix.Services.Exceptions;
 using GalsaNix.Services.Keys;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.Models;
@@ -17,6 +19,8 @@ using GalsaNix.Services.DoorProperties;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 {
+    using Wizard = InstallApp.CoreNew.Strings.Wizard;
+
     /// <summary>
     /// Wizard step that sends the key's Lock command after the technician confirms the door
     /// instructions, then hands off to the subclass through Next.
@@ -58,7 +62,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         {
             get
             {
-                return Strings.Wizard.VerifyMount;
+                return Wizard.VerifyMount;
             }
         }
 
@@ -97,7 +101,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
             {
                 CanPerformAction = true;
                 ActionLabel = string.Empty;
-                ActionName = Strings.Wizard.TestLock;
+                ActionName = Wizard.TestLock;
             }
         }
 
@@ -111,7 +115,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 				async cancellationToken =>
 					{
 						CanPerformAction = false;
-						ActionLabel = Strings.Wizard.WaitingForDevice;
+						ActionLabel = Wizard.WaitingForDevice;
 
 						DiscoveredUnit[] possibleNearByUnits;
 						var bluetoothAddress = BluetoothAddressExtentions.ToLongBluetoothAddress(Unit.BluetoothAddress);
@@ -126,8 +130,8 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 
 						var unitDiscovered = possibleNearByUnits.Any(discoveredUnit => discoveredUnit.BluetoothAddress == bluetoothAddress);
 
-						ActionLabel = unitDiscovered ? string.Empty : Strings.Wizard.DeviceIsOff;
-						ActionName = unitDiscovered ? Strings.Wizard.TestLock : Shared.Rescan;
+						ActionLabel = unitDiscovered ? string.Empty : Wizard.DeviceIsOff;
+						ActionName = unitDiscovered ? Wizard.TestLock : Shared.Rescan;
 					});
 			// Runs after LoadAsync returns, whether the unit was found or not, so the button is
 			// always usable again.
@@ -138,7 +142,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         {
             // The action is chosen by the button label: Test Lock sends the command, and any other
             // label starts a rescan.
-            if(ActionName==Strings.Wizard.TestLock)
+            if(ActionName==Wizard.TestLock)
             {
                 await LockUnitAsync();
             }
@@ -152,7 +156,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         private async Task LockUnitAsync()
         {
             CanPerformAction = false;
-            ActionLabel = Strings.Wizard.IsCommunicating;
+            ActionLabel = Wizard.IsCommunicating;
 
             var doorProperties = await DialogManager.ShowSpecialDoorInstructionsDialogAsync(Key.DoorProperties, _doorPropertiesService.DoorProperties, DoorActionType.LOCK);
             // A null result means the technician cancelled the dialog, so nothing is saved or sent
@@ -181,10 +185,10 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
                 }
             catch (Exception ex)
             {
-                ActionLabel = Strings.Wizard.TestLockFailed;
+                ActionLabel = Wizard.TestLockFailed;
                 // The failure is logged against the unit's address before rethrowing, so LoadAsync
                 // still sees the error.
-                this.Get<ITalvatroServerLogService>().AddFailLog((int)TalvatroServerCommandType.LockDoor, Key.StringBluetoothAddress, ex.Message);
+                this.Get<ITalvatroServerLogService>().AddFailLog(FailOperationType.TestLock, Key.StringBluetoothAddress, ex.Message);
                 throw ex;
             }
             finally

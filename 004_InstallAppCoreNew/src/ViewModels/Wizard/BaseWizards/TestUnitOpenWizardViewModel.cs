@@ -14,6 +14,8 @@ using GalsaNix.Services.DoorProperties;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 {
+    using Wizard = InstallApp.CoreNew.Strings.Wizard;
+
     /// <summary>
     /// Wizard step that sends the key's open commands and reads the battery voltage, then moves to
     /// the lock test or to adjustment.
@@ -35,7 +37,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
             _unitsManager = unitsManager;
             _doorPropertiesService = doorPropertiesService;
             _settingsManager = settingsManager;
-            ActionName = Strings.Wizard.TestOpen;
+            ActionName = Wizard.TestOpen;
         }
 
         protected override Type ParameterType
@@ -47,7 +49,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         {
             get
             {
-                return Strings.Wizard.VerifyMount;
+                return Wizard.VerifyMount;
             }
         }
 
@@ -77,7 +79,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
         protected override async void PerformAction()
         {
             CanPerformAction = false;
-            ActionLabel = Strings.Wizard.IsCommunicating;
+            ActionLabel = Wizard.IsCommunicating;
             // The open command is used as the major command; FirstOrDefault gives null if the
             // key has none.
             var majorCommand = Key.Commands.FirstOrDefault(command => command.CommandType == TalvatroServerCommandType.OpenDoor);
@@ -112,7 +114,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 					var unitKey = await _talvatroCommandExecutor.SendPresetCommandAsync(cancellationToken, Key, PresetCommand.Voltage);
 					if (unitKey == null)
 					{
-						throw new Exception(Strings.Wizard.TestOpenFailed);
+						throw new Exception(Wizard.TestOpenFailed);
 					}
 					else
 					{

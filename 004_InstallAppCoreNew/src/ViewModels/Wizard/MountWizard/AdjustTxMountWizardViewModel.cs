@@ -4,6 +4,7 @@ using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.Messenger;
 using InstallApp.CoreNew.Services.ToolBundles;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
+using InstallApp.CoreNew.ViewModels.Wizard.MountWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 {

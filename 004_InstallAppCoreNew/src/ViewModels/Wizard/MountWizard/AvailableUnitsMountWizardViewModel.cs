@@ -7,6 +7,7 @@ using GalsaNix.Services.Models;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.QR;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
+using InstallApp.CoreNew.ViewModels.Wizard.MountWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 {

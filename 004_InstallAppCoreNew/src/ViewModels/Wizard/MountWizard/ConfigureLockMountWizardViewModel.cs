@@ -8,10 +8,13 @@ using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.ToolBundles;
 using InstallApp.CoreNew.Strings;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
+using InstallApp.CoreNew.ViewModels.Wizard.MountWizard;
 using GalsaNix.Services.Keys;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 {
+    using Dashboard = InstallApp.CoreNew.Strings.Dashboard;
+
     /// <summary>
     /// Mount lock-configuration step; Next continues to the open test with job, unit and key.
     /// </summary>
@@ -48,12 +51,12 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
             // agrees; otherwise it starts the external update and moves on.
             if (CheckResult.MISSING_PACKAGE.Equals(checkResult))
             {
-                if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModulePrompt))
+                if (await DialogManager.ShowYesNoQuestionAsync(Dashboard.DFUModulePromptTitle, Dashboard.DFUModulePrompt))
                     _externalDFUService.InstallModule();
             }
             else if (CheckResult.WRONG_VERSION.Equals(checkResult))
             {
-                if (await DialogManager.ShowYesNoQuestionAsync(Strings.Dashboard.DFUModulePromptTitle, Strings.Dashboard.DFUModuleVersionPrompt))
+                if (await DialogManager.ShowYesNoQuestionAsync(Dashboard.DFUModulePromptTitle, Dashboard.DFUModuleVersionPrompt))
                     _externalDFUService.InstallModule();
             }
             else

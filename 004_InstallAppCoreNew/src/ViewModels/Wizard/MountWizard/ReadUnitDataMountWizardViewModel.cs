@@ -5,6 +5,7 @@ using GalsaNix.TalvatroUnitProtocol.Services.CommandExecution;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
 using GalsaNix.Services.OnlineOpening;
+using InstallApp.CoreNew.ViewModels.Wizard.MountWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
 {

@@ -5,6 +5,7 @@ using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.Messenger;
 using InstallApp.CoreNew.Services.ToolBundles;
 using InstallApp.CoreNew.ViewModels.Wizard.BaseWizards;
+using InstallApp.CoreNew.ViewModels.Wizard.UnmountWizard;
 
 namespace InstallApp.CoreNew.ViewModels.Wizard.UnmountWizard
 {
