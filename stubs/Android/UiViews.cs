@@ -236,6 +236,7 @@ namespace Android.Views
     public partial class View : Android.OS.IBinder
     {
         readonly List<IOnTouchListener> touchListeners = new List<IOnTouchListener>();
+        EventHandler clickListener;
         ViewStates visibility;
         bool enabled = true;
 
@@ -276,7 +277,13 @@ namespace Android.Views
 
         public void SetBackgroundResource(int resId) => Background = new Drawable { ResourceId = resId };
 
-        public void SetOnClickListener(IOnClickListener listener) => Click += (s, e) => listener.OnClick(this);
+        /// <summary>A view keeps one listener: a new one replaces the last.</summary>
+        public void SetOnClickListener(IOnClickListener listener)
+        {
+            Click -= clickListener;
+            clickListener = listener == null ? null : (s, e) => listener.OnClick(this);
+            Click += clickListener;
+        }
 
         public void SetOnTouchListener(IOnTouchListener listener) => touchListeners.Add(listener);
 

@@ -75,7 +75,7 @@ namespace InstallApp.CoreNew.Services
         {
             // The unit comes back in its bootloader, which advertises under its own address.
             var bootloaders = await _talvatroUnitDiscoveryService.ScanForUpdatableNordicAsync(bluetoothAddress.ToLongBluetoothAddress(), BootloaderScanTime, cancellationToken);
-            var bootloader = bootloaders?.FirstOrDefault();
+            var bootloader = bootloaders?.FirstOrDefault(b => b.BluetoothAddress == bluetoothAddress.ToLongBluetoothAddress());
             if (bootloader == null)
                 throw new Exception($"{Tag} : the unit's bootloader was not found");
 

@@ -200,6 +200,10 @@ namespace InstallApp.Droid.Controls
                 var descriptionTextView = viewToUse.Content.FindViewById<TextView>(Resource.Id.Notes);
                 
 
+                // A new listener is attached on every bind, the same address included, so a
+                // recycled view toggles the details of its current item.
+                detailsIcon.SetOnClickListener(new DetailsClickListener(source));
+
                 // The row is only refreshed when the shown address differs from the source, so a
                 // recycled view already showing this address is left as is. Other fields that
                 // changed while the address stayed the same are not refreshed here.
@@ -233,9 +237,6 @@ namespace InstallApp.Droid.Controls
                         imageBox.SetImageResource(image);
 
                     detailsIcon.Visibility = source.HasAnyDetails ? ViewStates.Visible : ViewStates.Gone;
-                    // A new listener is attached each refresh so a recycled view toggles the
-                    // details of its current item.
-                    detailsIcon.SetOnClickListener(new DetailsClickListener(source));
 
                     callIcon.Visibility = source.HasToCall ? ViewStates.Visible : ViewStates.Gone;
                     moreToolsIcon.Visibility = source.HasAdditionalTools ? ViewStates.Visible : ViewStates.Gone;

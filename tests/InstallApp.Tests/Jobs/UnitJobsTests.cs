@@ -115,9 +115,15 @@ namespace InstallApp.Tests.Jobs
         [Fact]
         public void DfuUpdateOfTheAttachedUnitUploadsTheNewFirmware_UpToDateAsksToForce() => Phone.Run(async phone =>
         {
+            // Another door's unit is seen ahead of the target.
+            var target = phone.App.Units.Single(p => p.Unit.Id == 100);
+            BluetoothAir.Unregister(target);
+            BluetoothAir.Register(target);
+            var others = phone.App.Units.Where(p => p != target).Select(p => p.Unit.SoftwareVersion).ToArray();
             var address = await phone.OpenAddress(300, 400);
             var dfu = phone.Tap<DFUUpdateAttachedUnitDashboardCommand>(address);
             await phone.Until(() => phone.Unit(100).SoftwareVersion == new Version(4, 71) && !dfu.IsBusy, "firmware 4.71");
+            Assert.Equal(others, phone.App.Units.Where(p => p != target).Select(p => p.Unit.SoftwareVersion));
             await phone.Until(() => address.Key?.FirmwareUpdateAvailable == false && address.UnitWasDiscovered, "key reloaded");
 
             phone.Answer = (name, args) => name == "ShowYesNoQuestionAsync" ? Task.FromResult(false) : null;
