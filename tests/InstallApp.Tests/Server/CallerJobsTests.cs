@@ -16,6 +16,7 @@ using GalsaNix.Services.Server;
 using GalsaNix.Services.UserProfile;
 using Ninject;
 using Xunit;
+using static InstallApp.Tests.Server.ServerFixture;
 
 namespace InstallApp.Tests.Server
 {
@@ -33,9 +34,6 @@ namespace InstallApp.Tests.Server
         {
             this.server = server;
         }
-
-        static Task LogIn(IKernel app, string login, string password, string customerId = null) =>
-            app.Get<ILoginService>().LoginAsync(login, password, customerId, ServerFixture.PhoneBluetoothAddress, None);
 
         // The server replacement runs in this process and writes each SMS it stands for to the console.
         static async Task<string> SmsCode(string mobile, Func<Task> send)

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using GalsaNix.Services;
 using GalsaNix.Services.DoorProperties;
 using GalsaNix.Services.FileSystem;
+using GalsaNix.Services.Login;
 using GalsaNix.Services.Logs;
 using GalsaNix.Services.Storage;
 using GalsaNix.TalvatroUnitProtocol;
@@ -30,6 +31,10 @@ namespace InstallApp.Tests.Server
     public class ServerFixture
     {
         public const string PhoneBluetoothAddress = "AA0000000001";
+
+        /// <summary>Logs the app in with a password, from the phone's Bluetooth address.</summary>
+        public static Task LogIn(IKernel app, string login = "tech1", string password = "tech1pass", string customerId = null) =>
+            app.Get<ILoginService>().LoginAsync(login, password, customerId, PhoneBluetoothAddress, CancellationToken.None);
 
         public ServerFixture()
         {

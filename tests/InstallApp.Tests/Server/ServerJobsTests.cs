@@ -14,6 +14,7 @@ using GalsaNix.Services.Session;
 using GalsaNix.Services.Storage;
 using Ninject;
 using Xunit;
+using static InstallApp.Tests.Server.ServerFixture;
 
 namespace InstallApp.Tests.Server
 {
@@ -30,9 +31,6 @@ namespace InstallApp.Tests.Server
         {
             this.server = server;
         }
-
-        static Task LogIn(IKernel app, string login = "tech1", string password = "tech1pass") =>
-            app.Get<ILoginService>().LoginAsync(login, password, null, ServerFixture.PhoneBluetoothAddress, None);
 
         static async Task<T> Within<T>(TaskCompletionSource<T> done) =>
             await done.Task.WaitAsync(TimeSpan.FromSeconds(20));
