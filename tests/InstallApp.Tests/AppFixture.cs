@@ -112,7 +112,12 @@ namespace InstallApp.Tests
                 finally { SynchronizationContext.SetSynchronizationContext(context); }
             });
 
-            public void Close(IMvxViewModel viewModel) => OnUi(() => Shown.Remove(viewModel));
+            // A closed view stops, as the host's views do: its view model is hidden (its scans and loads end).
+            public void Close(IMvxViewModel viewModel) => OnUi(() =>
+            {
+                if (Shown.Remove(viewModel))
+                    (viewModel as BaseViewModel)?.OnHidden();
+            });
 
             void OnUi(Action action)
             {

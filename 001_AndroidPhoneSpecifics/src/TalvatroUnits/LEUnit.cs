@@ -1,4 +1,5 @@
 using InstallApp.CoreNew.Helpers;
+using InstallApp.CoreNew.Strings;
 using System;
 using System.Linq;
 using System.Threading;
@@ -67,7 +68,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             var connectionSuccessTCS = new TaskCompletionSource<object>();
 
             EventHandler BluetoothGattCallback_ConnectionSuccess = (s, e) => connectionSuccessTCS.TrySetResult(new object());
-            EventHandler BluetoothGattCallback_ConnectionFailed = (s, e) => connectionSuccessTCS.TrySetException(new BluetoothCommunicationException());
+            EventHandler BluetoothGattCallback_ConnectionFailed = (s, e) => connectionSuccessTCS.TrySetException(new BluetoothCommunicationException(Errors.NoUnitScanned));
 
             // With a retry count of zero or less the loop never runs and the method returns
             // without connecting or throwing.

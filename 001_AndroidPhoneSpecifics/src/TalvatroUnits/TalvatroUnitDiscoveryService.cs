@@ -46,17 +46,17 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
         public override bool SupportsLEMode => (int)Android.OS.Build.VERSION.SdkInt >= 18 && ContextProvider.Context.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureBluetoothLe);
         
         /// <summary>
-        /// Keys marked Both prefer LE; keys marked Classic or LE both map to Classic. Any other
-        /// mode throws NotSupportedException.
+        /// Keys marked Both or LE are looked for over LE; keys marked Classic over Classic. Any
+        /// other mode throws NotSupportedException.
         /// </summary>
         public override BluetoothProtocolType PreferedProtocolTypeForKey(UnitKey key)
         {
             switch (key.Mode)
             {
                 case BtMode.DUAL:
+                case BtMode.LE:
                     return BluetoothProtocolType.LE;
                 case BtMode.CLASSIC:
-                case BtMode.LE:
                     return BluetoothProtocolType.Classic;
                 default:
                     throw new NotSupportedException();

@@ -182,8 +182,10 @@ namespace InstallApp.Tests.Jobs
             phone.QrCodes.Enqueue("TLV-103");
             phone.Tap<TestLockDashboardCommand>(dashboard);
             var scan = await phone.Shown<QrScanViewModel>();
+            var label = "";
+            scan.PropertyChanged += (s, e) => label = e.PropertyName == nameof(scan.BluetoothAddress) ? scan.BluetoothAddress : label;
             scan.ScanCommand.Execute(null);
-            await phone.Until(() => scan.BluetoothAddress == "D0A1B2C3D4E8", "QR read");
+            await phone.Until(() => label == "D0A1B2C3D4E8", "QR read and shown");
             var open = scan.DashboardCommands.OfType<OpenOnlineByQrDashboardCommand>().Single();
             open.Command.Execute(null);
             await phone.Until(() => !open.IsBusy && phone.Unit(103).ConnectionCounter > 0, "connected by the relay's open");
@@ -287,6 +289,8 @@ namespace InstallApp.Tests.Jobs
             tools.NextStepCommand.Execute(null);
             (await phone.Shown<ReadyToCompleteMaintainWizardViewModel>()).CompleteCommand.Execute(null);
             await phone.CommentWithPhoto(null);
+            // The address shown again takes the completed address and looks for its unit before the person goes on.
+            await phone.Until(() => address.JobAddress.Status == InstallJobAddressStatus.COMPLETED && address.UnitWasDiscovered, "the address refreshed");
 
             // The old unit of the battery round speaks DECEP over classic Bluetooth.
             address = await phone.OpenAddress(301, 403);

@@ -182,6 +182,10 @@ namespace GalsaNix.Services.Models
         /// </summary>
         ReadConfiguration = 122,
         /// <summary>
+        /// Send the voltage and RSSI
+        /// </summary>
+        SendVoltageAndRsssi = 123,
+        /// <summary>
         /// The unknown
         /// </summary>
         Unknown = 95,

@@ -150,7 +150,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
                 try
                 {
                     var unit = await _unitsManager.CheckUnitByQrCodeAsync(CancellationToken.None, code);
-                    _bluetoothAddress = unit?.BluetoothAddress;
+                    BluetoothAddress = unit?.BluetoothAddress;
                     NavigateTo<ManufacturerTestDashboardViewModel>(
                         Tuple.Create<string, string, Unit>(_bluetoothAddress, code, unit));
                     // Resets after navigating, so returning to this screen shows "no QR" and scans
@@ -179,7 +179,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
                     try
                     {
                         var unit = await _unitsManager.CheckUnitByQrCodeAsync(cancellationToken, code);
-                        _bluetoothAddress = unit?.BluetoothAddress;
+                        BluetoothAddress = unit?.BluetoothAddress;
                         foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
                         {
                             ((OnlineByQrDashboardCommand) dashboardCommand).BluetoothAddress = _bluetoothAddress;

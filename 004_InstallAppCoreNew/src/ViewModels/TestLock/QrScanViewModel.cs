@@ -170,7 +170,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
                 try
                 {
                     var unit = await _unitsManager.CheckUnitByQrCodeAsync(CancellationToken.None, code);
-                    _bluetoothAddress = unit?.BluetoothAddress;
+                    BluetoothAddress = unit?.BluetoothAddress;
                     foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
                     {
                         ((OnlineByQrDashboardCommand) dashboardCommand).BluetoothAddress = _bluetoothAddress;
@@ -196,7 +196,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
                     try
                     {
                         var unit = await _unitsManager.CheckUnitByQrCodeAsync(cancellationToken, code);
-                        _bluetoothAddress = unit?.BluetoothAddress;
+                        BluetoothAddress = unit?.BluetoothAddress;
                         foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
                         {
                             ((OnlineByQrDashboardCommand) dashboardCommand).BluetoothAddress = _bluetoothAddress;

@@ -42,6 +42,11 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService
         protected readonly ILogService LogService;
         private bool canDiscover;
         /// <summary>
+        /// Counts the scans started; a scan stops discovery at its end only while it is still the
+        /// latest one.
+        /// </summary>
+        private int scanNumber;
+        /// <summary>
         /// Empty means no early finish: AddBluetoothDevice only completes the priority task when an
         /// address here is seen.
         /// </summary>
@@ -101,11 +106,13 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService
         public async Task<DiscoveredUnit[]> GetNearbyTalvatroUnitsAddressesAsync(BluetoothProtocolType type,
             CancellationToken cancellationToken)
         {
+            // An earlier scan is stopped while its own protocol is still set.
+            StopDiscovery();
+            var scan = Interlocked.Increment(ref scanNumber);
             BluetoothProtocolType = type;
             // Earlier results are dropped so each call returns only what this scan saw.
             Devices.Clear();
             PriorityAddress = new ulong[0];
-            StopDiscovery();
             try
             {
                 await _bluetoothManager.TurnOnBluetoothAsync(cancellationToken).ConfigureAwait(false);
@@ -123,7 +130,9 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService
             }
             finally
             {
-                StopDiscovery();
+                // A scan started meanwhile keeps its discovery running.
+                if (scan == scanNumber)
+                    StopDiscovery();
             }
 
             // Read after StopDiscovery, so it holds everything collected while the scan ran.
@@ -134,10 +143,11 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService
             int timeToSearch,
             BluetoothProtocolType type, CancellationToken cancellationToken)
         {
+            StopDiscovery();
+            var scan = Interlocked.Increment(ref scanNumber);
             BluetoothProtocolType = type;
             Devices.Clear();
             PriorityAddress = addresses;
-            StopDiscovery();
             // A fresh source per call, so an earlier scan's result can't complete this one.
             NearbyTalvatroUnitsAddressesWithPriorityTaskCompletionSource = new TaskCompletionSource<DiscoveredUnit[]>();
             try
@@ -155,7 +165,9 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService
             }
             finally
             {
-                StopDiscovery();
+                // A scan started meanwhile keeps its discovery running.
+                if (scan == scanNumber)
+                    StopDiscovery();
             }
         }
 
@@ -165,10 +177,11 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService
         /// </summary>
         public virtual async Task<DiscoveredUnit[]> ScanForUpdatableNordicAsync(ulong address, int timeToSearch, CancellationToken cancellationToken)
         {
+            StopDiscovery();
+            var scan = Interlocked.Increment(ref scanNumber);
             BluetoothProtocolType = BluetoothProtocolType.LE;
             Devices.Clear();
             PriorityAddress = new [] {address};
-            StopDiscovery();
             NearbyTalvatroUnitsAddressesWithPriorityTaskCompletionSource= new TaskCompletionSource<DiscoveredUnit[]>();
             try
             {
@@ -183,7 +196,9 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.DiscoveryService
             }
             finally
             {
-                StopDiscovery();
+                // A scan started meanwhile keeps its discovery running.
+                if (scan == scanNumber)
+                    StopDiscovery();
             }
             
         }

@@ -87,11 +87,11 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
                     = Key.Commands.Where(command => !command.IsMajorCommand)
                                     .ToList();
 
-			// A battery voltage request is added only when the key has none, so it is never sent
+			// A voltage-and-RSSI request is added only when the key has none, so it is never sent
 			// twice.
-			if (minorCommands.All(command => command.CommandType != TalvatroServerCommandType.GetBatteryVoltage))
+			if (minorCommands.All(command => command.CommandType != TalvatroServerCommandType.SendVoltageAndRsssi))
             {
-                minorCommands.Add(new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.GetBatteryVoltage, Value = "FALSE;FALSE;FALSE" });
+                minorCommands.Add(new TalvatroServerCommand { Type = (int)TalvatroServerCommandType.SendVoltageAndRsssi, Value = "FALSE;FALSE;FALSE" });
             }
 
             // A null result means the technician cancelled, so no commands are sent and the button
