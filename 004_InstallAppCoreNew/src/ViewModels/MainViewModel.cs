@@ -67,7 +67,9 @@ namespace InstallApp.CoreNew.ViewModels
                     }
                     catch (System.Exception ex)
                     {
-                        NavigateTo<LoginViewModel>();
+                        // A session the server refused has logged out, and LoggedOut opened Login.
+                        if (_sessionManager.IsSessionAlive)
+                            NavigateTo<LoginViewModel>();
                     }
                 }, showDialog: false);
             else

@@ -204,10 +204,8 @@ namespace InstallApp.Droid.Controls
                 // recycled view toggles the details of its current item.
                 detailsIcon.SetOnClickListener(new DetailsClickListener(source));
 
-                // The row is only refreshed when the shown address differs from the source, so a
-                // recycled view already showing this address is left as is. Other fields that
-                // changed while the address stayed the same are not refreshed here.
-                if (!source.Address.Equals(addressTextView.Text))
+                // The row is filled from its item on every bind, so a recycled view never keeps
+                // another item's fields or an old status.
                 {
                     addressTextView.Text = source.Address;
                     bluetoothAddressTextView.Text = source.BluetoothAddress;

@@ -25,6 +25,7 @@ using InstallApp.Droid.Services;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
 using Ninject;
+using Plugin.Media;
 using SkiaSharp;
 using Xunit;
 
@@ -221,6 +222,15 @@ namespace InstallApp.Tests.Jobs
             history.AddCommentCommand.Execute(null);
             var comment = app.Views.Get<AddCommentViewModel>().HelperViewModel;
             comment.Comment = "Hinge squeaks";
+            // A file that is no image gives its message and leaves no entry behind.
+            var camera = CrossMedia.PhotoSource;
+            var notAnImage = Path.GetTempFileName();
+            File.WriteAllText(notAnImage, "not an image");
+            CrossMedia.PhotoSource = () => Task.FromResult(notAnImage);
+            comment.MakePictureCommand.Execute(null);
+            await phone.Until(() => phone.Saw(InstallApp.CoreNew.Strings.Errors.UnsuccessfullOperation_Content) && !comment.Images.Any());
+            CrossMedia.PhotoSource = camera;
+            File.Delete(notAnImage);
             comment.MakePictureCommand.Execute(null);
             await phone.Until(() => comment.Images.SingleOrDefault()?.Content != null);
             comment.SaveCommand.Execute(null);

@@ -250,6 +250,7 @@ namespace InstallApp.Tests.Jobs
             instructions.NextStepCommand.Execute(null);
             var tools = await phone.Shown<AdditionalToolsMountWizardViewModel>();
             await phone.Until(() => tools.Key != null, "key");
+            Assert.Equal(new[] { "B1", "B9" }, tools.ToolBundles.SelectMany(g => g).Select(b => b.Bundle.Id));
             tools.ToolBundles.First().First().IsChecked = true;
             tools.NextStepCommand.Execute(null);
             (await phone.Shown<DFUMountWizardViewModel>()).YesCommand.Execute(null);
@@ -283,6 +284,7 @@ namespace InstallApp.Tests.Jobs
             address.StartWizardCommand.Execute(null);
             await phone.Shown<MaintainWizardViewModel>();
             var tools = await phone.Shown<AdditionalToolsMaintainWizardViewModel>();
+            Assert.Equal(new[] { "B2", "B9" }, tools.ToolBundles.SelectMany(g => g).Select(b => b.Bundle.Id));
             tools.ToolBundles.First().First().IsChecked = true;
             tools.NextStepCommand.Execute(null);
             (await phone.Shown<ReadyToCompleteMaintainWizardViewModel>()).CompleteCommand.Execute(null);

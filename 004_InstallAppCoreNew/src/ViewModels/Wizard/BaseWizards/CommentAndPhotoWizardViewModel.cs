@@ -159,13 +159,13 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 
         /// <summary>
         /// The placeholder is added before the camera opens so the list shows a pending entry; it
-        /// is removed again if the user cancels.
+        /// is removed again if the user cancels or the photo fails.
         /// </summary>
         private async void MakePicture()
         {
+            ImageModel imageModel = new ImageModel();
             try
             {
-                ImageModel imageModel = new ImageModel();
                 Images.Add(imageModel);
                 // "s" format gives a sortable UTC name such as 2020-01-31T14:05:09.jpg, used for
                 // both the copied photo and its thumbnail.
@@ -183,15 +183,16 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
             }
             catch (Exception)
             {
+                Images.Remove(imageModel);
                 DialogManager.ShowOkMessage(InstallApp.CoreNew.Strings.Errors.UnsuccessfullOperation_Content);
             }
         }
 
         private async void PickFromGallery()
         {
+            ImageModel imageModel = new ImageModel();
             try
             {
-                ImageModel imageModel = new ImageModel();
                 Images.Add(imageModel);
                 string fileName = DateTime.UtcNow.ToString("s") + ".jpg";
                 string photoPath = await _mediaManager.PickImageAsync();
@@ -211,6 +212,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
             }
             catch (Exception)
             {
+                Images.Remove(imageModel);
                 DialogManager.ShowOkMessage(InstallApp.CoreNew.Strings.Errors.UnsuccessfullOperation_Content);
             }
         }

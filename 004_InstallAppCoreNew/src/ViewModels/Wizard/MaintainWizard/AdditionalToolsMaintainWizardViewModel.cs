@@ -23,7 +23,6 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MaintainWizard
         protected override Type ParameterType { get { return typeof(Tuple<InstallJobAddress, IEnumerable<PerformedActionWrapper>>); } }
         protected override void OnNavigatedToAsync(object parameter)
         {
-            base.OnNavigatedToAsync(parameter);
             if (parameter == null)
             {
                 return;
@@ -35,6 +34,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MaintainWizard
             _performedActions = (parameter as Tuple<InstallJobAddress, IEnumerable<PerformedActionWrapper>>)?.Item2;
             // The unit comes from the job address, not from the parameter.
             Unit = JobAddress?.Address?.Unit;
+            base.OnNavigatedToAsync(parameter);
         }
         protected override void Next()
         {

@@ -57,7 +57,6 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
         /// </summary>
         protected override async void OnNavigatedToAsync(object parameter)
         {
-            base.OnNavigatedToAsync(parameter);
             if (parameter == null)
                 return;
             
@@ -65,6 +64,7 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
             Unit = ((Tuple<InstallJobAddress, Unit, int, long?>)parameter).Item2;
             BatteryVoltage = ((Tuple<InstallJobAddress, Unit, int, long?>)parameter).Item3;
             DoorPropertiesMask = ((Tuple<InstallJobAddress, Unit, int, long?>)parameter).Item4;
+            base.OnNavigatedToAsync(parameter);
 
             try
             {

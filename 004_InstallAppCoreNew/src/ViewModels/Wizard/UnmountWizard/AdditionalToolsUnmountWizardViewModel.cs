@@ -29,13 +29,13 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.UnmountWizard
 
         protected override void OnNavigatedToAsync(object parameter)
         {
-            base.OnNavigatedToAsync(parameter);
             if (parameter == null)
                 return;
             
             JobAddress = parameter as InstallJobAddress;
             // Unmount has no scanned unit, so the unit registered on the job's address is used.
             Unit = JobAddress?.Address?.Unit;
+            base.OnNavigatedToAsync(parameter);
         }
 
 
