@@ -548,8 +548,8 @@ namespace Android.Widget
         public void NotifyDataSetChanged() => DataSetChanged?.Invoke(this, EventArgs.Empty);
     }
 
-    /// <summary>Groups with their children, every group shown expanded.</summary>
-    public class ExpandableListView : ViewGroup
+    /// <summary>Groups with their children as the rows of an adapter view (as on the phone), every group shown expanded.</summary>
+    public class ExpandableListView : AdapterView
     {
         IExpandableListAdapter adapter;
 

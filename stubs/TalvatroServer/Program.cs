@@ -27,6 +27,8 @@ namespace TalvatroServer
             var builder = WebApplication.CreateBuilder(args.Where(a => a != port).ToArray());
             if (builder.Configuration["urls"] == null || port != null) { builder.WebHost.UseUrls(urls); }
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
+            // The host's "Now listening on: <url>" line: start.sh takes an address once its own server says it listens there.
+            builder.Logging.AddFilter("Microsoft.Hosting.Lifetime", LogLevel.Information);
             var app = builder.Build();
             var store = new Store(builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "data.json"));
 

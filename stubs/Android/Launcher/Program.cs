@@ -198,18 +198,20 @@ namespace Launcher
                 ((TextView)view).Text = text;
         }
 
-        /// <summary>Picks a row (by number or by a text it shows) of the named list, else of the top dialog or the first list.</summary>
+        /// <summary>Picks a row (by number or by a text it shows) of the named list, else of the open dialog (its items or its list; nothing under it) or the first list.</summary>
         void Pick(bool hold, string rest)
         {
             var words = rest.Split(' ', 2);
             var view = words.Length == 2 && targets.Any(t => t.Key == words[0]) ? Find(words[0]) : null;
             var which = view != null ? words[1] : rest;
-            if (view == null && AndroidHost.Windows.LastOrDefault() is AlertDialog dialog && dialog.Items != null)
+            var dialog = AndroidHost.Windows.LastOrDefault() as AlertDialog;
+            if (view == null && dialog?.Items != null)
             {
                 dialog.PickItem(Index(which, dialog.Items));
                 return;
             }
-            view = view ?? targets.Select(t => t.Value).FirstOrDefault(v => v is AdapterView || v is AutoCompleteTextView);
+            view = view ?? targets.Select(t => t.Value).FirstOrDefault(v => (v is AdapterView || v is AutoCompleteTextView) && (dialog == null || Within(v, dialog.View)))
+                ?? throw new ArgumentException(dialog == null ? "no list on the screen" : "no list in the dialog");
             var rows = view is AutoCompleteTextView complete ? suggestions.GetValueOrDefault(complete) ?? new List<View>()
                 : Enumerable.Range(0, ((ViewGroup)view).ChildCount).Select(((ViewGroup)view).GetChildAt).ToList();
             var n = Index(which, rows.Select(Texts).ToList());
@@ -222,6 +224,8 @@ namespace Launcher
             else
                 ((AdapterView)view).PerformItemClick(rows[n], n, n);
         }
+
+        static bool Within(View view, View root) => view != null && (view == root || Within(view.Parent, root));
 
         static int Index(string which, IList<string> rows)
         {
@@ -351,7 +355,7 @@ namespace Launcher
             var group = view as ViewGroup;
             for (var i = 0; i < (group?.ChildCount ?? 0); i++)
             {
-                if (view is AdapterView || view is ExpandableListView)
+                if (view is AdapterView)
                     text.Append(' ', 2 * depth).AppendLine($"[{i}] " + Row(group.GetChildAt(i)));
                 else
                     Tree(text, group.GetChildAt(i), depth);
@@ -392,8 +396,8 @@ namespace Launcher
                 case ImageView image: state = image.Source == null ? null : $"<{Path.GetFileName(image.Source)}>"; break;
                 case WebView web: state = $"page {web.Url} ({web.Status ?? "loading"})"; break;
                 case Spinner spinner: state = $"({spinner.ChildCount} items, [{spinner.SelectedItemPosition}] selected)"; break;
-                case AdapterView list: state = $"({list.ChildCount} items)"; break;
                 case ExpandableListView groups: state = $"({groups.ChildCount} rows)"; break;
+                case AdapterView list: state = $"({list.ChildCount} items)"; break;
                 default: state = null; break;
             }
             if (state == null && id == null)

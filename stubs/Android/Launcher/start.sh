@@ -15,11 +15,12 @@ done
 server= launcher=
 trap 'kill $server $launcher 2>/dev/null; wait 2>/dev/null' EXIT
 trap 'exit 130' INT TERM
-# Starts the server on the address and port; fails when it stops before it listens (the port can't be bound).
+# Starts the server on the address and port; done once the server itself logs that it listens there (another program
+# answering there is not it); fails when it stops before (the port can't be bound, or another program took it).
 serve() {
     dotnet "$root/stubs/TalvatroServer/bin/Debug/net10.0/TalvatroServer.dll" --urls "http://$1:$2" --data "$data" >"$log.server" 2>&1 &
     server=$!
-    for _ in $(seq 300); do (echo >"/dev/tcp/$1/$2") 2>/dev/null && return 0; kill -0 $server 2>/dev/null || return 1; sleep 0.1; done
+    for _ in $(seq 300); do grep -qF "Now listening on: http://$1:$2" "$log.server" && return 0; kill -0 $server 2>/dev/null || return 1; sleep 0.1; done
     kill $server 2>/dev/null
     return 1
 }

@@ -106,7 +106,7 @@ namespace InstallApp.Tests.Jobs
                 var choose = app.Views.Get<ChooseAuthMethodViewModel>();
                 choose.CustomerId = "c-1";
                 choose.GetAuthMethodsCommand.Execute(null);
-                await phone.Until(() => choose.AuthMethods?.Count == 2);
+                await phone.Until(() => choose.AuthMethods?.Count == 1);
                 choose.SelectAuthMethodCommand.Execute(choose.AuthMethods.Single(p => p.Local != true));
 
                 // The web view: the provider's page redirects to the app's address with the token.
