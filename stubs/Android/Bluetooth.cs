@@ -354,6 +354,9 @@ namespace Android.Bluetooth
 
         internal BluetoothPeer Peer { get; private set; }
 
+        /// <summary>The time a request takes over the air (Android's usual connection interval).</summary>
+        const int ConnectionIntervalMilliseconds = 30;
+
         void Enqueue(Action operation)
         {
             lock (sync)
@@ -442,7 +445,10 @@ namespace Android.Bluetooth
             return true;
         }
 
-        /// <summary>A write of the client configuration descriptor subscribes to (or leaves) the characteristic's notifications.</summary>
+        /// <summary>
+        /// A write of the client configuration descriptor subscribes to (or leaves) the characteristic's notifications;
+        /// the write reaches the peer a connection interval later, as over the air.
+        /// </summary>
         public bool WriteDescriptor(BluetoothGattDescriptor descriptor)
         {
             if (!connected)
@@ -450,6 +456,7 @@ namespace Android.Bluetooth
             var value = descriptor.GetValue();
             Enqueue(() =>
             {
+                Thread.Sleep(ConnectionIntervalMilliseconds);
                 var subscribe = value != null && value.Length > 0 && (value[0] & 1) != 0;
                 descriptor.Characteristic.Subscribed = subscribe;
                 callback.OnDescriptorWrite(this, descriptor, GattStatus.Success);
@@ -477,8 +484,8 @@ namespace Android.Bluetooth
             if (connected)
             {
                 connected = false;
-                BluetoothAir.Unlink(this);
-                Peer.OnGattDisconnected();
+                if (BluetoothAir.Unlink(this))
+                    Peer.OnGattDisconnected();
             }
         }
     }

@@ -45,10 +45,14 @@ namespace Android.Bluetooth
                 links.Add(gatt);
         }
 
-        internal static void Unlink(BluetoothGatt gatt)
+        /// <summary>Returns whether that was the peer's last connection.</summary>
+        internal static bool Unlink(BluetoothGatt gatt)
         {
             lock (links)
+            {
                 links.Remove(gatt);
+                return links.All(l => l.Peer != gatt.Peer);
+            }
         }
 
         internal static void Notify(BluetoothPeer peer, string characteristicUuid, byte[] value)
@@ -88,6 +92,7 @@ namespace Android.Bluetooth
 
         protected internal virtual void OnGattConnected() { }
 
+        /// <summary>The last phone connection over LE ended (a later one's session is not ended by an earlier one's close).</summary>
         protected internal virtual void OnGattDisconnected() { }
 
         /// <summary>The phone wrote the client configuration descriptor of this characteristic to enable notifications.</summary>

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.Runtime;
 
@@ -16,7 +17,7 @@ namespace Android.Content
         public static string HostDataFolder { get; set; } = Environment.GetEnvironmentVariable("INSTALLAPP_ANDROID_DATA")
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "InstallApp.Android");
 
-        static readonly List<Tuple<Context, BroadcastReceiver, IntentFilter>> receivers = new List<Tuple<Context, BroadcastReceiver, IntentFilter>>();
+        static readonly List<Tuple<Context, BroadcastReceiver, IntentFilter, SynchronizationContext>> receivers = new List<Tuple<Context, BroadcastReceiver, IntentFilter, SynchronizationContext>>();
 
         public PM.PackageManager PackageManager { get; } = new PM.PackageManager();
 
@@ -26,10 +27,11 @@ namespace Android.Content
             Console.WriteLine($"[android] start activity: {intent.Action} {intent.Data} {intent.Type} {intent.Package}");
         }
 
+        /// <summary>The receiver gets its broadcasts on the registering thread's message loop (the app's main thread), if it has one.</summary>
         public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
             lock (receivers)
-                receivers.Add(Tuple.Create(this, receiver, filter));
+                receivers.Add(Tuple.Create(this, receiver, filter, SynchronizationContext.Current));
             return null;
         }
 
@@ -39,17 +41,32 @@ namespace Android.Content
                 receivers.RemoveAll(r => r.Item2 == receiver);
         }
 
-        /// <summary>Delivers to every receiver whose filter holds the action, off the caller's thread, in order.</summary>
+        /// <summary>
+        /// Delivers to every receiver whose filter holds the action, off the caller's thread, in order: on the receiver's
+        /// message loop if it has one; a receiver unregistered meanwhile gets nothing.
+        /// </summary>
         internal static void Broadcast(Intent intent)
         {
-            Tuple<Context, BroadcastReceiver, IntentFilter>[] targets;
+            Tuple<Context, BroadcastReceiver, IntentFilter, SynchronizationContext>[] targets;
             lock (receivers)
                 targets = receivers.Where(r => r.Item3.HasAction(intent.Action)).ToArray();
             lock (broadcastLock)
                 broadcasts = broadcasts.ContinueWith(_ =>
                 {
                     foreach (var t in targets)
-                        t.Item2.OnReceive(t.Item1, intent);
+                    {
+                        SendOrPostCallback deliver = state =>
+                        {
+                            lock (receivers)
+                                if (!receivers.Contains(t))
+                                    return;
+                            t.Item2.OnReceive(t.Item1, intent);
+                        };
+                        if (t.Item4 != null)
+                            t.Item4.Post(deliver, null);
+                        else
+                            deliver(null);
+                    }
                 }, TaskScheduler.Default);
         }
 
