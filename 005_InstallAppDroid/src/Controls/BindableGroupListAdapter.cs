@@ -200,10 +200,6 @@ namespace InstallApp.Droid.Controls
                 var descriptionTextView = viewToUse.Content.FindViewById<TextView>(Resource.Id.Notes);
                 
 
-                // A new listener is attached on every bind, the same address included, so a
-                // recycled view toggles the details of its current item.
-                detailsIcon.SetOnClickListener(new DetailsClickListener(source));
-
                 // The row is filled from its item on every bind, so a recycled view never keeps
                 // another item's fields or an old status.
                 {
@@ -235,6 +231,9 @@ namespace InstallApp.Droid.Controls
                         imageBox.SetImageResource(image);
 
                     detailsIcon.Visibility = source.HasAnyDetails ? ViewStates.Visible : ViewStates.Gone;
+                    // A new listener is attached each refresh so a recycled view toggles the
+                    // details of its current item.
+                    detailsIcon.SetOnClickListener(new DetailsClickListener(source));
 
                     callIcon.Visibility = source.HasToCall ? ViewStates.Visible : ViewStates.Gone;
                     moreToolsIcon.Visibility = source.HasAdditionalTools ? ViewStates.Visible : ViewStates.Gone;
