@@ -2,6 +2,7 @@ using System;
 using GalsaNix.Services.DeviceInfo;
 using GalsaNix.Services.Login;
 using GalsaNix.Services.Logs;
+using GalsaNix.Services.Server;
 using GalsaNix.Services.Session;
 using InstallApp.CoreNew.Services;
 using InstallApp.CoreNew.Services.ToolBundles;
@@ -67,8 +68,8 @@ namespace InstallApp.CoreNew.ViewModels
                     }
                     catch (System.Exception ex)
                     {
-                        // A session the server refused has logged out, and LoggedOut opened Login.
-                        if (_sessionManager.IsSessionAlive)
+                        // A session the server refused or forced out logs out, and LoggedOut opens Login.
+                        if (_sessionManager.IsSessionAlive && (ex as ServerException)?.ExceptionType != ServerExceptionType.ForceLogout)
                             NavigateTo<LoginViewModel>();
                     }
                 }, showDialog: false);

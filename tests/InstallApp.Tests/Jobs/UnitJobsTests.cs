@@ -182,10 +182,11 @@ namespace InstallApp.Tests.Jobs
             phone.QrCodes.Enqueue("TLV-103");
             phone.Tap<TestLockDashboardCommand>(dashboard);
             var scan = await phone.Shown<QrScanViewModel>();
-            var label = "";
-            scan.PropertyChanged += (s, e) => label = e.PropertyName == nameof(scan.BluetoothAddress) ? scan.BluetoothAddress : label;
+            var labels = new List<string>();
+            scan.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(scan.BluetoothAddress)) labels.Add(scan.BluetoothAddress); };
             scan.ScanCommand.Execute(null);
-            await phone.Until(() => label == "D0A1B2C3D4E8", "QR read and shown");
+            await phone.Until(() => labels.LastOrDefault() == "D0A1B2C3D4E8", "QR read and shown");
+            Assert.Equal(new[] { InstallApp.CoreNew.Strings.QRScan.NoQr, "D0A1B2C3D4E8" }, labels);
             var open = scan.DashboardCommands.OfType<OpenOnlineByQrDashboardCommand>().Single();
             open.Command.Execute(null);
             await phone.Until(() => !open.IsBusy && phone.Unit(103).ConnectionCounter > 0, "connected by the relay's open");

@@ -85,13 +85,12 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
 
         /// <summary>
         /// Resets to the "no QR" state. This is the only state in which CheckAndScan starts a scan.
-        /// The field is set directly, so no BluetoothAddress change notification is raised. Each
-        /// OnlineByQr command has its address and code cleared, then re-evaluates whether it is
+        /// Each OnlineByQr command has its address and code cleared, then re-evaluates whether it is
         /// enabled.
         /// </summary>
         private void SetEmpty()
         {
-            _bluetoothAddress = QRScan.NoQr;
+            BluetoothAddress = QRScan.NoQr;
             foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
             {
                 ((OnlineByQrDashboardCommand) dashboardCommand).BluetoothAddress = "";
@@ -106,7 +105,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
         /// </summary>
         private void SetUnknown()
         {
-            _bluetoothAddress = QRScan.Unknown;
+            BluetoothAddress = QRScan.Unknown;
             foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
             {
                 ((OnlineByQrDashboardCommand)dashboardCommand).BluetoothAddress = "";
@@ -120,7 +119,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
         /// </summary>
         private void SetError()
         {
-            _bluetoothAddress = QRScan.Error;
+            BluetoothAddress = QRScan.Error;
             foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
             {
                 ((OnlineByQrDashboardCommand) dashboardCommand).BluetoothAddress = "";

@@ -97,12 +97,11 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
 
         /// <summary>
         /// Resets to "no QR" and clears the address and code on every OnlineByQr command, then
-        /// refreshes their enabled state. The field is assigned directly, so no property change is
-        /// raised.
+        /// refreshes their enabled state.
         /// </summary>
         private void SetEmpty()
         {
-            _bluetoothAddress = QRScan.NoQr;
+            BluetoothAddress = QRScan.NoQr;
             foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
             {
                 ((OnlineByQrDashboardCommand) dashboardCommand).BluetoothAddress = "";
@@ -117,7 +116,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
         /// </summary>
         private void SetUnknown()
         {
-            _bluetoothAddress = QRScan.Unknown;
+            BluetoothAddress = QRScan.Unknown;
             foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
             {
                 ((OnlineByQrDashboardCommand)dashboardCommand).BluetoothAddress = "";
@@ -132,7 +131,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
         /// </summary>
         private void SetError()
         {
-            _bluetoothAddress = QRScan.Error;
+            BluetoothAddress = QRScan.Error;
             foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
             {
                 ((OnlineByQrDashboardCommand) dashboardCommand).BluetoothAddress = "";
