@@ -61,8 +61,14 @@ namespace AndroidPhoneSpecifics.PhoneMisc
             _turnOnBluetoothTaskCompletionSource = new TaskCompletionSource<object>();
             SubscribeForEvents();
 
-            Android.Bluetooth.BluetoothAdapter.DefaultAdapter.Enable();
-            return _turnOnBluetoothTaskCompletionSource.Task;
+            var turnOnTaskCompletionSource = _turnOnBluetoothTaskCompletionSource;
+            if (!Android.Bluetooth.BluetoothAdapter.DefaultAdapter.Enable())
+            {
+                _turnOnBluetoothTaskCompletionSource = null;
+                UnsibscribeFromEvents();
+                turnOnTaskCompletionSource.TrySetCanceled();
+            }
+            return turnOnTaskCompletionSource.Task;
         }
 
         /// <summary>
