@@ -99,6 +99,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             // passed on.
             if (status != GattStatus.Success)
             {
+                IsConnected = false;
                 Close(gatt);
                 CharacteristicReadFailed?.Invoke(this, EventArgs.Empty);
                 return;
@@ -122,6 +123,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             // A failed write closes the connection the same way a failed read does.
             if (status != GattStatus.Success)
             {
+                IsConnected = false;
                 Close(gatt);
                 CharacteristicWriteFailed?.Invoke(this, EventArgs.Empty);
                 return;
