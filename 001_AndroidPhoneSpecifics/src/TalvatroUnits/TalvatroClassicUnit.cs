@@ -21,6 +21,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
         private DK.Talvatro.Lib.Bluetooth.Classic.ClassicConnector Connector;
         private DataInputStream InputStream;
         private DataOutputStream OutputStream;
+        private Task<byte[]> PendingRead;
 
         public TalvatroClassicUnit(IContextProvider contextProvider)
         {
@@ -34,9 +35,26 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             return Task.FromResult(new byte[] { 1 });
         }
 
-        public Task<byte[]> GetDataAsync(CancellationToken cancellationToken)
+        public async Task<byte[]> GetDataAsync(CancellationToken cancellationToken)
         {
-            return TaskTimeoutsHelper.ExecuteWithTimeout(Task.Run(() => ReadData()), TIMEOUT_MS, CancellationToken.None);
+            // A read that outlived its caller is kept and handed to the next call, so only one
+            // read ever runs against the stream.
+            if (PendingRead == null)
+            {
+                PendingRead = Task.Run(() => ReadData());
+            }
+            Task<byte[]> read = PendingRead;
+            try
+            {
+                return await TaskTimeoutsHelper.ExecuteWithTimeout(read, TIMEOUT_MS, cancellationToken);
+            }
+            finally
+            {
+                if (read.IsCompleted && PendingRead == read)
+                {
+                    PendingRead = null;
+                }
+            }
         }
 
         public Task<bool> ReadDataAsync(byte[] data, CancellationToken cancellationToken)
