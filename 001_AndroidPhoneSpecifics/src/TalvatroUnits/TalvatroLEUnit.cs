@@ -108,7 +108,11 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
                 BluetoothGattCallback.CharacteristicReadFailed += BluetoothGattCallback_CharacteristicReadFailed;
 
                 if (!BluetoothGattCallback.IsConnected)
+                {
+                    if (CharacteristicsReadMonitor.CurrentCount == 0)
+                        CharacteristicsReadMonitor.Release();
                     throw new Exception("BluetoothGattCallback is not connected");
+                }
 
                 // The loop also ends early once a packet is queued, so the worst case is about
                 // five seconds.
@@ -118,7 +122,8 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
                 }
 
                 // Returns the semaphore so that the next call can take it again.
-                CharacteristicsReadMonitor.Release();
+                if (CharacteristicsReadMonitor.CurrentCount == 0)
+                    CharacteristicsReadMonitor.Release();
 
                 try
                 {
@@ -185,7 +190,8 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
                 {
                     packets.Enqueue(nextPacket);
                     nextPacket = null;
-                    CharacteristicsReadMonitor.Release();
+                    if (CharacteristicsReadMonitor.CurrentCount == 0)
+                        CharacteristicsReadMonitor.Release();
                 }
                 else if (nextPacket.length.HasValue && nextPacket.data.Count > nextPacket.length.Value)
                 {
