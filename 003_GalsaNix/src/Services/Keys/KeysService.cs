@@ -274,7 +274,7 @@ namespace GalsaNix.Services.Keys
 										 .OrderBy(command => command.ValidTo)
 										 .FirstOrDefault();
 			if (talvatroServerCommand != null)
-				return (int)(TalvatroServerDateTimeHelper.ToLocalUtc(talvatroServerCommand.ValidTo) - DateTime.UtcNow).TotalMilliseconds;
+				return (int)Math.Min((TalvatroServerDateTimeHelper.ToLocalUtc(talvatroServerCommand.ValidTo) - DateTime.UtcNow).TotalMilliseconds, int.MaxValue);
 
 			return 0;
 		}
