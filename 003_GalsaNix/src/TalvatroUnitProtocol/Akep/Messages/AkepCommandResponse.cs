@@ -26,6 +26,7 @@ namespace GalsaNix.TalvatroUnitProtocol.Akep.Messages
                     // Runs twice. The first pass writes with Length 0 only to measure the message
                     // size. The second pass rewrites from offset 0 with the real Length, since
                     // Length is also part of the encryption header.
+                    Length = 0;
                     while (Length == 0)
                     {
                         Length = (short)s.Position;
