@@ -124,7 +124,10 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.CommandExecution
                     OnProgressMade(majorCommand.CommandType == TalvatroServerCommandType.OpenDoor ?
                         TalvatroCommandExecutionProgress.Unlocked : TalvatroCommandExecutionProgress.Locked, unitKey.StringBluetoothAddress);
 
-                    commandResults.Add(majorCommandResult.TalvatroCommandData);
+                    if (majorCommandResult != null)
+                    {
+                        commandResults.Add(majorCommandResult.TalvatroCommandData);
+                    }
                 }
 
                 if (minorCommands.Any())
@@ -133,7 +136,7 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.CommandExecution
                     var minorCommandsResults = await ExecuteMinorCommandsAsync(minorCommands, unitKey.StringBluetoothAddress, cancellationToken)
 						.ConfigureAwait(false);
                     // Add to result
-                    commandResults.AddRange(minorCommandsResults.Select(result => result.TalvatroCommandData));
+                    commandResults.AddRange(minorCommandsResults.Where(result => result != null).Select(result => result.TalvatroCommandData));
 				}
 
 				// Goodbye is reached only if every earlier step completed. Its own failures are
@@ -276,7 +279,7 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.CommandExecution
                 {
                     //if we cancel command execution here it means we are left with not executed commands.
                     //This could be handled but seems to be a rare case
-                    ITalvatroUnitCommand result = await ExecuteCommandAsync(command, command.Type == commands.Last().Type, cancellationToken, bluetoothAddress)
+                    ITalvatroUnitCommand result = await ExecuteCommandAsync(command, ReferenceEquals(command, commands.Last()), cancellationToken, bluetoothAddress)
 						.ConfigureAwait(false);
                     try
                     {
