@@ -139,7 +139,12 @@ namespace InstallApp.CoreNew.Services
                         }
                     }
                     /*Initiate units download for every job id*/
-                    await Task.WhenAll(_downloadUnitsInfoTasks.Select(item => DownloadUnitDetailsAsync(item.Value)).ToArray());
+                    List<List<UnitDetailsDownloadTaskContainer>> jobTaskLists;
+                    lock (_downloadUnitsInfoTasks)
+                    {
+                        jobTaskLists = _downloadUnitsInfoTasks.Values.ToList();
+                    }
+                    await Task.WhenAll(jobTaskLists.Select(item => DownloadUnitDetailsAsync(item)).ToArray());
                 }
             }
             catch (OperationCanceledException)
