@@ -43,8 +43,8 @@ namespace InstallApp.CoreNew.Services.LinkedAddressesManagement
 
         public Task<Autocomplete[]> GetAutocompletesAsync(string query, CancellationToken cancellationToken)
         {
-            // The query goes into the URL without encoding, unlike the autocomplete id below.
-            return TalvatroServer.GetAsync<Autocomplete[]>($"/autocomplete/search/locksmith?q={query}", cancellationToken);
+            // The query is encoded into the URL, like the autocomplete id below.
+            return TalvatroServer.GetAsync<Autocomplete[]>($"/autocomplete/search/locksmith?q={WebUtility.UrlEncode(query)}", cancellationToken);
         }
 
         public Task<Address[]> GetAddressesByAutocompleteAsync(string autocompleteId, CancellationToken cancellationToken)
