@@ -89,8 +89,8 @@ namespace InstallApp.CoreNew.Services.ToolBundles
 		private readonly ITalvatroServer _talvatroServer;
 
 		private CancellationTokenSource _cts;
-		private ToolBundleSet _toolBundleSet;
-		private Dictionary<UnitType, IEnumerable<ToolBundleGroup>> _unitsDictionary;
+		private ToolBundleSet _toolBundleSet = new ToolBundleSet();
+		private Dictionary<UnitType, IEnumerable<ToolBundleGroup>> _unitsDictionary = new Dictionary<UnitType, IEnumerable<ToolBundleGroup>>();
 
 		public ToolBundlesService(ILoginService loginService, IAppContext appContext, ICommentsAndQuestionsService commentsAndQuestionsService, ITalvatroServer talvatroServer)
 		{
