@@ -183,8 +183,11 @@ namespace InstallApp.CoreNew.Services
             LogService.Log(Tag, "adding key to cache");
             lock (cahceLock)
             {
-                // The result is stored even when the fallback gave null.
-                cache[cacheKey] = key;
+                // A null result from the fallback is not stored.
+                if (key != null)
+                {
+                    cache[cacheKey] = key;
+                }
             }
             return key;
         }
