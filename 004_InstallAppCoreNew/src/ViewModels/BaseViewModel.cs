@@ -223,6 +223,7 @@ namespace InstallApp.CoreNew.ViewModels
         public async Task LoadAsync(Func<CancellationToken, Task> loadTaskFactory, Action preLoad = null, Action afterLoad = null, Action beforeLoadFinished = null, Action beforeLoadStarted = null, bool rethrowException = false, bool showDialog = true, string exceptionMessage = "", bool useCache = true, bool doNotNotifyLoading = false)
         {
             RefreshCancellationTokenSource();
+            var cancellationToken = CancellationToken;
 
             beforeLoadStarted?.Invoke();
             if (!doNotNotifyLoading)
@@ -233,9 +234,9 @@ namespace InstallApp.CoreNew.ViewModels
             {
                 // Checked before and after the load so a cancel during the await ends as
                 // OperationCanceledException and is not treated as success.
-                CancellationToken.ThrowIfCancellationRequested();
-                await loadTaskFactory.Invoke(CancellationToken);
-                CancellationToken.ThrowIfCancellationRequested();
+                cancellationToken.ThrowIfCancellationRequested();
+                await loadTaskFactory.Invoke(cancellationToken);
+                cancellationToken.ThrowIfCancellationRequested();
             }
             catch (NoTalvatroUnitFoundException)
             {
