@@ -163,6 +163,8 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 
 		private void GoToDashboard()
 		{
+			_jobsService.InstallJobAddressChanged -= JobsService_InstallJobAddressChanged;
+			IsBusyChanged -= AfterDFUCheckViewModel_IsBusyChanged;
 			Close(this);
 		}
 
@@ -288,8 +290,8 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses
 
 		public override bool OnBackPressed()
 		{
-			// Both handlers were attached in the constructor and are detached only on back
-			// navigation, so leaving another way keeps this view model subscribed.
+			// Both handlers were attached in the constructor and are detached when leaving the
+			// screen, either by back navigation or via the dashboard command.
 			_jobsService.InstallJobAddressChanged -= JobsService_InstallJobAddressChanged;
 			IsBusyChanged -= AfterDFUCheckViewModel_IsBusyChanged;
 			return base.OnBackPressed();
