@@ -154,14 +154,16 @@ namespace InstallApp.CoreNew.ViewModels.JobAddresses.LinkedAddressesManagement
                         {
                             // Empty text fetches nothing but is still stored as the last shown
                             // query, so the suggestions stay empty.
-                            if (!string.IsNullOrEmpty(Query))
+                            var query = Query;
+                            if (!string.IsNullOrEmpty(query))
                             {
-                                var autocompletes = await _linkedAddressesManager.GetAutocompletesAsync(Query, cancellationToken);
+                                var autocompletes = await _linkedAddressesManager.GetAutocompletesAsync(query, cancellationToken);
+                                if (!query.Equals(Query)) return;
                                 Autocompletes = autocompletes.Select(autocomplete => new AutocompleteViewModel(autocomplete)).ToArray();
                             }
                             // Recorded only after success, so a failed search is repeated for the
                             // same text.
-                            _lastDislayedQuery = Query;
+                            _lastDislayedQuery = query;
                         }
                         catch (Exception)
                         {
