@@ -175,6 +175,14 @@ namespace InstallApp.Tests.Jobs
             Assert.True(address.HasWizard);
             foreach (var type in new[] { typeof(AddressHistoryDashboardCommand), typeof(LinkedAddresssesDashboardCommand), typeof(ManageLinkedAddressesDashboardCommand) })
                 Assert.Contains(address.DashboardCommands, c => c.GetType() == type);
+
+            // Addresses not yet planned group by street, else by country, each in one group; one with neither has its own.
+            var jobAddresses = job.FilteredAddresses.Select(a => a.JobAddress).OrderBy(a => a.Id).ToList();
+            jobAddresses.ForEach(a => a.StartDate = null);
+            jobAddresses[1].Address.Street = null;
+            jobAddresses[2].Address.Street = jobAddresses[2].Address.Country = null;
+            Assert.Equal(new[] { "Havnegade 1", "DK", null }, job.AllAddresses.Select(group => group.Street));
+            Assert.Equal(new[] { 400, 401, 402 }, job.AllAddresses.SelectMany(group => group).Select(a => a.JobAddress.Id));
         });
 
         [Fact]

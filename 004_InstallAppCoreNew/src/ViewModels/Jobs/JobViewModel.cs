@@ -348,14 +348,14 @@ namespace InstallApp.CoreNew.ViewModels.Jobs
                 return groups;
 
             // Addresses without a date are grouped by street, or by country when the street is
-            // null; a null country here makes Equals below throw.
+            // null; an address with neither forms a group with a null key.
             var streets = addressesWithoutDates.Select(addressViewModel => addressViewModel.JobAddress.Address.Street != null ? addressViewModel.JobAddress.Address.Street : addressViewModel.JobAddress.Address.Country).Distinct().ToList();
 
             foreach (var street in streets)
             {
-                // An address joins a group when either its street or its country equals the key,
-                // so one address can fall into two groups.
-                var addressesForStreet = addressesWithoutDates.Where(addressViewModel => street.Equals(addressViewModel.JobAddress.Address.Street) || street.Equals(addressViewModel.JobAddress.Address.Country)).ToList();
+                // An address joins the group whose key was chosen for it, so each address falls
+                // into exactly one group.
+                var addressesForStreet = addressesWithoutDates.Where(addressViewModel => (addressViewModel.JobAddress.Address.Street ?? addressViewModel.JobAddress.Address.Country) == street).ToList();
                 var groupViewModel = new JobAddressGroupViewModel(street, status, addressesForStreet);
 
                 // remove street from addresses in group
@@ -363,7 +363,7 @@ namespace InstallApp.CoreNew.ViewModels.Jobs
                 {
                     // Strips the group's key from the full name for display, e.g. "Main St 12" in
                     // group "Main St" shows "12"; this mutates the shared item view models.
-                    address.Address = address.JobAddress.Address.Name.Replace(street, "").Trim();
+                    address.Address = street != null ? address.JobAddress.Address.Name.Replace(street, "").Trim() : address.JobAddress.Address.Name.Trim();
                 }
 
                 groups.Add(groupViewModel);
