@@ -173,6 +173,10 @@ namespace InstallApp.Tests.Jobs
             settings = await phone.Shown<LockSettingsViewModel>();
             await phone.Until(() => settings.Groups.Any() && !settings.IsBusy, "settings read again");
             Assert.Equal(55, settings.Groups.SelectMany(g => g).OfType<TalvatroSettingsPercentageViewModel>().First().Value);
+            // The list hidden under the unit's screens and shown again scans again on its tab.
+            list.OnHidden();
+            list.OnShownAsync();
+            await phone.Until(() => list.IsScanning && list.Units.Any(u => u.BluetoothAddress == "D0A1B2C3D4E5"), "listed again");
         });
 
         [Fact]

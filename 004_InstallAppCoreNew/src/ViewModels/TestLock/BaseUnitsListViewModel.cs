@@ -174,8 +174,8 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
 
         private void SelectTab(int index)
         {
-            // Selecting the tab that is already chosen does not restart the scan.
-            if (SelectedTabIndex == index)
+            // Selecting the tab that is already chosen does not restart a running scan.
+            if (SelectedTabIndex == index && IsScanning)
             {
                 return;
             }
