@@ -153,7 +153,7 @@ namespace InstallApp.CoreNew.ViewModels.TestLock {
             get { return _selecteditem; }
             set {
                 _selecteditem = value;
-                if (!value.Equals(Custom)) {
+                if (value != null && !value.Equals(Custom)) {
                     // Изменить мотор и прочее.
                     if (IsLatch) {
                         // Slider units are 100 ms steps over a base. For a latch, hold time = 5000
