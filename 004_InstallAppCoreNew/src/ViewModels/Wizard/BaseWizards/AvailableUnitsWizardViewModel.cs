@@ -90,8 +90,9 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.BaseWizards
 
         private async void StartScan()
         {
-            // StopScan removes this handler. Without it, each StartScan call would add another
-            // copy.
+            // StopScan removes this handler. It is also removed first here, so repeated StartScan
+            // calls never add another copy.
+            _talvatroUnitDiscoveryService.TalvatroUnitDiscovered -= TalvatroUnitDiscoveryService_TalvatroUnitDiscovered;
             _talvatroUnitDiscoveryService.TalvatroUnitDiscovered += TalvatroUnitDiscoveryService_TalvatroUnitDiscovered;
 
             // Handlers are removed before Clear so a cleared item cannot still reorder the list
