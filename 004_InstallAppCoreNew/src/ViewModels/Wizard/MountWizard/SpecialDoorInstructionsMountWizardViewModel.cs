@@ -35,6 +35,13 @@ namespace InstallApp.CoreNew.ViewModels.Wizard.MountWizard
                 // firmware update is available.
                 Key = await _unitsManager.GetKeyForUnitAsync(CancellationToken, tuple.Item2.BluetoothAddress, tuple.Item1.Id, false);
             }
+            catch (Exception ex)
+            {
+                if (ex is ServerException)
+                {
+                    DialogManager.ShowOkMessage(ex.Message);
+                }
+            }
             finally
             {
                 UnsetIsBusy();
