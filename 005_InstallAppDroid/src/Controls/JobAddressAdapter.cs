@@ -29,13 +29,13 @@ namespace InstallApp.Droid.Controls
         }
 
         /// <summary>
-        /// Header rows are type 1 and entries type 2.
+        /// Header rows are type 1 and entries type 0.
         /// </summary>
         public override int GetItemViewType(int position)
         {
             if (!GetItem(position).IsGroup)
             {
-                return 2;
+                return 0;
             }
             else
             {
