@@ -612,6 +612,8 @@ namespace Android.App
 
         public bool Cancelable { get; internal set; } = true;
 
+        public event EventHandler DismissEvent;
+
         public void Show()
         {
             if (IsShowing)
@@ -627,6 +629,7 @@ namespace Android.App
             IsShowing = false;
             AndroidHost.Hidden(this);
             dismissListener?.OnDismiss(this);
+            DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public void Cancel() => Dismiss();

@@ -136,6 +136,7 @@ namespace InstallApp.Droid.Services
                 .SetPositiveButton(!string.IsNullOrEmpty(okText) ? okText : Strings.Shared.Ok, onPositive)
                 .SetNegativeButton(Strings.Shared.Cancel, onNegative)
                 .Show();
+            yesNoDialog.DismissEvent += (s, e) => tcs.TrySetResult(false);
 
             return tcs.Task;
         }
@@ -385,6 +386,19 @@ namespace InstallApp.Droid.Services
             {
                 Focusable = true
             };
+
+            var taskCompletion = new TaskCompletionSource<InstructionResult>();
+            // Done also dismisses the popup. This flag lets the dismiss handler tell Done apart
+            // from any other close.
+            bool resultSet = false;
+
+            popupWindow.DismissEvent += (sender, e) =>
+            {
+                if (!resultSet)
+                {
+                    taskCompletion.TrySetResult(InstructionResult.CANCEL);
+                }
+            };
             (_contextProvider as ContextProvider).ShowPopupWindow(popupWindow);
 
             var pcParameter = popupView.FindViewById<MvxImageView>(Resource.Id.itemImage);
@@ -394,8 +408,6 @@ namespace InstallApp.Droid.Services
             var tVNeverShowAgain = popupView.FindViewById<TextView>(Resource.Id.textViewNeverShowAgain);
             // Properties that cannot be hidden show no checkbox.
             checkBox.Visibility = tVNeverShowAgain.Visibility = property.CanBeHidden ? ViewStates.Visible : ViewStates.Gone;
-
-            var taskCompletion = new TaskCompletionSource<InstructionResult>();
             var tvDone = popupView.FindViewById<TextView>(Resource.Id.done);
             var tvHighlight = popupView.FindViewById<TextView>(Resource.Id.highlight);
             var neverShowAgain = popupView.FindViewById<TextView>(Resource.Id.textViewNeverShowAgain);
@@ -403,24 +415,12 @@ namespace InstallApp.Droid.Services
             tvHighlight.Text = property.DescriptionText;
             neverShowAgain.Text = Strings.Wizard.NeverShowAgain;
 
-            // Done also dismisses the popup. This flag lets the dismiss handler tell Done apart
-            // from any other close.
-            bool resultSet = false;
-
             tvDone.Click += (sender, e) =>
             {
                 // Set before View_Done_Click dismisses the popup, so the dismiss handler does not
                 // report CANCEL.
                 resultSet = true;
                 taskCompletion.TrySetResult(View_Done_Click(popupWindow, checkBox, property));
-            };
-
-            popupWindow.DismissEvent += (sender, e) =>
-            {
-                if (!resultSet)
-                {
-                    taskCompletion.TrySetResult(InstructionResult.CANCEL);
-                }
             };
 
             return await taskCompletion.Task;
