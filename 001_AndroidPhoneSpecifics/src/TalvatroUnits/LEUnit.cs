@@ -208,7 +208,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             }
         }
 
-        protected async Task<bool> ReadDataToCharacteristicAsync(BluetoothGattCharacteristic characteristic, byte[] data, CancellationToken cancellationToken)
+        protected async Task<bool> WriteDataToCharacteristicAsync(BluetoothGattCharacteristic characteristic, byte[] data, CancellationToken cancellationToken)
         {
             TaskCompletionSource<bool> writeTaskCompletionSource = new TaskCompletionSource<bool>();
 

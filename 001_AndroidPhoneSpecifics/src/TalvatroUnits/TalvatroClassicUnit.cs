@@ -57,7 +57,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             }
         }
 
-        public Task<bool> ReadDataAsync(byte[] data, CancellationToken cancellationToken)
+        public Task<bool> WriteDataAsync(byte[] data, CancellationToken cancellationToken)
         {
             return TaskTimeoutsHelper.ExecuteWithTimeout(WriteDataAsync(data), TIMEOUT_MS, CancellationToken.None);
         }
@@ -112,7 +112,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             await Task.Run(() => Connector.Open(), cancellationToken);
             cancellationToken.ThrowIfCancellationRequested();
             // The streams exist only after Open returns. InitAsync must finish before GetDataAsync
-            // or ReadDataAsync is called.
+            // or WriteDataAsync is called.
             InputStream = new DataInputStream(Connector.InputStream);
             OutputStream = new DataOutputStream(Connector.OutputStream);
         }

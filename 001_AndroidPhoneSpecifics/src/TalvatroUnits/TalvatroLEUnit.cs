@@ -150,9 +150,9 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             }
         }
 
-        public Task<bool> ReadDataAsync(byte[] data, CancellationToken cancellationToken)
+        public Task<bool> WriteDataAsync(byte[] data, CancellationToken cancellationToken)
         {
-            return ReadDataToCharacteristicAsync(isWriteWithoutCheck ? writeWithoutCheckCharacteristic : writeCharacteristic, data, cancellationToken);
+            return WriteDataToCharacteristicAsync(isWriteWithoutCheck ? writeWithoutCheckCharacteristic : writeCharacteristic, data, cancellationToken);
         }
 
         /// <summary>

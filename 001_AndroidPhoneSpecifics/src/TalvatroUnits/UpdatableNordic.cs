@@ -34,14 +34,14 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
 
         public event EventHandler<DataReceivedEventArgs> DataReceived;
 
-        public Task<bool> ReadDataAsync(byte[] data, CancellationToken cancellationToken)
+        public Task<bool> WriteDataAsync(byte[] data, CancellationToken cancellationToken)
         {
-            return ReadDataToCharacteristicAsync(controlPointCharacteristic, data, cancellationToken);
+            return WriteDataToCharacteristicAsync(controlPointCharacteristic, data, cancellationToken);
         }
 
         public Task<bool> ReadFirmwareDataAsync(byte[] data, CancellationToken cancellationToken)
         {
-            return ReadDataToCharacteristicAsync(firmwareWriteCharacteristic, data, cancellationToken);
+            return WriteDataToCharacteristicAsync(firmwareWriteCharacteristic, data, cancellationToken);
         }
 
         public async Task InitAsync(BluetoothDevice bluetoothDevice, CancellationToken cancellationToken)

@@ -6,7 +6,7 @@ using GalsaNix.TalvatroUnitProtocol.Services;
 namespace GalsaNix.TalvatroUnitProtocol
 {
     /// <summary>
-    /// Bluetooth link to one connected unit. ReadDataAsync sends a chunk of data to the unit;
+    /// Bluetooth link to one connected unit. WriteDataAsync sends a chunk of data to the unit;
     /// GetLengthAsync and GetDataAsync take what the unit sent.
     /// </summary>
     public interface ITalvatroUnit : IDisposable
@@ -17,6 +17,6 @@ namespace GalsaNix.TalvatroUnitProtocol
 
         Task<byte[]> GetDataAsync(CancellationToken cancellationToken);
 
-        Task<bool> ReadDataAsync(byte[] data, CancellationToken cancellationToken);
+        Task<bool> WriteDataAsync(byte[] data, CancellationToken cancellationToken);
     }
 }

@@ -39,7 +39,7 @@ namespace InstallApp.CoreNew.Services
 
         public async Task SendDataAsync(byte[] data, CancellationToken cancellationToken)
         {
-            if (!await _unit.ReadDataAsync(data, cancellationToken))
+            if (!await _unit.WriteDataAsync(data, cancellationToken))
                 throw new Exception($"{Tag} : control point write failed");
         }
 

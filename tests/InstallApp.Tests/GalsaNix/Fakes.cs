@@ -61,7 +61,7 @@ namespace InstallApp.Tests.GalsaNix
                 return Task.FromResult(outbox.Dequeue());
         }
 
-        public Task<bool> ReadDataAsync(byte[] data, CancellationToken ct)
+        public Task<bool> WriteDataAsync(byte[] data, CancellationToken ct)
         {
             link.Write(data);
             return Task.FromResult(true);

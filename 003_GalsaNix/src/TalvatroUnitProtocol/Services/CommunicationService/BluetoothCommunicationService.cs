@@ -52,7 +52,7 @@ namespace GalsaNix.TalvatroUnitProtocol.Services.CommunicationService
         /// </summary>
         private async Task SendChunkAsync(byte[] chunk, int retry, CancellationToken cancellationToken)
         {
-            var isWritten = await TalvatroUnit.ReadDataAsync(chunk, cancellationToken).ConfigureAwait(false);
+            var isWritten = await TalvatroUnit.WriteDataAsync(chunk, cancellationToken).ConfigureAwait(false);
             LogService.Log(Tag, "Writing of {0} bytes {1}successfull", chunk.Length, isWritten ? "" : "not ");
 
             if (!isWritten)
