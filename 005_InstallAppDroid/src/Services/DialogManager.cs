@@ -106,7 +106,7 @@ namespace InstallApp.Droid.Services
         public void ShowOkMessage(string content)
         {
             // Posted to the main looper so callers on any thread can raise a toast.
-            new Handler(Looper.MainLooper).Post(new MyRunnable(content, _contextProvider));
+            new Handler(Looper.MainLooper).Post(new ShowToastRunnable(content, _contextProvider));
         }
 
         public Task<bool> ShowYesNoQuestionAsync(string title = "", string content = "", string okText = "")
@@ -270,11 +270,11 @@ namespace InstallApp.Droid.Services
         /// <summary>
         /// Runs on the main looper; shows a long toast with the stored text.
         /// </summary>
-        public class MyRunnable : Java.Lang.Object, Java.Lang.IRunnable
+        public class ShowToastRunnable : Java.Lang.Object, Java.Lang.IRunnable
         {
             string _content;
             IContextProvider _contextProvider;
-            public MyRunnable(string content, IContextProvider contextProvider)
+            public ShowToastRunnable(string content, IContextProvider contextProvider)
             {
                 _content = content;
                 _contextProvider = contextProvider;
@@ -283,7 +283,7 @@ namespace InstallApp.Droid.Services
             public void Run()
             {
                 Toast toast = Toast.MakeText(_contextProvider.Context, _content, ToastLength.Long);
-                if ((int)Android.OS.Build.VERSION.SdkInt < 30)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.R)
                 {
                     //Android 11 doesnt support toast view background update
                     toast.View.SetBackgroundResource(Resource.Drawable.shape_toast);
