@@ -345,8 +345,10 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        JellyBean = 16,
         JellyBeanMr2 = 18,
         P = 28,
+        R = 30,
     }
 
     public class Build

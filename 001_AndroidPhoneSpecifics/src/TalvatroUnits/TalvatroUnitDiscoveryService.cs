@@ -43,7 +43,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
         /// <summary>
         /// LE scanning needs API level 18 or higher and the hardware LE feature; both must hold.
         /// </summary>
-        public override bool SupportsLEMode => (int)Android.OS.Build.VERSION.SdkInt >= 18 && ContextProvider.Context.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureBluetoothLe);
+        public override bool SupportsLEMode => Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.JellyBeanMr2 && ContextProvider.Context.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureBluetoothLe);
         
         /// <summary>
         /// Keys marked Both or LE are looked for over LE; keys marked Classic over Classic. Any

@@ -36,7 +36,7 @@ namespace InstallApp.Droid.Controls
             var drawable = (Drawable)value;
             // Uses the Background property from API 16 and SetBackgroundDrawable on older
             // versions.
-            if ((int)Build.VERSION.SdkInt >= 16)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean)
                 view.Background = drawable;
             else
                 view.SetBackgroundDrawable(drawable);
