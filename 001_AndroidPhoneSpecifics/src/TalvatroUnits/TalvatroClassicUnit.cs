@@ -21,6 +21,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
         private DK.Talvatro.Lib.Bluetooth.Classic.ClassicConnector Connector;
         private DataInputStream InputStream;
         private DataOutputStream OutputStream;
+        private Task<byte[]> PendingRead;
 
         public TalvatroClassicUnit(IContextProvider contextProvider)
         {
@@ -34,12 +35,29 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             return Task.FromResult(new byte[] { 1 });
         }
 
-        public Task<byte[]> GetDataAsync(CancellationToken cancellationToken)
+        public async Task<byte[]> GetDataAsync(CancellationToken cancellationToken)
         {
-            return TaskTimeoutsHelper.ExecuteWithTimeout(Task.Run(() => ReadData()), TIMEOUT_MS, CancellationToken.None);
+            // A read that outlived its caller is kept and handed to the next call, so only one
+            // read ever runs against the stream.
+            if (PendingRead == null)
+            {
+                PendingRead = Task.Run(() => ReadData());
+            }
+            Task<byte[]> read = PendingRead;
+            try
+            {
+                return await TaskTimeoutsHelper.ExecuteWithTimeout(read, TIMEOUT_MS, cancellationToken);
+            }
+            finally
+            {
+                if (read.IsCompleted && PendingRead == read)
+                {
+                    PendingRead = null;
+                }
+            }
         }
 
-        public Task<bool> ReadDataAsync(byte[] data, CancellationToken cancellationToken)
+        public Task<bool> WriteDataAsync(byte[] data, CancellationToken cancellationToken)
         {
             return TaskTimeoutsHelper.ExecuteWithTimeout(WriteDataAsync(data), TIMEOUT_MS, CancellationToken.None);
         }
@@ -94,7 +112,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
             await Task.Run(() => Connector.Open(), cancellationToken);
             cancellationToken.ThrowIfCancellationRequested();
             // The streams exist only after Open returns. InitAsync must finish before GetDataAsync
-            // or ReadDataAsync is called.
+            // or WriteDataAsync is called.
             InputStream = new DataInputStream(Connector.InputStream);
             OutputStream = new DataOutputStream(Connector.OutputStream);
         }

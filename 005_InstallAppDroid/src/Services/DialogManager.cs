@@ -106,7 +106,7 @@ namespace InstallApp.Droid.Services
         public void ShowOkMessage(string content)
         {
             // Posted to the main looper so callers on any thread can raise a toast.
-            new Handler(Looper.MainLooper).Post(new MyRunnable(content, _contextProvider));
+            new Handler(Looper.MainLooper).Post(new ShowToastRunnable(content, _contextProvider));
         }
 
         public Task<bool> ShowYesNoQuestionAsync(string title = "", string content = "", string okText = "")
@@ -136,6 +136,7 @@ namespace InstallApp.Droid.Services
                 .SetPositiveButton(!string.IsNullOrEmpty(okText) ? okText : Strings.Shared.Ok, onPositive)
                 .SetNegativeButton(Strings.Shared.Cancel, onNegative)
                 .Show();
+            yesNoDialog.DismissEvent += (s, e) => tcs.TrySetResult(false);
 
             return tcs.Task;
         }
@@ -269,11 +270,11 @@ namespace InstallApp.Droid.Services
         /// <summary>
         /// Runs on the main looper; shows a long toast with the stored text.
         /// </summary>
-        public class MyRunnable : Java.Lang.Object, Java.Lang.IRunnable
+        public class ShowToastRunnable : Java.Lang.Object, Java.Lang.IRunnable
         {
             string _content;
             IContextProvider _contextProvider;
-            public MyRunnable(string content, IContextProvider contextProvider)
+            public ShowToastRunnable(string content, IContextProvider contextProvider)
             {
                 _content = content;
                 _contextProvider = contextProvider;
@@ -282,7 +283,7 @@ namespace InstallApp.Droid.Services
             public void Run()
             {
                 Toast toast = Toast.MakeText(_contextProvider.Context, _content, ToastLength.Long);
-                if ((int)Android.OS.Build.VERSION.SdkInt < 30)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.R)
                 {
                     //Android 11 doesnt support toast view background update
                     toast.View.SetBackgroundResource(Resource.Drawable.shape_toast);
@@ -385,6 +386,19 @@ namespace InstallApp.Droid.Services
             {
                 Focusable = true
             };
+
+            var taskCompletion = new TaskCompletionSource<InstructionResult>();
+            // Done also dismisses the popup. This flag lets the dismiss handler tell Done apart
+            // from any other close.
+            bool resultSet = false;
+
+            popupWindow.DismissEvent += (sender, e) =>
+            {
+                if (!resultSet)
+                {
+                    taskCompletion.TrySetResult(InstructionResult.CANCEL);
+                }
+            };
             (_contextProvider as ContextProvider).ShowPopupWindow(popupWindow);
 
             var pcParameter = popupView.FindViewById<MvxImageView>(Resource.Id.itemImage);
@@ -394,8 +408,6 @@ namespace InstallApp.Droid.Services
             var tVNeverShowAgain = popupView.FindViewById<TextView>(Resource.Id.textViewNeverShowAgain);
             // Properties that cannot be hidden show no checkbox.
             checkBox.Visibility = tVNeverShowAgain.Visibility = property.CanBeHidden ? ViewStates.Visible : ViewStates.Gone;
-
-            var taskCompletion = new TaskCompletionSource<InstructionResult>();
             var tvDone = popupView.FindViewById<TextView>(Resource.Id.done);
             var tvHighlight = popupView.FindViewById<TextView>(Resource.Id.highlight);
             var neverShowAgain = popupView.FindViewById<TextView>(Resource.Id.textViewNeverShowAgain);
@@ -403,24 +415,12 @@ namespace InstallApp.Droid.Services
             tvHighlight.Text = property.DescriptionText;
             neverShowAgain.Text = Strings.Wizard.NeverShowAgain;
 
-            // Done also dismisses the popup. This flag lets the dismiss handler tell Done apart
-            // from any other close.
-            bool resultSet = false;
-
             tvDone.Click += (sender, e) =>
             {
                 // Set before View_Done_Click dismisses the popup, so the dismiss handler does not
                 // report CANCEL.
                 resultSet = true;
                 taskCompletion.TrySetResult(View_Done_Click(popupWindow, checkBox, property));
-            };
-
-            popupWindow.DismissEvent += (sender, e) =>
-            {
-                if (!resultSet)
-                {
-                    taskCompletion.TrySetResult(InstructionResult.CANCEL);
-                }
             };
 
             return await taskCompletion.Task;
