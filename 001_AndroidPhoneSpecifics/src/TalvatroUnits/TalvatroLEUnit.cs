@@ -109,8 +109,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
 
                 if (!BluetoothGattCallback.IsConnected)
                 {
-                    if (CharacteristicsReadMonitor.CurrentCount == 0)
-                        CharacteristicsReadMonitor.Release();
+                    ReleaseCharacteristicsReadMonitor();
                     throw new Exception("BluetoothGattCallback is not connected");
                 }
 
@@ -122,8 +121,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
                 }
 
                 // Returns the semaphore so that the next call can take it again.
-                if (CharacteristicsReadMonitor.CurrentCount == 0)
-                    CharacteristicsReadMonitor.Release();
+                ReleaseCharacteristicsReadMonitor();
 
                 try
                 {
@@ -148,6 +146,15 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
                 BluetoothGattCallback.CharacteristicRead -= BluetoothGattCallback_CharacteristicRead;
                 BluetoothGattCallback.CharacteristicReadFailed -= BluetoothGattCallback_CharacteristicReadFailed;
             }
+        }
+
+        /// <summary>
+        /// Releases the read monitor only while it is taken, so its count never rises above one.
+        /// </summary>
+        void ReleaseCharacteristicsReadMonitor()
+        {
+            if (CharacteristicsReadMonitor.CurrentCount == 0)
+                CharacteristicsReadMonitor.Release();
         }
 
         public Task<bool> WriteDataAsync(byte[] data, CancellationToken cancellationToken)
@@ -190,8 +197,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
                 {
                     packets.Enqueue(nextPacket);
                     nextPacket = null;
-                    if (CharacteristicsReadMonitor.CurrentCount == 0)
-                        CharacteristicsReadMonitor.Release();
+                    ReleaseCharacteristicsReadMonitor();
                 }
                 else if (nextPacket.length.HasValue && nextPacket.data.Count > nextPacket.length.Value)
                 {
