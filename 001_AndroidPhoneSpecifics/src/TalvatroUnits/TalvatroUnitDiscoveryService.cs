@@ -170,10 +170,7 @@ namespace AndroidPhoneSpecifics.TalvatroUnits
                             // negative dBm readings.
                             Rssi = (sbyte)scanRecord[startByte + offset + 4];
                             offset += 5;
-                            // This offset is relative to the structure, not the record, so Skip
-                            // counts from the start of scanRecord; it matches only when the
-                            // structure begins at index 0.
-                            IBeaconUUID = scanRecord.Skip(offset).Take(8).ToArray();
+                            IBeaconUUID = scanRecord.Skip(startByte + offset).Take(8).ToArray();
 
                         }
                         startByte = startByte + AdvertDataLength + 1;

@@ -60,5 +60,32 @@ namespace InstallApp.Tests.Android
             Assert.True(watch.ElapsedMilliseconds < 5000);
             Assert.True(kernel.Get<IBluetoothManager>().IsBluetoothOn);
         }
+
+        [Fact]
+        public async Task Discovery_ReadsTheUnitsDataFromItsManufacturerStructure_AfterAFlagsBlock()
+        {
+            var peer = new FlagsFirstPeer();
+            BluetoothAir.Register(peer);
+            try
+            {
+                var units = await kernel.Get<ITalvatroUnitDiscoveryService>().GetNearbyTalvatroUnitsAddressesAsync(1000, BluetoothProtocolType.LE, CancellationToken.None);
+
+                var unit = Assert.Single(units);
+                Assert.Equal(-10, unit.TxValue);
+                Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, unit.CustomData);
+            }
+            finally
+            {
+                BluetoothAir.Unregister(peer);
+            }
+        }
+
+        /// <summary>A unit whose advertisement starts with a flags structure, then its manufacturer structure (TX -10).</summary>
+        class FlagsFirstPeer : BluetoothPeer
+        {
+            public FlagsFirstPeer() : base("D0:A1:B2:C3:D4:F0") { }
+
+            public override byte[] ScanRecord => new byte[] { 2, 0x01, 0x06, 16, 0xFF, 0xFF, 0xFF, 1, 1, 4, 70, 0xF6, 1, 2, 3, 4, 5, 6, 7, 8 };
+        }
     }
 }

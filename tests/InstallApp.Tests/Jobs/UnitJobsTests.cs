@@ -195,6 +195,11 @@ namespace InstallApp.Tests.Jobs
             open.Command.Execute(null);
             await phone.Until(() => !open.IsBusy && phone.Unit(103).ConnectionCounter > 0, "connected by the relay's open");
             Assert.Empty(phone.Said);
+            // A code the server does not know leaves no command a unit to act on.
+            phone.QrCodes.Enqueue("TLV-999");
+            scan.ScanCommand.Execute(null);
+            await phone.Until(() => labels.LastOrDefault() == InstallApp.CoreNew.Strings.QRScan.Error, "lookup failed");
+            Assert.All(scan.DashboardCommands.OfType<OnlineByQrDashboardCommand>(), command => Assert.False(command.IsEnabled));
         });
 
         [Fact]

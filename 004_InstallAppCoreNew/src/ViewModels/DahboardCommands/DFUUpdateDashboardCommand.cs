@@ -39,7 +39,7 @@ namespace InstallApp.CoreNew.ViewModels.DahboardCommands
 
         public override string Label => Dashboard.UpdateDFU;
 
-        protected override bool IsEnabledInternal => !base.IsEnabledInternal || UnitKey.Protocol == ProtocolType.Akep;
+        protected override bool IsEnabledInternal => !IsBusy && (UnitKey == null || UnitKey.Protocol == ProtocolType.Akep);
         
         protected override async void DoCommand()
         {

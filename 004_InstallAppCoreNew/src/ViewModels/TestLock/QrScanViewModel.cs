@@ -36,8 +36,8 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
         /// </summary>
         readonly IUnitsManager _unitsManager;
         /// <summary>
-        /// Either a unit address or one of the QRScan status texts, shared with the commands as
-        /// their address.
+        /// Either a unit address or one of the QRScan status texts; only a unit address is shared
+        /// with the commands as their address.
         /// </summary>
         string _bluetoothAddress;
         /// <summary>
@@ -160,7 +160,8 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
 
         /// <summary>
         /// Resolves the scanned code to a unit. The unit's address goes to every OnlineByQr
-        /// command, and the raw code is attached afterwards, whatever the lookup result.
+        /// command, and the raw code is attached afterwards; a failed lookup leaves them without an
+        /// address.
         /// </summary>
         private async Task ParceCodeAsync(string code)
         {
@@ -178,10 +179,10 @@ namespace InstallApp.CoreNew.ViewModels.TestLock
                 catch
                 {
                     SetError();
+                    return;
                 }
 
-                // Re-applies the current field value to the commands after the inner try,
-                // including after its catch has run.
+                // Re-applies the current field value to the commands after the inner try.
                 foreach (var dashboardCommand in DashboardCommands.Where(c => c is OnlineByQrDashboardCommand))
                 {
                     ((OnlineByQrDashboardCommand)dashboardCommand).BluetoothAddress = _bluetoothAddress;
